@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds no behaviour of its own beyond PropsBase.
+/// </summary>
+public class BigShipProp : PropsBase 
+{
+    void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class CameraControlProp : PropsBase 
+{
+
+    [Space(20f)]
+    public bool recoverCameraFollowSpeed = false;
+    public bool isBaseOnOriginalFollowSpeed = false;
+    [Space(20f)]
+    public bool recoverCameraPos = false;
+    public bool isBaseOnOriginalCameraPos = false;
+
+
+    public Vector3 cameraFollowSpeedMulti = Vector3.one;
+
+    /// <summary>
+    /// Used only when recovering follow speed.
+    /// </summary>
+    public float recoverTime = 1.0f;
+
+    public Vector3 cameraPosDelta = Vector3.zero;
+
+
+
+    public override void GetItem()
+    {
+        if (recoverCameraFollowSpeed)
+        {
+            CameraFollow.instace.RecoverFollowSpeed(recoverTime);
+        }
+        else {         
+            CameraFollow.instace.ChangeFollowSpeedWithMulti(cameraFollowSpeedMulti,isBaseOnOriginalFollowSpeed);
+        }
+
+        if (recoverCameraPos)
+        {
+            CameraFollow.instace.RecoverCameraPos();
+        }
+        else {
+            CameraFollow.instace.ChangeCameraPosWithDelta(cameraPosDelta, isBaseOnOriginalCameraPos);
+        }
+    }
+
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using Assets.Scripts.Game.Components;
+
+public class ScoreProp : PropsBase
+{
+    public ScorePropType scorePropType = ScorePropType.smallMoon;
+
+    public enum ScorePropType
+    {
+        smallMoon,
+        middleLove,
+        LargeStar,
+    }
+
+    public override void Init()
+    {
+        base.Init();
+    }
+
+    public override void GetItem()
+    {
+        // Counted for every score type before base GetItem runs.
+        ++MonoSingletonBase<GameData>.Instance.scoreCount;
+
+        base.GetItem();
+        // Only LargeStar plays the big particle. It adds to no per-type counter.
+        if (scorePropType == ScorePropType.LargeStar)
+        {
+            PlayerController.Instance.PlayGetBigScoreParticle();
+            AudioManger.Instance.PlaySound(AudioManger.SoundName.GetScore);
+        }
+        else if (scorePropType == ScorePropType.middleLove)
+        {
+            PlayerController.Instance.PlayGetScoreParticle();
+            ++MonoSingletonBase<GameData>.Instance.loveHurtCount;
+            AudioManger.Instance.PlaySound(AudioManger.SoundName.GetScore);
+        }
+        else if (scorePropType == ScorePropType.smallMoon)
+        {
+            PlayerController.Instance.PlayGetScoreParticle();
+            ++MonoSingletonBase<GameData>.Instance.littleMoonCount;
+            // Moon plays the power sound instead of the score sound.
+            AudioManger.Instance.PlaySound(AudioManger.SoundName.GetPower);
+        }
+
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShieldProp : PropsBase
+{
+    public override void GetItem()
+    {
+        base.GetItem();
+        PlayerController.Instance.OneceShield();
+    }
+}
