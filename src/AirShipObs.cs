@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameAchievementSystem;
 
 public class AirShipObs : ObstacleBase
 {

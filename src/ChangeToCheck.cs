@@ -189,7 +189,7 @@ public class ChangeToCheck : MonoBehaviour
             case ChangeType.ToLove:
 
                 ScoreProp scoreProp;
-                if ((scoreProp = tran.GetComponent<ScoreProp>()) != null && scoreProp.scorePropType == ScoreProp.ScorePropType.SMall)
+                if ((scoreProp = tran.GetComponent<ScoreProp>()) != null && scoreProp.scorePropType == ScoreProp.ScorePropType.smallMoon)
                 {
                     Transform t = tran.GetComponent<PropsBase>().ChangeTo("MiddleLoveScoreProp");
                 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameAchievementSystem;
 using System.Collections;
 using DG.Tweening;
 using PathologicalGames;

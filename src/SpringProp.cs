@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameAchievementSystem;
 using Assets.Scripts.Game.Components;
 
 public class SpringProp : PropsBase
