@@ -15,4 +15,10 @@ public class PayData : SingletonBase<PayData>
     {
         return table.GetString((int)payType, "PayBtName");
     }
+
+    // What the offer gives: "ItemType=count" parts separated by ';'.
+    public string GetItems(PayType payType)
+    {
+        return table.GetString((int)payType, "Items");
+    }
 }

@@ -15,9 +15,6 @@ public class PayPanelBase : UIBoxBase {
     // The offer's cancel button (the data says per offer whether it shows); it closes as the X.
     public GameObject goCancelButton;
 
-    // The offers' rows: PayData's table, read for its "Items" column ("Coin=2000;Jewel=20").
-    private static DataTable payTable;
-
     protected PayType payType;
     protected System.Action callBack;
     private bool isPaying;
@@ -54,18 +51,18 @@ public class PayPanelBase : UIBoxBase {
             return;
         }
         if (IsFree(payType)) {
-            Bought();
+            Bought(payType);
             return;
         }
         isPaying = true;
         PayType paying = payType;
         Billing.Pay(GetProductId(paying), delegate(bool paid) {
             isPaying = false;
-            if (!paid || paying != payType || !IsShowing()) {
+            if (!paid) {
                 Debug.Log("Pay " + paying + " not paid");
                 return;
             }
-            Bought();
+            Bought(paying);
         });
     }
 
@@ -81,9 +78,13 @@ public class PayPanelBase : UIBoxBase {
         ResumeRun();
     }
 
-    void Bought() {
-        GrantItems(payType);
-        Debug.Log("Pay " + payType + " taken");
+    void Bought(PayType bought) {
+        GrantItems(bought);
+        Debug.Log("Pay " + bought + " taken");
+        // A payment answered after the panel moved on still grants, but leads nowhere.
+        if (bought != payType || !IsShowing()) {
+            return;
+        }
         // Hidden before the callback: a callback may show this panel again (HUD BuyMagnet).
         System.Action call = callBack;
         callBack = null;
@@ -96,7 +97,7 @@ public class PayPanelBase : UIBoxBase {
     }
 
     void ResumeRun() {
-        if (GameController.Instance == null || GameData.Instance == null || !GameData.Instance.IsPause) {
+        if (GameController.Instance == null || !GameData.Instance.IsPause) {
             return;
         }
         if (GameUIManager.Instance != null && GameUIManager.Instance.GetOpenModule() != UISceneModuleType.GamePlayerUI) {
@@ -129,21 +130,13 @@ public class PayPanelBase : UIBoxBase {
     /// Adds the offer's items: each "ItemType=count" part of the row's Items column.
     /// </summary>
     void GrantItems(PayType type) {
-        if (payTable == null) {
-            payTable = new DataTable("PayData");
-        }
-        string items = payTable.GetString((int)type, "Items");
+        string items = PayData.Instance.GetItems(type);
         if (string.IsNullOrEmpty(items)) {
             return;
         }
         string[] parts = items.Split(';');
         for (int i = 0; i < parts.Length; i++) {
-            string[] pair = parts[i].Split('=');
-            if (pair.Length != 2 || !System.Enum.IsDefined(typeof(PlayerData.ItemType), pair[0].Trim())) {
-                Debug.LogError("PayData " + type + ": bad item " + parts[i]);
-                continue;
-            }
-            PlayerData.ItemType itemType = (PlayerData.ItemType)System.Enum.Parse(typeof(PlayerData.ItemType), pair[0].Trim());
+            PlayerData.ItemType itemType = (PlayerData.ItemType)System.Enum.Parse(typeof(PlayerData.ItemType), parts[i].Split('=')[0]);
             int count = ConvertTool.StringToAnyTypeArray<int>(parts[i], '=')[1];
             PlayerData.Instance.AddItemNum(itemType, count);
             Debug.Log("Got " + itemType + " x" + count);

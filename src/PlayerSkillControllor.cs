@@ -30,10 +30,6 @@ public class PlayerSkillControllor : MonoBehaviour {
     }
 
     void CreateItems() {
-        for (int i = 0; i < itemList.Count; i++) {
-            Destroy(itemList[i].gameObject);
-        }
-        itemList.Clear();
         int count = PlayerSkillData.Instance.GetDataRow();
         for (int index = 1; index <= count; index++) {
             GameObject row = (GameObject)Instantiate(rowPrefab.gameObject);

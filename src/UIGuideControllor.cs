@@ -30,6 +30,9 @@ public class UIGuideControllor : MonoBehaviour {
         guideType = type;
         isShowing = true;
         panel.SetActive(true);
+        DOTween.Kill("UIGuideAnim");
+        goJumpGuide.transform.localScale = Vector3.one;
+        goAttackGuide.transform.localScale = Vector3.one;
         goJumpGuide.SetActive(type == UIGuideType.GamePlayerUIJumpGuide);
         goAttackGuide.SetActive(type == UIGuideType.GamePlayerUIAttackGuide);
         EventLayerController.Instance.SetEventLayer(EventLayer.Guide);
@@ -41,8 +44,6 @@ public class UIGuideControllor : MonoBehaviour {
     public void ShowAnim(UIGuideType type) {
         Show(type);
         GameObject hand = type == UIGuideType.GamePlayerUIJumpGuide ? goJumpGuide : goAttackGuide;
-        DOTween.Kill("UIGuideAnim");
-        hand.transform.localScale = Vector3.one;
         hand.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.4f).SetLoops(-1, LoopType.Yoyo).SetId("UIGuideAnim");
     }
 

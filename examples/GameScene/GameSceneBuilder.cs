@@ -209,7 +209,9 @@ namespace GameSceneExample
             hud.imageAtemanIcon = Sprite(top, "PlayerIcon", "", new Vector3(-520f, 0f, 0f));
             hud.imageHpProgressBG = Sliced(top, "HpBG", new Vector2(280f, 40f), new Vector3(-460f, 0f, 0f));
             hud.imageHpProgressFront = Sliced(top, "HpFront", new Vector2(360f, 30f), new Vector3(-460f, 0f, 0f));
+            // The extra HP bar shows only while there is extra HP (InitHP turns it on).
             hud.imageHpExtraProgressFront = Sliced(top, "HpExtraFront", new Vector2(0f, 30f), new Vector3(-100f, 0f, 0f));
+            hud.imageHpExtraProgressFront.gameObject.SetActive(false);
             hud.MPProgress = Child(top, "MPProgress", new Vector3(-460f, -40f, 0f));
             hud.imageMpProgressFront = Sliced(hud.MPProgress, "MpFront", new Vector2(40f, 20f));
             hud.imageModelBuff1Icon = Sprite(top, "Buff1", "", new Vector3(-520f, -60f, 0f));

@@ -77,8 +77,6 @@ namespace GameSceneExample
                 ("Attack3", 0.4f, "Run"),
                 ("Show1", 0f, null),
                 ("Show2", 0f, null));
-            anim.AddTrigger("RebornUpTrigger", "RebornUp");
-            anim.AddTrigger("RebornDownTrigger", "RebornDown");
             anim.AddBehaviour(new AnimatorStateCallBack());
             go.AddComponent<AnimatorManager>().animator = anim;
             Child(go, "renwu").AddComponent<SkinnedMeshRenderer>();
@@ -128,9 +126,9 @@ namespace GameSceneExample
             camBack.recoverCameraPos = true;
             camBack.recoverTime = 1f;
 
-            // Spring: lands 25 ahead on the road; the arc (curve 8) tops out about 7 up.
+            // Spring: lands 25 ahead (at its own height); the arc (curve 8) tops out about 7 up.
             var spring = Prop<SpringProp>(pool, "SpringProp");
-            spring.targetPosition = Child(spring.gameObject, "Target", new Vector3(25f, -1.5f, 0f)).transform;
+            spring.targetPosition = Child(spring.gameObject, "Target", new Vector3(25f, 0f, 0f)).transform;
             spring.curveValue = 8f;
             spring.useTime = 1f;
             Child(spring.gameObject, "Model").AddComponent<Animation>();
@@ -201,7 +199,7 @@ namespace GameSceneExample
             obs.hurt = hurt;
             obs.addMp = addMp;
             TriggerChild(go, itemName, "Item", itemPos, itemSize);
-            TriggerChild(go, "Outside", "ItemOutside", new Vector3(-14f, 1f, 0f), new Vector3(24f, 8f, 4f));
+            TriggerChild(go, "Outside", "ItemOutside", new Vector3(-6.5f, 1f, 0f), new Vector3(11f, 8f, 4f));
             TriggerChild(go, "Prefect", "ItemPrefect", new Vector3(-3.5f, 1f, 0f), new Vector3(4f, 8f, 4f));
             return obs;
         }

@@ -140,6 +140,9 @@ namespace GameSceneExample
             if (box != null && !box.enabled) return button.name + " is disabled";
             if (EventLayerController.Instance != null && EventLayerController.Instance.GetEventLayer() == EventLayer.Nothing)
                 return "taps are blocked (event layer Nothing)";
+            if (PayPanelShowing() != null) return "the pay panel is in front (buy or close it)";
+            if (GameUIManager.Instance != null && GameUIManager.Instance.GetOpenModule() != UISceneModuleType.GamePlayerUI)
+                return "the " + GameUIManager.Instance.GetOpenModule() + " screen is in front";
             onTap();
             EngineLoop.Step();
             return null;
@@ -160,12 +163,17 @@ namespace GameSceneExample
 
         static string PayPanelTap(bool buy)
         {
-            PayPanelBase panel = null;
-            if (GameTreasureControllor.Instance != null && GameTreasureControllor.Instance.IsShowing()) panel = GameTreasureControllor.Instance;
-            else if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) panel = GiftPackageControllor.Instance;
+            PayPanelBase panel = PayPanelShowing();
             if (panel == null) return "no pay panel open";
             if (buy) panel.BuyOnClick(); else panel.CloseOnClick();
             EngineLoop.Step();
+            return null;
+        }
+
+        static PayPanelBase PayPanelShowing()
+        {
+            if (GameTreasureControllor.Instance != null && GameTreasureControllor.Instance.IsShowing()) return GameTreasureControllor.Instance;
+            if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) return GiftPackageControllor.Instance;
             return null;
         }
 
@@ -176,8 +184,7 @@ namespace GameSceneExample
             if (shop == null) return "no skill shop";
             if (arg == null || !int.TryParse(arg, out n) || n < 1 || n > shop.itemList.Count)
                 return "rows are 1.." + shop.itemList.Count;
-            if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing())
-                return "the gift pack panel is in front (buy or close it)";
+            if (PayPanelShowing() != null) return "the pay panel is in front (buy or close it)";
             PlayerSkillItem row = shop.itemList[n - 1];
             if (buy) row.BuyOnClick();
             else if (!row.goUseButton.activeInHierarchy) return "row " + n + " has no use button";
@@ -216,7 +223,7 @@ namespace GameSceneExample
             return sb.ToString();
         }
 
-        static void GameStatus(StringBuilder sb)
+        void GameStatus(StringBuilder sb)
         {
             var hud = Hud;
             var player = PlayerController.Instance;
@@ -230,19 +237,67 @@ namespace GameSceneExample
             if (hud.imageHpExtraProgressFront.gameObject.activeInHierarchy) sb.Append("+").Append(Width(hud.imageHpExtraProgressFront));
             sb.Append(" mp=").Append(hud.MPProgress.activeInHierarchy ? Width(hud.imageMpProgressFront) : "-");
             sb.Append(" shield=").Append(hud.textShiledCount.text).Append(" magnet=").Append(hud.textMagnetCount.text);
+            sb.Append(" jewel=").Append(PlayerData.Instance.GetItemNum(PlayerData.ItemType.Jewel));
             if (hud.goMissionBoard.activeInHierarchy) sb.Append(" stars=").Append(data.StarCount).Append(' ').Append(Missions(hud));
             if (hud.goDailyMission.activeInHierarchy) sb.Append(" letters=").Append(Letters(hud));
             if (hud.monsterScore.activeInHierarchy) sb.Append(" space=").Append(hud.monsterScoreText.text);
+            var buffs = new[] { hud.imageModelBuff1Icon, hud.imageModelBuff2Icon }.Where(b => b.gameObject.activeInHierarchy).Select(b => b.spriteName.Replace("SkillIcon_", "")).ToList();
+            if (buffs.Count > 0) sb.Append(" skills=").Append(string.Join(",", buffs));
             Vector3 p = player.transform.position;
-            sb.Append(string.Format(CultureInfo.InvariantCulture, " pos=({0:0.0},{1:0.0},{2:0.0})", p.x, p.y, p.z));
+            sb.Append(" pos=(").Append(F(p.x)).Append(',').Append(F(p.y)).Append(',').Append(F(p.z)).Append(')');
             sb.Append(" state=").Append(State(player, data));
+            var camera = CameraFollow.instace;
+            if (camera != null)
+            {
+                Vector3 c = camera.transform.position - p;
+                sb.Append(" cam=(").Append(F(c.x)).Append(',').Append(F(c.y)).Append(',').Append(F(c.z)).Append(')');
+            }
+            var background = BackgroundControl.Instance;
+            if (background != null && background.moveList.Count > 0)
+                sb.Append(" bg=").Append(background.moveList[background.moveList.Count - 1].speed.ToString("0.#", CultureInfo.InvariantCulture));
             var buttons = new[] { hud.goJumpButton, hud.goAttackButton, hud.goUseMagnetBtn, hud.goUseShieldBtn, hud.goYizeGiftButton };
             if (buttons.Any(b => !b.activeInHierarchy || !b.GetComponent<BoxCollider>().enabled))
-                sb.Append(" buttons=").Append(string.Join(",", buttons.Where(b => b.activeInHierarchy && b.GetComponent<BoxCollider>().enabled)
-                    .Select(b => b.name.Replace("Button", ""))));
+            {
+                var usable = buttons.Where(b => b.activeInHierarchy && b.GetComponent<BoxCollider>().enabled).Select(b => b.name.Replace("Button", "")).ToList();
+                sb.Append(" buttons=").Append(usable.Count > 0 ? string.Join(",", usable) : "none");
+            }
             if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.IsShowing()) sb.Append(" guide=\"" + UIGuideControllor.Instance.bubbleTipText.text + "\"");
             if (GameTreasureControllor.Instance != null && GameTreasureControllor.Instance.IsShowing()) sb.Append(" panel=treasure(" + GameTreasureControllor.Instance.buyButtonText.text + ")");
             if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) sb.Append(" panel=giftpack(" + GiftPackageControllor.Instance.buyButtonText.text + ")");
+            string fx = NewlyShown("ItemEffectsPool", t => t.name);
+            if (fx.Length > 0) sb.Append(" fx=").Append(fx);
+            string pop = NewlyShown("DropItemPool", PopText);
+            if (pop.Length > 0) sb.Append(" pop=").Append(pop);
+        }
+
+        readonly Dictionary<Transform, string> shown = new Dictionary<Transform, string>();
+
+        /// <summary>The pool's instances that came out (or changed text) since the last status line:
+        /// effects in the scene, pop-ups and drops on the HUD.</summary>
+        string NewlyShown(string poolName, Func<Transform, string> describe)
+        {
+            PathologicalGames.SpawnPool pool;
+            foreach (Transform gone in shown.Keys.Where(t => t == null).ToList()) shown.Remove(gone);
+            if (!PathologicalGames.PoolManager.Pools.TryGetValue(poolName, out pool) || pool == null) return "";
+            var names = new List<string>();
+            foreach (Transform t in pool.transform)
+            {
+                if (!t.gameObject.activeInHierarchy) { shown.Remove(t); continue; }
+                string text = describe(t), before;
+                if (!shown.TryGetValue(t, out before) || before != text) names.Add(text);
+                shown[t] = text;
+            }
+            return string.Join(",", names.GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + "x" + g.Count() : g.Key));
+        }
+
+        static string PopText(Transform t)
+        {
+            var label = t.GetComponent<ShowLabel>();
+            if (label != null) return "label " + t.GetComponent<EasyFontTextMesh>().text;
+            var kill = t.GetComponent<KillTypeItem>();
+            if (kill == null) return t.name;
+            string text = t.name + " " + kill.scoreText.text;
+            return kill.timesText.gameObject.activeSelf ? text + " " + kill.timesText.text : text;
         }
 
         static string State(PlayerController player, GameData data)
@@ -255,7 +310,8 @@ namespace GameSceneExample
             else if (player.isFly || player.isFlyFixPos) s.Add(player.isFlyFixPos ? "flying down" : "flying");
             else if (player.isGotoTarget) s.Add("spring");
             else if (player.isStopRun) s.Add("stopped");
-            else if (!player.character.isGrounded) s.Add(player.curJumpCount > 0 ? "jumping x" + player.curJumpCount : "falling");
+            else if (player.curJumpCount > 0) s.Add("jumping x" + player.curJumpCount);
+            else if (!player.character.isGrounded) s.Add("falling");
             else if (player.isStay) s.Add("blocked");
             else if (player.isStartRun) s.Add("running");
             else s.Add("waiting");
@@ -290,6 +346,11 @@ namespace GameSceneExample
             return sb.ToString();
         }
 
+        static string F(float v)
+        {
+            return (Math.Abs(v) < 0.05f ? 0f : v).ToString("0.0", CultureInfo.InvariantCulture);
+        }
+
         static string Width(tk2dSlicedSprite s)
         {
             return Math.Round(s.dimensions.x).ToString(CultureInfo.InvariantCulture);
@@ -307,7 +368,7 @@ namespace GameSceneExample
                 PlayerSkillItem row = shop.itemList[i];
                 sb.Append(" | ").Append(i + 1).Append(' ').Append(row.IconImage.spriteName.Replace("Skill_", ""));
                 if (row.CountText.gameObject.activeInHierarchy) sb.Append(' ').Append(row.CountText.text);
-                sb.Append(' ').Append(row.CostCountText.text).Append(row.CostTypeImage.spriteName);
+                sb.Append(' ').Append(row.CostCountText.text).Append(' ').Append(row.CostTypeImage.spriteName.Replace("Icon_", ""));
                 if (row.goUseButton.activeInHierarchy) sb.Append(row.UseSymbol.activeSelf ? " [on]" : " [off]");
             }
             if (shop.randomBoxDescText != null && shop.randomBoxDescText.text.Length > 0) sb.Append(" | box: ").Append(shop.randomBoxDescText.text);

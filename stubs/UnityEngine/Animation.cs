@@ -18,15 +18,11 @@ namespace UnityEngine
         internal int shortHash, fullHash;
         internal float time, stateLength;
 
-        public int shortNameHash { get { return shortHash; } }
-        public int fullPathHash { get { return fullHash; } }
-        public float length { get { return stateLength; } }
-        public float normalizedTime { get { return stateLength > 0f ? time / stateLength : 0f; } }
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == shortHash || h == fullHash;
-        }
+        public int shortNameHash => shortHash;
+        public int fullPathHash => fullHash;
+        public float length => stateLength;
+        public float normalizedTime => stateLength > 0f ? time / stateLength : 0f;
+        public bool IsName(string name) => Animator.StringToHash(name) == shortHash || Animator.StringToHash(name) == fullHash;
     }
 
     /// <summary>
@@ -45,7 +41,7 @@ namespace UnityEngine
         List<Trigger> triggerStates = new List<Trigger>();
         List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
-        [NonSerialized] Dictionary<int, object> parameters = new Dictionary<int, object>();
+        [NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] List<int> setTriggers = new List<int>();
         [NonSerialized] State current, pending;
         [NonSerialized] float stateTime, pendingTime;
@@ -69,55 +65,32 @@ namespace UnityEngine
             states.Add(new State { name = name, hash = StringToHash(name), fullHash = StringToHash("Base Layer." + name), length = length, next = next });
         }
 
-        public void AddBehaviour(StateMachineBehaviour b) { behaviours.Add(b); }
+        public void AddBehaviour(StateMachineBehaviour b) => behaviours.Add(b);
 
         /// <summary>SetTrigger(trigger) enters the state from any state.</summary>
-        public void AddTrigger(string trigger, string state) { triggerStates.Add(new Trigger { hash = StringToHash(trigger), state = state }); }
+        public void AddTrigger(string trigger, string state) => triggerStates.Add(new Trigger { hash = StringToHash(trigger), state = state });
 
-        // ---- parameters ----
+        // ---- parameters (bools and floats are kept; only triggers move between states) ----
 
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { if (!setTriggers.Contains(id)) setTriggers.Add(id); }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { setTriggers.Remove(id); }
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { parameters[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && v is bool && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { parameters[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) && v is float ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { parameters[id] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is int ? (int)v : 0; }
+        public void SetTrigger(string name) { int id = StringToHash(name); if (!setTriggers.Contains(id)) setTriggers.Add(id); }
+        public void ResetTrigger(string name) => setTriggers.Remove(StringToHash(name));
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => parameters[name] = value;
 
-        // ---- states ----
-
+        /// <summary>Enters the state at the next update; the current state is not restarted unless normalizedTime is given.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            Play(StringToHash(stateName), layer, normalizedTime);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            State s = states.Find(x => x.hash == stateNameHash || x.fullHash == stateNameHash);
-            if (s == null)
-            {
-                Debug.LogWarning("Animator.GotoState: State could not be found");
-                return;
-            }
+            State s = states.Find(x => x.name == stateName);
             bool restart = !float.IsNegativeInfinity(normalizedTime);
-            if (!restart && s == current)
-            {
-                pending = null;
-                return;
-            }
-            pending = s;
-            pendingTime = restart ? normalizedTime * s.length : 0f;
+            if (s == null) Debug.LogWarning("Animator.GotoState: State could not be found");
+            else if (!restart && s == current) pending = null;
+            else { pending = s; pendingTime = restart ? normalizedTime * s.length : 0f; }
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(current); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(current);
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
@@ -126,16 +99,8 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        AnimatorStateInfo Info(State s)
-        {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            if (s == null) return info;
-            info.shortHash = s.hash;
-            info.fullHash = s.fullHash;
-            info.stateLength = s.length;
-            info.time = stateTime;
-            return info;
-        }
+        AnimatorStateInfo Info(State s) =>
+            s == null ? new AnimatorStateInfo() : new AnimatorStateInfo { shortHash = s.hash, fullHash = s.fullHash, stateLength = s.length, time = stateTime };
 
         /// <summary>One animator update: pending Play or trigger, then time (times speed), then timed moves to the next state.</summary>
         internal void Tick(float dt)
@@ -194,14 +159,7 @@ namespace UnityEngine
         /// <summary>Like the engine, an animator that is enabled again starts over from its default state.</summary>
         internal override void OnActivation(bool on) { if (on && enabledFlag) Rebind(); }
         internal override void OnEnabledChanged() { if (enabledFlag && go.activeInHierarchy) Rebind(); }
-
-        void Rebind()
-        {
-            current = pending = null;
-            stateTime = 0f;
-            setTriggers.Clear();
-            parameters.Clear();
-        }
+        void Rebind() { current = pending = null; stateTime = 0f; setTriggers.Clear(); parameters.Clear(); }
 
         /// <summary>Each animator gets its own copies of the behaviours, as in Unity.</summary>
         internal override void AfterClone(Dictionary<Object, Object> map)
@@ -222,10 +180,10 @@ namespace UnityEngine
     {
         [NonSerialized] string playing;
 
-        public bool isPlaying { get { return playing != null; } }
+        public bool isPlaying => playing != null;
         public bool Play(string animation) { playing = animation; return true; }
-        public bool IsPlaying(string name) { return playing == name; }
-        public void Stop() { playing = null; }
+        public bool IsPlaying(string name) => playing == name;
+        public void Stop() => playing = null;
     }
 
     /// <summary>Plays until stopped; duration is a plain field the scene may set.</summary>
@@ -234,21 +192,9 @@ namespace UnityEngine
         public float duration = 1f;
         [NonSerialized] bool playing;
 
-        public bool isPlaying { get { return playing; } }
-
-        public void Play(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren)) p.playing = true;
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren)) p.playing = false;
-        }
-
-        ParticleSystem[] Systems(bool withChildren)
-        {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        }
+        public bool isPlaying => playing;
+        public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = true; }
+        public void Stop(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = false; }
+        ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         /// <summary>Scaled game time; the fixed-step time inside FixedUpdate and physics callbacks.</summary>
         public static float time => (float)EngineLoop.Now;
-        public static float timeScale { get; set; } = 1f;
-        public static float unscaledDeltaTime => EngineLoop.unscaledDelta;
         public static int frameCount => EngineLoop.frameCount;
     }
 
@@ -57,7 +55,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName);
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(c => c.owner == this && c.routine == routine);
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(c => c.owner == this);
 
         /// <summary>Calls the method after time seconds of game time. As in Unity it still fires when the object is inactive; destroying it cancels.</summary>
@@ -126,7 +123,7 @@ namespace UnityEngine
         public static float FrameTime { get; set; } = 1f / 30f;
 
         internal static double time, fixedTime;
-        internal static float frameDelta, unscaledDelta;
+        internal static float frameDelta;
         internal static int frameCount;
         internal static bool inFrame, inFixed;
         internal static string pendingScene;
@@ -151,8 +148,7 @@ namespace UnityEngine
             try
             {
                 frameCount++;
-                unscaledDelta = FrameTime;
-                frameDelta = FrameTime * Time.timeScale;
+                frameDelta = FrameTime;
                 time += frameDelta;
                 RunStarts();
                 double step = Time.fixedDeltaTime;
@@ -192,19 +188,15 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.transform.parentTransform == null) DestroyNow(go);
+                if (go.transform.parentTransform is null) DestroyNow(go);
             objects.Clear(); scripts.Clear(); colliders.Clear(); animators.Clear(); cameras.Clear();
             pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); PhysicsWorld.pairs.Clear();
             time = fixedTime = 0;
-            frameDelta = unscaledDelta = 0f;
+            frameDelta = 0f;
             frameCount = 0;
-            Time.timeScale = 1f;
             pendingScene = null;
             SceneManager.activeScene = "";
-            Input.EndFrame();
-            Input.PressKey(KeyCode.None);
-            Input.BeginFrame();
-            Input.EndFrame();
+            Input.Clear();
             Debug.TakeLog();
         }
 
@@ -227,7 +219,7 @@ namespace UnityEngine
                 if (on && !go.activeInHierarchy) return;
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (on) ActivateComponent(c);
-                else if (mb == null) c.OnActivation(false);
+                else if (mb is null) c.OnActivation(false);
                 else
                 {
                     StopCoroutines(co => co.owner == mb);
@@ -241,7 +233,7 @@ namespace UnityEngine
         internal static void ActivateComponent(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null) { c.OnActivation(true); return; }
+            if (mb is null) { c.OnActivation(true); return; }
             if (!mb.awoken)
             {
                 mb.awoken = true;
@@ -304,8 +296,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.destroyed && go.activeInHierarchy)
+                if (c is MonoBehaviour mb && !mb.destroyed && go.activeInHierarchy)
                     Call(mb, enter ? Magic.Of(mb.GetType()).OnTriggerEnter : Magic.Of(mb.GetType()).OnTriggerExit, other);
             }
         }
@@ -397,19 +388,18 @@ namespace UnityEngine
             if ((object)obj == null || obj.destroyed) return;
             GameObject go = obj as GameObject;
             Component c = obj as Component;
-            if (go != null)
+            if (go is object)
             {
                 if (go.activeInHierarchy) SetHierarchyActive(go, false);
                 ForTree(go, x => { foreach (Component k in x.components.ToArray()) SendDestroy(k); });
                 ForTree(go, x => { x.destroyed = true; foreach (Component k in x.components) Forget(k); });
-                if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
+                if (go.transform.parentTransform is object) go.transform.parentTransform.children.Remove(go.transform);
                 go.transform.parentTransform = null;
             }
             else if (c is Transform) Debug.LogError("Destroying the transform component is not permitted.");
-            else if (c != null)
+            else if (c is object)
             {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && mb.enableCalled) DisableScript(mb);
+                if (c is MonoBehaviour mb && mb.enableCalled) DisableScript(mb);
                 SendDestroy(c);
                 Forget(c);
                 c.go.components.Remove(c);
@@ -425,15 +415,13 @@ namespace UnityEngine
 
         static void SendDestroy(Component c)
         {
-            MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null && mb.awoken && !mb.destroyed) Call(mb, Magic.Of(mb.GetType()).OnDestroy);
+            if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, Magic.Of(mb.GetType()).OnDestroy);
         }
 
         static void Forget(Component c)
         {
             c.destroyed = true;
-            MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null) return;
+            if (!(c is MonoBehaviour mb)) return;
             StopCoroutines(co => co.owner == mb);
             invokes.RemoveAll(i => i.owner == mb);
         }

@@ -26,7 +26,7 @@ namespace UnityEngine
             }
         }
 
-        float PixelsPerUnit { get { return ScreenHeight / (2f * orthographicSize); } }
+        float PixelsPerUnit => ScreenHeight / (2f * orthographicSize);
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -46,41 +46,18 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        internal Material() { name = "Default-Material (Instance)"; }
 
-        internal Material() { name = "Default-Material"; }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            floats = new Dictionary<string, float>(source.floats);
-        }
-
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public Material sharedMaterial;
         [NonSerialized] Material own;
-
-        /// <summary>Reading it gives this renderer its own copy of the shared material, as in Unity.</summary>
-        public Material material
-        {
-            get
-            {
-                if (own == null)
-                {
-                    own = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
-                    own.name += " (Instance)";
-                }
-                return own;
-            }
-            set { own = value; sharedMaterial = value; }
-        }
+        /// <summary>This renderer's own material (made on first use), as in Unity.</summary>
+        public Material material { get => own ?? (own = new Material()); set => own = value; }
     }
 
     public class SkinnedMeshRenderer : Renderer { }
@@ -98,9 +75,9 @@ namespace UnityEngine
         public float volume = 1f;
         [NonSerialized] bool playing;
 
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = clip != null; }
-        public void Stop() { playing = false; }
+        public bool isPlaying => playing;
+        public void Play() => playing = clip != null;
+        public void Stop() => playing = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
@@ -109,8 +86,7 @@ namespace UnityEngine
         readonly string content;
         public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
-        public string text { get { return content; } }
-        public override string ToString() { return content; }
+        public string text => content;
     }
 
     /// <summary>Collects what is logged (nothing goes to the console); TakeLog hands it over.</summary>
@@ -118,10 +94,10 @@ namespace UnityEngine
     {
         static readonly List<string> lines = new List<string>();
 
-        public static void Log(object message) { lines.Add(Text(message)); }
-        public static void LogWarning(object message) { lines.Add("Warning: " + Text(message)); }
-        public static void LogError(object message) { lines.Add("Error: " + Text(message)); }
-        public static void LogException(Exception exception) { lines.Add("Exception: " + exception); }
+        public static void Log(object message) => lines.Add(Text(message));
+        public static void LogWarning(object message) => lines.Add("Warning: " + Text(message));
+        public static void LogError(object message) => lines.Add("Error: " + Text(message));
+        public static void LogException(Exception exception) => lines.Add("Exception: " + exception);
 
         /// <summary>Stand-in only: the lines logged since the last call.</summary>
         public static List<string> TakeLog()
@@ -131,22 +107,21 @@ namespace UnityEngine
             return taken;
         }
 
-        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+        static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Home = 278, Menu = 319 }
+    public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
         /// <summary>Stand-in only: GetKeyDown(key) is true during the next frame's Update (to the frame's end).</summary>
-        public static void PressKey(KeyCode key) { pressed.Add(key); }
-
+        public static void PressKey(KeyCode key) => pressed.Add(key);
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
-        internal static void EndFrame() { down.Clear(); }
+        internal static void EndFrame() => down.Clear();
         internal static void Clear() { pressed.Clear(); down.Clear(); }
     }
 
@@ -159,26 +134,15 @@ namespace UnityEngine
         /// <summary>Stand-in only.</summary>
         public static string FilePath { get; set; } = "PlayerPrefs.prefs";
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int v;
-            return int.TryParse(Raw(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float v;
-            return float.TryParse(Raw(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "") { return Raw(key) ?? defaultValue; }
-
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { return Raw(key) != null; }
-        public static void DeleteKey(string key) { Load(); values.Remove(key); Save(); }
-        public static void DeleteAll() { Load(); values.Clear(); Save(); }
+        public static int GetInt(string key, int defaultValue = 0) =>
+            int.TryParse(Raw(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) =>
+            float.TryParse(Raw(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Raw(key) ?? defaultValue;
+        public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
+        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
+        public static void SetString(string key, string value) => Set(key, value ?? "");
+        public static bool HasKey(string key) => Raw(key) != null;
 
         public static void Save()
         {
@@ -193,12 +157,7 @@ namespace UnityEngine
 
         static void Set(string key, string value) { Load(); values[key] = value; Save(); }
 
-        static string Raw(string key)
-        {
-            Load();
-            string v;
-            return values.TryGetValue(key, out v) ? v : null;
-        }
+        static string Raw(string key) { Load(); return values.TryGetValue(key, out string v) ? v : null; }
 
         static void Load()
         {
@@ -258,48 +217,9 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    // Inspector attributes: markers only (SerializeField also tells Instantiate what to copy).
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public readonly Type type;
-        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute
-    {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => base.Equals(other);
         public override int GetHashCode() => id;
@@ -55,12 +53,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
     }
 
     public sealed class GameObject : Object
@@ -87,7 +83,7 @@ namespace UnityEngine
         public Transform transform => ownTransform;
         public GameObject gameObject => this;
         public bool activeSelf => activeFlag;
-        public bool activeInHierarchy => !destroyed && activeFlag && (ownTransform.parentTransform == null || ownTransform.parentTransform.go.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && activeFlag && (ownTransform.parentTransform is null || ownTransform.parentTransform.go.activeInHierarchy);
 
         /// <summary>OnEnable/OnDisable reach every script whose activeInHierarchy changes; the first activation runs Awake.</summary>
         public void SetActive(bool value)
@@ -122,8 +118,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: cannot add a component of type " + type);
                 return null;
             }
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (req.type != null && GetComponent(req.type) == null) AddComponent(req.type);
             Component c = Attach(type);
             if (activeInHierarchy) EngineLoop.ActivateComponent(c);
             return c;
@@ -171,7 +165,7 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public override string name { get => go is null ? base.name : go.name; set { if (go is null) base.name = value; else go.name = value; } }
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.CompareTag(t);
 
@@ -194,10 +188,8 @@ namespace UnityEngine
         public bool enabled
         {
             get => enabledFlag;
-            set { if (enabledFlag == value) return; enabledFlag = value; if (go != null && !destroyed) OnEnabledChanged(); }
+            set { if (enabledFlag == value) return; enabledFlag = value; if (go is object && !destroyed) OnEnabledChanged(); }
         }
-
-        public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
 
         internal virtual void OnEnabledChanged() { }
     }
@@ -208,12 +200,12 @@ namespace UnityEngine
         static readonly Assembly coreLib = typeof(object).Assembly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if ((object)original == null || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null) return CloneAsset(original);
+            if (srcRoot is null) throw new ArgumentException("Instantiate: only GameObjects and their components can be cloned here.");
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(srcRoot, map);
@@ -221,28 +213,14 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 Component src = pair.Key as Component;
-                if (src == null || src is Transform) continue;
+                if (src is null || src is Transform) continue;
                 CopyComponent(src, (Component)pair.Value, map);
             }
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Value is Component && !(pair.Value is Transform)) ((Component)pair.Value).AfterClone(map);
 
-            Transform t = root.transform, s = srcRoot.transform;
-            if (parent != null)
-            {
-                t.parentTransform = parent;
-                parent.children.Add(t);
-            }
-            if (placed)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            else if (parent == null)
-            {
-                t.position = s.position;
-                t.rotation = s.rotation;
-            }
+            root.transform.position = placed ? position : srcRoot.transform.position;
+            root.transform.rotation = placed ? rotation : srcRoot.transform.rotation;
             if (root.activeInHierarchy) EngineLoop.SetHierarchyActive(root, true);
             return map[original];
         }
@@ -271,18 +249,10 @@ namespace UnityEngine
         static void CopyComponent(Component src, Component dst, Dictionary<Object, Object> map)
         {
             Behaviour sb = src as Behaviour;
-            if (sb != null) ((Behaviour)dst).enabledFlag = sb.enabledFlag;
+            if (sb is object) ((Behaviour)dst).enabledFlag = sb.enabledFlag;
             bool script = src is MonoBehaviour;
-            Type stop = script ? typeof(MonoBehaviour) : (sb != null ? typeof(Behaviour) : typeof(Component));
+            Type stop = script ? typeof(MonoBehaviour) : (sb is object ? typeof(Behaviour) : typeof(Component));
             CopyFields(src, dst, src.GetType(), stop, !script, map, 0);
-        }
-
-        static Object CloneAsset(Object original)
-        {
-            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, original.GetType(), typeof(Object), false, null, 0);
-            copy.name = original.name + "(Clone)";
-            return copy;
         }
 
         /// <summary>Scripts: public and [SerializeField] fields of serializable types. Engine parts: every field not [NonSerialized].</summary>

@@ -12,17 +12,14 @@ namespace UnityEngine
         bool enabledFlag = true;
         public bool isTrigger;
 
-        public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-
+        public bool enabled { get => enabledFlag; set => enabledFlag = value; }
         /// <summary>World axis-aligned box around the collider.</summary>
-        public Bounds bounds { get { return GetBounds(); } }
-
-        internal virtual Bounds GetBounds() { return new Bounds(transform.position, Vector3.zero); }
+        public Bounds bounds => GetBounds();
+        internal virtual Bounds GetBounds() => new Bounds(transform.position, Vector3.zero);
 
         /// <summary>True for a sphere, with its world centre and radius.</summary>
         internal virtual bool Sphere(out Vector3 c, out float r) { c = Vector3.zero; r = 0f; return false; }
 
-        internal static float MaxAbs(Vector3 v) { return Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z))); }
     }
 
     public class BoxCollider : Collider
@@ -52,17 +49,12 @@ namespace UnityEngine
         internal override bool Sphere(out Vector3 c, out float r)
         {
             c = transform.TransformPoint(center);
-            r = Math.Abs(radius) * MaxAbs(transform.lossyScale);
+            Vector3 s = transform.lossyScale;
+            r = Math.Abs(radius) * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             return true;
         }
 
-        internal override Bounds GetBounds()
-        {
-            Vector3 c;
-            float r;
-            Sphere(out c, out r);
-            return new Bounds(c, Vector3.one * (2f * r));
-        }
+        internal override Bounds GetBounds() { Sphere(out Vector3 c, out float r); return new Bounds(c, Vector3.one * (2f * r)); }
     }
 
     /// <summary>An upright box (radius wide, height tall) that Move slides along solid colliders.</summary>
@@ -71,15 +63,14 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        const float StepOffset = 0.3f, Skin = 0.01f;
+        const float StepOffset = 0.3f;
 
         [NonSerialized] bool grounded;
         [NonSerialized] Vector3 lastVelocity;
-        [NonSerialized] CollisionFlags lastFlags;
-
-        public bool isGrounded { get { return grounded; } }
-        public Vector3 velocity { get { return lastVelocity; } }
-        public CollisionFlags collisionFlags { get { return lastFlags; } }
+        /// <summary>The last Move was stopped from below.</summary>
+        public bool isGrounded => grounded;
+        /// <summary>Displacement of the last Move divided by Time.deltaTime.</summary>
+        public Vector3 velocity => lastVelocity;
 
         internal override Bounds GetBounds()
         {
@@ -116,10 +107,9 @@ namespace UnityEngine
 
             Vector3 moved = mn - start;
             transform.position += moved;
-            grounded = (flags & CollisionFlags.Below) != 0 || (motion.y <= 0f && Touching(solids, mn, mx));
+            grounded = (flags & CollisionFlags.Below) != 0;
             float dt = Time.deltaTime;
             lastVelocity = dt > 0f ? moved / dt : Vector3.zero;
-            lastFlags = flags;
             return flags;
         }
 
@@ -172,13 +162,6 @@ namespace UnityEngine
             mn = umn;
             mx = umx;
             return !hit;
-        }
-
-        static bool Touching(List<Bounds> solids, Vector3 mn, Vector3 mx)
-        {
-            foreach (Bounds s in solids)
-                if (Across(1, mn, mx, s) && Math.Abs(s.max.y - mn.y) <= Skin) return true;
-            return false;
         }
     }
 

@@ -36,7 +36,7 @@ namespace UnityEngine.SceneManagement
         internal static void LoadNow(string sceneName)
         {
             foreach (GameObject go in EngineLoop.objects.ToArray())
-                if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroy) EngineLoop.DestroyNow(go);
+                if (!go.destroyed && go.transform.parentTransform is null && !go.dontDestroy) EngineLoop.DestroyNow(go);
             EngineLoop.Compact();
             activeScene = sceneName;
             scenes[sceneName]();

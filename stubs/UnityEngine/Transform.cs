@@ -18,55 +18,38 @@ namespace UnityEngine
 
         internal void SetLocal(Vector3 p, Quaternion r, Vector3 s) { localPos = p; localRot = r; localScl = s; }
 
-        public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalized(value); } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+        public Vector3 localPosition { get => localPos; set => localPos = value; }
+        public Quaternion localRotation { get => localRot; set => localRot = Quaternion.Normalized(value); }
+        public Vector3 localScale { get => localScl; set => localScl = value; }
+        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
-            set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get => parentTransform is null ? localPos : parentTransform.TransformPoint(localPos);
+            set => localPos = parentTransform is null ? value : parentTransform.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set
-            {
-                Quaternion r = Quaternion.Normalized(value);
-                localRot = parentTransform == null ? r : Quaternion.Normalized(Quaternion.Inverse(parentTransform.rotation) * r);
-            }
+            get => parentTransform is null ? localRot : parentTransform.rotation * localRot;
+            set => localRot = Quaternion.Normalized(parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * Quaternion.Normalized(value));
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
         /// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform != null) t = t.parentTransform;
-                return t;
-            }
-        }
-
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
+        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform root => parentTransform is null ? this : parentTransform.root;
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            if (!p) p = null;   // a destroyed parent counts as none
             if ((object)p == (object)parentTransform) return;
-            if (p != null && (p == this || p.IsChildOf(this)))
+            if (p is object && p.IsChildOf(this))
             {
                 Debug.LogError("SetParent: a transform cannot become a child of itself or of its children.");
                 return;
@@ -75,15 +58,15 @@ namespace UnityEngine
             bool oldRootKept = root.go.dontDestroy;
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
-            if (parentTransform != null) parentTransform.children.Remove(this);
+            if (parentTransform is object) parentTransform.children.Remove(this);
             parentTransform = p;
-            if (p != null) p.children.Add(this);
+            if (p is object) p.children.Add(this);
             else go.dontDestroy = oldRootKept;
             if (worldPositionStays)
             {
                 position = wp;
                 rotation = wr;
-                if (p != null)
+                if (p is object)
                 {
                     Vector3 ps = p.lossyScale;
                     localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
@@ -96,7 +79,7 @@ namespace UnityEngine
 
         public bool IsChildOf(Transform p)
         {
-            for (Transform t = this; t != null; t = t.parentTransform)
+            for (Transform t = this; t is object; t = t.parentTransform)
                 if ((object)t == (object)p) return true;
             return false;
         }
@@ -116,28 +99,23 @@ namespace UnityEngine
             return t;
         }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
-        }
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : rotation * translation;
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = localPos + localRot * Vector3.Scale(localScl, p);
-            return parentTransform == null ? v : parentTransform.TransformPoint(v);
+            return parentTransform is null ? v : parentTransform.TransformPoint(v);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+            Vector3 v = parentTransform is null ? p : parentTransform.InverseTransformPoint(p);
             v = Quaternion.Inverse(localRot) * (v - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
 
-        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+        static float Div(float a, float b) => b == 0f ? 0f : a / b;
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }
