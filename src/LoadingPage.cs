@@ -10,15 +10,7 @@ public class LoadingPage : MonoSingletonBase<LoadingPage> {
 
     private SceneType loadingScene;
 
-    // The one kept across scenes; a copy placed in a reloaded scene removes itself.
-    private static LoadingPage kept;
-
     void Awake() {
-        if (kept != null && kept != this) {
-            Destroy(this);
-            return;
-        }
-        kept = this;
         DontDestroyOnLoad(gameObject);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using DG.Tweening;
 
 /// <summary>
@@ -48,41 +47,15 @@ public class MonsterSpace : MonoBehaviour
         spaceSection.ReSortItem();
 
         StopPlayerMoveState(player);
-        // The first road comes out on the section's next step; until then its start is taken
-        // as this transform's position.
+        // 第一段路从本节点起点开始
         player.transform.position = transform.position + startDelta;
         player.EnterMonsterSpace();
         player.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         player.PlayBiggerParticle();
         CameraFollow.instace.AdjustCameraPos();
-        StopCoroutine("IEPlacePlayerOnStart");
-        StartCoroutine("IEPlacePlayerOnStart");
 
         GamePlayerUIControllor.Instance.SetMonsterSpaceUI(true);
         GamePlayerUIControllor.Instance.PlayerMonsterSpaceStartTips();
-    }
-
-    // Puts the player above the first road once it is out, if it does not start where assumed.
-    IEnumerator IEPlacePlayerOnStart()
-    {
-        Section section = spaceSection;
-        float waitTime = 0;
-        while (section != null && section.startPosition == null && waitTime < 1f)
-        {
-            waitTime += Time.deltaTime;
-            yield return null;
-        }
-        if (section == null || section != spaceSection || section.startPosition == null)
-        {
-            yield break;
-        }
-        Vector3 startPos = section.startPosition.position + startDelta;
-        Transform player = PlayerController.Instance.transform;
-        if (Mathf.Abs(player.position.x - startPos.x) > 1f || player.position.y < startPos.y - startDelta.y)
-        {
-            player.position = startPos;
-            PlayerController.Instance.moveDelta.y = 0;
-        }
     }
 
     public void ExitSpace()
@@ -94,7 +67,6 @@ public class MonsterSpace : MonoBehaviour
         }
         gameData.isMonsterSpace = false;
         gameData.curScore += gameData.monsterSpcaceScore;
-        StopCoroutine("IEPlacePlayerOnStart");
         if (spaceSection != null)
         {
             spaceSection.Recycle();
@@ -113,34 +85,9 @@ public class MonsterSpace : MonoBehaviour
         CameraFollow.instace.AdjustCameraPos();
     }
 
-    // Ends an arc, path, sling, strop or hang so the player runs under his own control again.
+    // Ends the exit prop's arc so the player runs under his own control again.
     void StopPlayerMoveState(PlayerController player)
     {
-        if (player.isHanging)
-        {
-            player.HangExit();
-            player.isHanging = false;
-        }
-        player.isBounce = false;
-        player.isBounceDownToRoad = true;
-        player.animatorManager.IsBounce = false;
-        player.animatorManager.IsClimb = false;
-        if (player.isStrop)
-        {
-            player.StopStrop();
-        }
-        if (player.isGoingPath)
-        {
-            player.StopGoPath();
-        }
-        if (player.isSling)
-        {
-            player.LeaveSling();
-        }
-        if (!player.isEndSling)
-        {
-            player.StopSling();
-        }
         player.transform.DOKill();
         player.isGotoTarget = false;
         player.isGotoTargetEnd = true;

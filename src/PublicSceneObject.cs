@@ -8,20 +8,12 @@ public class PublicSceneObject : MonoSingletonBase<PublicSceneObject> {
 
     public bool IsReceiveAndroidBackKeyEvent;
 
-    // The one kept across scenes; a copy placed in a reloaded scene removes itself.
-    private static PublicSceneObject kept;
-
     void Awake() {
-        if (kept != null && kept != this) {
-            Destroy(this);
-            return;
-        }
-        kept = this;
         DontDestroyOnLoad(gameObject);
     }
 
     void Update() {
-        if (kept != this || !IsReceiveAndroidBackKeyEvent || !Input.GetKeyDown(KeyCode.Escape)) {
+        if (!IsReceiveAndroidBackKeyEvent || !Input.GetKeyDown(KeyCode.Escape)) {
             return;
         }
         if (GameUIManager.Instance != null) {
