@@ -10,7 +10,8 @@ public class LoadingPage : MonoSingletonBase<LoadingPage> {
 
     private SceneType loadingScene;
 
-    void Awake() {
+    protected override void Awake() {
+        base.Awake();
         DontDestroyOnLoad(gameObject);
     }
 

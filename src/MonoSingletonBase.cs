@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// MonoBehaviour singleton: Instance is the live one, else one found in the scene, else a new
-/// GameObject with the component. A destroyed instance compares equal to null, so a reloaded
-/// scene gets its own.
+/// MonoBehaviour singleton: Instance is the one that woke last, else one found in the scene, else a
+/// new GameObject with the component. A destroyed instance compares equal to null, and the one of a
+/// reloaded scene takes over from any left behind.
 /// </summary>
 public class MonoSingletonBase<T> : MonoBehaviour where T : MonoSingletonBase<T>
 {
@@ -24,6 +24,11 @@ public class MonoSingletonBase<T> : MonoBehaviour where T : MonoSingletonBase<T>
             }
             return instance;
         }
+    }
+
+    protected virtual void Awake()
+    {
+        instance = this as T;
     }
 
     public virtual void Init()

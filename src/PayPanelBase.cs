@@ -113,9 +113,7 @@ public class PayPanelBase : UIBoxBase {
     }
 
     void ShowCancelButton(bool show) {
-        if (goCancelButton != null) {
-            goCancelButton.SetActive(show);
-        }
+        goCancelButton.SetActive(show);
     }
 
     bool IsFree(PayType type) {

@@ -8,7 +8,8 @@ public class PublicSceneObject : MonoSingletonBase<PublicSceneObject> {
 
     public bool IsReceiveAndroidBackKeyEvent;
 
-    void Awake() {
+    protected override void Awake() {
+        base.Awake();
         DontDestroyOnLoad(gameObject);
     }
 

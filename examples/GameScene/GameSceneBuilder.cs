@@ -196,6 +196,7 @@ namespace GameSceneExample
             box.buyButtonArea = buy.GetComponent<BoxCollider>();
             box.buyButtonText = Text(buy, "Text");
             box.closeButton = Button(box.panel, "CloseButton", new Vector3(200f, 120f, 0f), "CloseBt").GetComponent<tk2dSprite>();
+            box.goCancelButton = Button(box.panel, "CancelButton", new Vector3(-120f, -60f, 0f), "CancelBt");
         }
 
         /// <summary>The HUD (GamePlayerUIControllor with every field). It starts hidden; GameUIManager

@@ -1,0 +1,244 @@
+using System.Linq;
+using GameAchievementSystem;
+using PathologicalGames;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The scene pieces in a running game: pickups, monsters, obstacles, shields, falls,
+    /// monster space, sections, road triggers, bullets, animation callbacks, the prefab collection.
+    /// Level 2 positions (player x) come from its LevelData/SectionData/RoadGroupData/ItemGroupData.</summary>
+    public class SceneTests
+    {
+        static PlayerController Player { get { return PlayerController.Instance; } }
+        static GameData Data { get { return GameData.Instance; } }
+
+        /// <summary>Puts an item from ItemsPool ahead of the player as a Section does: spawn, the
+        /// layout's id, Init.</summary>
+        static T Spawn<T>(string prefab, float ahead, float y, string id = "") where T : ItemBase
+        {
+            Transform item = PoolManager.Pools["ItemsPool"].Spawn(prefab);
+            item.position = new Vector3(Player.transform.position.x + ahead, y, 0f);
+            ItemOtherInfo.Instance.SetOtherInfoOfTrans(item, id);
+            T script = item.GetComponent<T>();
+            script.Init();
+            return script;
+        }
+
+        static bool Active(string poolName, string name)
+        {
+            return PoolManager.Pools[poolName].transform.Cast<Transform>()
+                .Any(t => t.gameObject.activeInHierarchy && t.name.StartsWith(name));
+        }
+
+        static void Attack()
+        {
+            Player.BtnDownAttack();
+            EngineLoop.Step();
+        }
+
+        [Fact]
+        public void PickupAddsScoreWithBonusAndCoinsWithMultiplier()
+        {
+            // Model 301: score bonus 0.1; the forever double coin makes coins count twice.
+            TestGame.Start(TestGame.Level2 + "\nSelectedModel=301\nForeverDoubleCoin=1");
+            TestGame.RunTo(50f);
+            CoinProp coin = Spawn<CoinProp>("LargeCoinProp", 8f, 1.5f);      // 10 coins
+            ScoreProp star = Spawn<ScoreProp>("LargeStarScoreProp", 12f, 1.5f); // 200 score
+
+            TestGame.RunUntil(() => !star.gameObject.activeSelf, 2f);
+
+            Assert.False(coin.gameObject.activeSelf);
+            Assert.Equal(20, Data.curCoin);
+            Assert.Equal(220f, Data.curScore, 3);
+        }
+
+        [Fact]
+        public void AttackKillsMonsterForScoreMpCountAndCoinDrop()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            MonsterObs monster = Spawn<MonsterObs>("BaertanMonster", 14f, 1f, "3");
+            TestGame.RunUntil(() => MonsterCheck.Instance.monsterList.Contains(monster), 2f);
+            float mp = Data.curMp;
+
+            Attack();
+
+            Assert.Equal(1, Data.baertanKillCount);
+            Assert.Equal(1, Data.curKillMonsterNum);
+            Assert.Equal(100f, Data.curScore);     // model 101's kill score, a normal kill
+            Assert.Equal(mp + 10, Data.curMp);     // MonsterData row 3
+            Assert.Equal(10, Data.curCoin);        // Level 2 drops coin=10 for a small monster
+            Assert.True(Active("DropItemPool", "coin"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Achievement_" + AchievementType.Kill_Baertan));
+            TestGame.RunUntil(() => !monster.gameObject.activeSelf, 2f);
+        }
+
+        [Fact]
+        public void ToughMonsterIsKnockedBackUntilTheThirdHit()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            MonsterObs monster = Spawn<MonsterObs>("ToughMonster", 14f, 1f, "7");
+            for (int hit = 1; hit <= 2; hit++)
+            {
+                TestGame.RunUntil(() => MonsterCheck.Instance.monsterList.Contains(monster), 3f);
+                float x = monster.transform.position.x;
+                Attack();
+                Assert.True(monster.isActive);
+                TestGame.RunUntil(() => monster.transform.position.x >= x + 14.9f, 1f);
+            }
+            TestGame.RunUntil(() => MonsterCheck.Instance.monsterList.Contains(monster), 3f);
+            Attack();
+            Assert.False(monster.isActive);
+            Assert.Equal(1, Data.curKillMonsterNum);
+        }
+
+        [Fact]
+        public void ObstacleHurtsAndTheOneTimeShieldAbsorbsTheNext()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            float hp = Data.curHp;
+            Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
+            TestGame.RunUntil(() => Data.curHp < hp, 2f);
+            Assert.Equal(hp - 20, Data.curHp); // MonsterData row 1
+
+            Spawn<ShieldProp>("ShieldProp", 6f, 1.5f);
+            TestGame.RunUntil(() => Player.isOneceShield, 2f);
+            hp = Data.curHp;
+            CutterObs cutter = Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
+            TestGame.RunUntil(() => !cutter.isActive, 2f);
+
+            Assert.Equal(hp, Data.curHp);
+            Assert.False(Player.isOneceShield);
+        }
+
+        [Fact]
+        public void RandomBoxHurtReductionCutsDamage()
+        {
+            // RandomBoxData row 1: 20 % less damage, so the cutter's 20 hurts 16.
+            TestGame.Start(TestGame.WuJin + "\nRandomBoxSkill=1");
+            TestGame.RunTo(50f);
+            float hp = Data.curHp;
+            Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
+            TestGame.RunUntil(() => Data.curHp < hp, 2f);
+            Assert.Equal(hp - 16, Data.curHp);
+        }
+
+        [Fact]
+        public void FallIsCarriedBackToTheSafePointAheadForHundredHp()
+        {
+            // Level 2's gap is x 380..386; the next road (386..426) has its safe point at 406.
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunUntil(() => Player.isOutOfRoad, 40f);
+            float hp = Data.curHp;
+
+            TestGame.RunUntil(() => !Player.isRebroningGoToRoad, 10f);
+
+            Assert.Equal(hp - 100, Data.curHp);
+            Assert.InRange(Player.transform.position.x, 406f, 409f);
+            Assert.InRange(Player.transform.position.y, -0.1f, 0.5f);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MonsterSpaceIsEnteredAndLeftThroughTheExitProp(bool byBiggerProp)
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            if (byBiggerProp) Spawn<BiggerProp>("BiggerProp", 8f, 1.5f);
+            else Data.curMp += Data.maxMp;
+            TestGame.RunUntil(() => Data.isMonsterSpace, 2f);
+            Assert.True(Player.transform.position.y > 400f); // MonsterSpace sits at y 500
+            Assert.Equal(0f, Data.curMp);
+            float score = Data.curScore;
+
+            TestGame.RunUntil(() => !Data.isMonsterSpace, 30f);
+
+            // Section 900: ten monsters at model 101's 100 each, added when leaving.
+            Assert.Equal(1000, Data.monsterSpcaceScore);
+            Assert.Equal(score + 1000, Data.curScore);
+            Assert.InRange(Player.transform.position.y, -1f, 3f);
+            Assert.InRange(Player.transform.position.x, 55f, 70f);
+        }
+
+        [Fact]
+        public void SectionsAreChainedAheadAndRecycledBehind()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(300f);
+            Assert.Equal(new[] { "Section:201", "Section:202", "Section:203" }, SectionNames());
+
+            TestGame.RunTo(530f);
+            Assert.Equal(new[] { "Section:202", "Section:203", "Section:204" }, SectionNames());
+            float[] roads = Object.FindObjectsOfType<RoadBase>().Select(r => r.transform.position.x).ToArray();
+            Assert.True(roads.Min() >= 530f - 240f, "a road far behind is still out");
+            Assert.True(roads.Max() >= 530f + 300f, "no road spawned ahead");
+        }
+
+        static string[] SectionNames()
+        {
+            return CreateSectionManage.Instance.transform.Cast<Transform>().Select(t => t.name).ToArray();
+        }
+
+        [Fact]
+        public void RoadTriggerPointPlaysItsClipAndEffect()
+        {
+            // RoadTrigger road at x 426..466, its point in the middle.
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(440f);
+            ToBattleSpaceTriggerPoint point = Object.FindObjectOfType<ToBattleSpaceTriggerPoint>();
+            Assert.False(point.GetComponent<Animation>().isPlaying);
+
+            TestGame.RunTo(448f);
+
+            Assert.True(point.GetComponent<Animation>().IsPlaying("trigger"));
+            Assert.True(Active("ItemEffectsPool", "E_P_danchuang_0029"));
+        }
+
+        [Fact]
+        public void BulletFliesAndGoesBackToItsPool()
+        {
+            TestGame.Start(TestGame.Level2);
+            BulletManager.Instance.Shoot(new Vector3(10f, 3f, 0f), 20f);
+            Bullet bullet = PoolManager.Pools["CharactersPool"].GetComponentsInChildren<Bullet>().Single();
+
+            EngineLoop.Advance(1f);
+            Assert.InRange(bullet.transform.position.x, 29f, 31f);
+
+            EngineLoop.Advance(2.1f);
+            Assert.False(bullet.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AttackStateExitEndsTheAttack()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(20f);
+            Attack();
+            Assert.True(Player.isAttacking);
+            float start = Time.time;
+
+            TestGame.RunUntil(() => !Player.isAttacking, 1f);
+
+            Assert.True(Time.time - start >= 0.3f, "the attack ended before its state did");
+        }
+
+        [Fact]
+        public void PrefabsCollectionReturnsANewInstanceByName()
+        {
+            TestGame.Start(TestGame.Level2);
+            PrefabsCollection collection = Object.FindObjectOfType<PrefabsCollection>();
+
+            Transform cutter = collection.getItemTransformByName("CutterObs");
+
+            Assert.NotNull(cutter.GetComponent<CutterObs>());
+            Assert.DoesNotContain(collection.itemPrefabs, prefab => ReferenceEquals(prefab, cutter));
+            Assert.NotNull(collection.getRoadTransformByName("Road40").GetComponent<RoadBase>());
+            Assert.Null(collection.getItemTransformByName("NoSuchItem"));
+        }
+    }
+}
