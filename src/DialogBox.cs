@@ -12,26 +12,18 @@ public class DialogBox : MonoBehaviour {
 
     void Awake() {
         Instance = this;
-        if (panel != null) {
-            panel.SetActive(false);
-        }
+        panel.SetActive(false);
     }
 
     public void ShowDialog(string text, float seconds) {
         CancelInvoke("HideDialog");
-        if (panel != null) {
-            panel.SetActive(true);
-        }
-        if (dialogText != null) {
-            dialogText.text = text;
-        }
+        panel.SetActive(true);
+        dialogText.text = text;
         Debug.Log("Dialog: " + text.Replace("\n", " "));
         Invoke("HideDialog", seconds);
     }
 
     void HideDialog() {
-        if (panel != null) {
-            panel.SetActive(false);
-        }
+        panel.SetActive(false);
     }
 }

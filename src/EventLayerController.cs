@@ -8,7 +8,7 @@ public class EventLayerController : MonoBehaviour {
 
     public static EventLayerController Instance;
 
-    public EventLayer eventLayer = EventLayer.Normal;
+    private EventLayer eventLayer = EventLayer.Normal;
 
     void Awake() {
         Instance = this;

@@ -54,6 +54,95 @@ namespace Game.Tests
             Assert.Equal(220f, Data.curScore, 3);
         }
 
+        static CoinProp[] Absorbing()
+        {
+            return Object.FindObjectsOfType<CoinProp>().Where(c => c.gameObject.activeInHierarchy && c.isUseAbsorbing).ToArray();
+        }
+
+        [Fact]
+        public void ChangeWaveTurnsACutterAndAMonsterAheadIntoCoinsThatFlyIn()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            float hp = Data.curHp;
+            Spawn<ChangeProp>("ChangeToCoinProp", 6f, 1.5f);
+            CutterObs cutter = Spawn<CutterObs>("CutterObs", 20f, 1f, "1");
+            MonsterObs monster = Spawn<MonsterObs>("BaertanMonster", 26f, 1f, "3");
+
+            // The wave reaches the cutter first: it is now a MiddleCoinProp flying in from afar.
+            TestGame.RunUntil(() => !cutter.gameObject.activeSelf, 1f);
+            Assert.Single(Absorbing());
+            Assert.True(monster.gameObject.activeSelf);
+
+            TestGame.RunUntil(() => !monster.gameObject.activeSelf, 1f);
+            Assert.Equal(1, Data.baertanKillCount);  // counted, though never attacked
+            // Plus gold group 12's three middle coins, all flying to the player.
+            CoinProp[] coins = Absorbing();
+            Assert.Equal(4, coins.Length);
+            Assert.All(coins, c => Assert.Equal(CoinProp.CoinPropType.MiddleCoin, c.coinPropType));
+            int coin = Data.curCoin;
+            TestGame.RunUntil(() => coins.All(c => !c.gameObject.activeSelf), 1f);
+            Assert.Equal(coin + 4 * 3, Data.curCoin);
+            Assert.Equal(hp, Data.curHp);
+        }
+
+        [Fact]
+        public void MagnetPropPullsInCoinsOutOfReachForItsConfiguredTime()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            Spawn<MagnetProp>("MagnetProp", 6f, 1.5f, "2");
+            CoinProp high = Spawn<CoinProp>("LargeCoinProp", 20f, 8f);  // far above the player's head
+            TestGame.RunUntil(() => Player.isMagnet, 1f);
+            float start = Time.time;
+            int coin = Data.curCoin;
+
+            TestGame.RunUntil(() => high.isUseAbsorbing, 2f);
+            TestGame.RunUntil(() => !high.gameObject.activeSelf, 1f);
+            Assert.Equal(coin + 10, Data.curCoin);
+
+            TestGame.RunUntil(() => !Player.isMagnet, 10f);
+            Assert.InRange(Time.time - start, PropConfigData.Instance.GetTime(2) - 0.1f, PropConfigData.Instance.GetTime(2) + 0.1f);
+            Assert.Equal(3f, MagnetCheck.Instance.GetComponent<SphereCollider>().radius);
+        }
+
+        [Fact]
+        public void LetterPropInWuJinShowsAndCompletesTheFirstUnfinishedDailyMission()
+        {
+            var runner = TestGame.Start(TestGame.WuJin + "\nDailyMissionState=1,0,0,0,0");
+            TestGame.RunTo(50f);
+            Assert.Equal("10000", TestGame.Field(runner.Status(), "letters"));
+            LetterProp letter = Spawn<LetterProp>("LetterProp", 8f, 1.5f);
+            Assert.Contains(letter.transform.Cast<Transform>(), t => t.name.StartsWith("Letter_Shi"));
+
+            TestGame.RunUntil(() => !letter.gameObject.activeSelf, 2f);
+
+            Assert.Equal(new[] { 1, 1, 0, 0, 0 }, PlayerData.Instance.GetDailyMissionState());
+            Assert.Equal("11000", TestGame.Field(runner.Status(), "letters"));
+        }
+
+        [Fact]
+        public void BackgroundScrollsWhileRunningStopsWhenBlockedAndTriplesInFlight()
+        {
+            // Level 2's RoadWall: section 204 starts at 726, the road at 80, its wall at 10 more.
+            var runner = TestGame.Start(TestGame.Level2);
+            Transform strip = BackgroundControl.Instance.moveList.Last().transform;
+            System.Func<float> scroll = () => { float x = strip.localPosition.x; EngineLoop.Advance(0.5f); return x - strip.localPosition.x; };
+            TestGame.RunTo(50f);
+            float run = scroll();
+            Assert.True(run > 1f, "no scroll while running: " + run);
+
+            TestGame.RunTo(800f);
+            TestGame.RunUntil(() => Player.isStay, 2f);
+            Assert.Equal("blocked", TestGame.Field(runner.Status(), "state"));
+            Assert.InRange(Player.transform.position.x, 810f, 816f);
+            Assert.Equal(0f, scroll());
+
+            Spawn<FlyProp>("FlyProp", 1f, 1.5f, "1");
+            TestGame.RunUntil(() => Player.isFly, 1f);
+            Assert.InRange(scroll(), 3 * run - 0.1f, 3 * run + 0.1f);
+        }
+
         [Fact]
         public void AttackKillsMonsterForScoreMpCountAndCoinDrop()
         {

@@ -15,9 +15,13 @@ namespace Game.Tests
         public const string Level2 = "GameMode=Level\nSelectedLevel=2\nCurrentChallengeLevel=2\nNewPlayer=0";
         public const string WuJin = "GameMode=WuJin\nNewPlayer=0\nCurrentChallengeLevel=3";
 
+        static string path;
+
         public static Runner Start(string prefs = "")
         {
-            string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+            // A new file each time, so PlayerPrefs reads it afresh; the last test's file goes.
+            if (path != null) File.Delete(path);
+            path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
             File.WriteAllText(path, prefs);
             AutoGiftChecker.iEnterLevelSelectTimes = 0;
             Billing.TestAnswersPaid = false;
