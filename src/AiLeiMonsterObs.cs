@@ -63,6 +63,7 @@ public class AiLeiMonsterObs : MonsterObs
         cutterTran.parent = transform.parent;
         cutterTran.position = transform.position + new Vector3(-1f, 3f, 0f);
         FlyCutterObs flyCut = cutterTran.GetComponent<FlyCutterObs>();
+        flyCut.Init();
         flyCut.hurt = flyCutterHurt;
         flyCut.Launch();
     }

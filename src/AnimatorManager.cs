@@ -6,21 +6,15 @@ using UnityEngine;
 /// </summary>
 public class AnimatorManager : MonoBehaviour
 {
-    public Animator animator;
+    Animator animator;
 
     int attackIndex;
     //最近一次播放的攻击状态
     int curAttackHash;
 
-    bool isDead, isGround, isMoveForward, isBounce, isClimb, isSlide, isRoll, isStrop;
-
     public void Init()
     {
         animator = GetComponent<Animator>();
-        if (animator == null)
-        {
-            animator = GetComponentInChildren<Animator>();
-        }
         AnimatorStateCallBack[] callBacks = animator.GetBehaviours<AnimatorStateCallBack>();
         for (int i = 0; i < callBacks.Length; i++)
         {
@@ -136,50 +130,42 @@ public class AnimatorManager : MonoBehaviour
 
     public bool IsDead
     {
-        get { return isDead; }
-        set { isDead = value; animator.SetBool("IsDead", value); }
+        set { animator.SetBool("IsDead", value); }
     }
 
     public bool IsGround
     {
-        get { return isGround; }
-        set { isGround = value; animator.SetBool("IsGround", value); }
+        set { animator.SetBool("IsGround", value); }
     }
 
     public bool IsMoveForward
     {
-        get { return isMoveForward; }
-        set { isMoveForward = value; animator.SetBool("IsMoveForward", value); }
+        set { animator.SetBool("IsMoveForward", value); }
     }
 
     public bool IsBounce
     {
-        get { return isBounce; }
-        set { isBounce = value; animator.SetBool("IsBounce", value); }
+        set { animator.SetBool("IsBounce", value); }
     }
 
     public bool IsClimb
     {
-        get { return isClimb; }
-        set { isClimb = value; animator.SetBool("IsClimb", value); }
+        set { animator.SetBool("IsClimb", value); }
     }
 
     public bool IsSlide
     {
-        get { return isSlide; }
-        set { isSlide = value; animator.SetBool("IsSlide", value); }
+        set { animator.SetBool("IsSlide", value); }
     }
 
     public bool IsRoll
     {
-        get { return isRoll; }
-        set { isRoll = value; animator.SetBool("IsRoll", value); }
+        set { animator.SetBool("IsRoll", value); }
     }
 
     public bool IsStrop
     {
-        get { return isStrop; }
-        set { isStrop = value; animator.SetBool("IsStrop", value); }
+        set { animator.SetBool("IsStrop", value); }
     }
 
     /// <summary>
@@ -188,10 +174,6 @@ public class AnimatorManager : MonoBehaviour
     public void MotionEnterHandler(int stateHash)
     {
         PlayerController player = PlayerController.Instance;
-        if (player == null)
-        {
-            return;
-        }
         if (stateHash == AnimatorNameDefine.Attack1State)
         {
             player.PlayAttack1Particle();
@@ -213,10 +195,6 @@ public class AnimatorManager : MonoBehaviour
     public void MotionExitHandler(int stateHash)
     {
         PlayerController player = PlayerController.Instance;
-        if (player == null)
-        {
-            return;
-        }
         if (stateHash == AnimatorNameDefine.Attack1State)
         {
             player.StartCoroutine("HideAttac1Particle");

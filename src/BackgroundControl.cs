@@ -17,36 +17,18 @@ public class BackgroundControl : MonoBehaviour
     void Awake()
     {
         Instance = this;
-    }
-
-    void Start()
-    {
-        CheckInit();
-    }
-
-    // Speeds are read on first use, after the strips have been set up.
-    void CheckInit()
-    {
-        if (origSpeedList != null)
-        {
-            return;
-        }
         origSpeedList = new List<float>();
         for (int i = 0; i < moveList.Count; i++)
         {
-            origSpeedList.Add(moveList[i] != null ? moveList[i].speed : 0f);
+            origSpeedList.Add(moveList[i].speed);
         }
     }
 
     void SetSpeedMulti(float multi)
     {
-        CheckInit();
-        for (int i = 0; i < moveList.Count && i < origSpeedList.Count; i++)
+        for (int i = 0; i < moveList.Count; i++)
         {
-            if (moveList[i] != null)
-            {
-                moveList[i].speed = origSpeedList[i] * multi;
-            }
+            moveList[i].speed = origSpeedList[i] * multi;
         }
     }
 

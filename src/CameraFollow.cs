@@ -29,37 +29,22 @@ public class CameraFollow : MonoBehaviour
     float groundY;
     float recoverTime;
     float shakeStrength;
-    bool isInit;
 
     void Awake()
     {
         instace = this;
-    }
-
-    void Start()
-    {
-        CheckInit();
-        if (PlayerController.Instance != null)
-        {
-            groundY = PlayerController.Instance.transform.position.y;
-            followPos = GetDesiredPos(PlayerController.Instance.transform.position, groundY);
-            transform.position = followPos;
-        }
-    }
-
-    // The inspector values are the originals; read them on first use.
-    void CheckInit()
-    {
-        if (isInit)
-        {
-            return;
-        }
-        isInit = true;
+        // The inspector values are the originals.
         origFollowSpeed = followSpeed;
         origOffset = offset;
         curFollowSpeed = followSpeed;
         curOffset = offset;
-        followPos = transform.position;
+    }
+
+    void Start()
+    {
+        groundY = PlayerController.Instance.transform.position.y;
+        followPos = GetDesiredPos(PlayerController.Instance.transform.position, groundY);
+        transform.position = followPos;
     }
 
     Vector3 GetDesiredPos(Vector3 target, float followY)
@@ -69,7 +54,6 @@ public class CameraFollow : MonoBehaviour
 
     public void UpdatePos(Vector3 target, bool isGrounded)
     {
-        CheckInit();
         float followY = groundY;
         if (isGrounded)
         {
@@ -105,30 +89,23 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     public void AdjustCameraPos()
     {
-        CheckInit();
-        if (PlayerController.Instance != null)
-        {
-            groundY = PlayerController.Instance.transform.position.y;
-        }
+        groundY = PlayerController.Instance.transform.position.y;
     }
 
     public void ChangeFollowSpeed(Vector3 speed)
     {
-        CheckInit();
         StopCoroutine("IERecoverFollowSpeed");
         curFollowSpeed = speed;
     }
 
     public void ChangeFollowSpeedWithMulti(Vector3 multi, bool baseOnOriginal)
     {
-        CheckInit();
         Vector3 baseSpeed = baseOnOriginal ? origFollowSpeed : curFollowSpeed;
         ChangeFollowSpeed(Vector3.Scale(baseSpeed, multi));
     }
 
     public void RecoverFollowSpeed(float time)
     {
-        CheckInit();
         StopCoroutine("IERecoverFollowSpeed");
         if (time <= 0 || !gameObject.activeInHierarchy)
         {
@@ -155,13 +132,11 @@ public class CameraFollow : MonoBehaviour
 
     public void ChangeCameraPosWithDelta(Vector3 delta, bool baseOnOriginal)
     {
-        CheckInit();
         curOffset = (baseOnOriginal ? origOffset : curOffset) + delta;
     }
 
     public void RecoverCameraPos()
     {
-        CheckInit();
         curOffset = origOffset;
     }
 

@@ -28,23 +28,10 @@ public class CreateSectionManage : MonoBehaviour
 
     void Start()
     {
-        InitSections();
-    }
-
-    void InitSections()
-    {
-        if (sectionIdList != null)
-        {
-            return;
-        }
         PlayerData playerData = SingletonBase<PlayerData>.Instance;
         isLoop = playerData.IsWuJinGameMode();
         int level = isLoop ? 0 : playerData.GetSelectedLevel();
         sectionIdList = LevelData.Instance.GetSectionIdList(level);
-        if (sectionIdList == null)
-        {
-            sectionIdList = new int[0];
-        }
         nextIdIndex = 0;
         curSectionIndex = 0;
         CreateNextSection();
@@ -52,8 +39,7 @@ public class CreateSectionManage : MonoBehaviour
 
     void FixedUpdate()
     {
-        InitSections();
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace || PlayerController.Instance == null)
+        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
         {
             return;
         }
@@ -96,10 +82,6 @@ public class CreateSectionManage : MonoBehaviour
 
     void CreateNextSection()
     {
-        if (sectionIdList.Length == 0)
-        {
-            return;
-        }
         if (nextIdIndex >= sectionIdList.Length)
         {
             if (!isLoop)
@@ -158,7 +140,7 @@ public class CreateSectionManage : MonoBehaviour
     List<Section> GetLiveSections()
     {
         List<Section> sections = new List<Section>();
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace && MonsterSpace.Instance != null)
+        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
         {
             Transform space = MonsterSpace.Instance.transform;
             for (int i = 0; i < space.childCount; i++)
@@ -172,13 +154,7 @@ public class CreateSectionManage : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < sectionList.Count; i++)
-            {
-                if (sectionList[i] != null)
-                {
-                    sections.Add(sectionList[i]);
-                }
-            }
+            sections.AddRange(sectionList);
         }
         return sections;
     }

@@ -14,9 +14,6 @@ public class EnvironmentControl : MonoBehaviour
 
     public void Init()
     {
-        if (BackgroundControl.Instance != null)
-        {
-            BackgroundControl.Instance.StopMove();
-        }
+        BackgroundControl.Instance.StopMove();
     }
 }

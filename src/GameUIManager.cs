@@ -18,12 +18,6 @@ public class GameUIManager : MonoBehaviour {
         Instance = this;
     }
 
-    void OnDestroy() {
-        if (Instance == this) {
-            Instance = null;
-        }
-    }
-
     public void Init() {
         gamePlayerUI.Init();
         gamePlayerUI.Show();
@@ -54,7 +48,7 @@ public class GameUIManager : MonoBehaviour {
         }
         Debug.Log("Module " + type + " opened");
         // The pause screen is not here; what it does on opening is pausing the run.
-        if (type == UISceneModuleType.GamePause && GameController.Instance != null) {
+        if (type == UISceneModuleType.GamePause) {
             GameController.Instance.PauseGame();
         }
     }
@@ -72,10 +66,10 @@ public class GameUIManager : MonoBehaviour {
     /// A showing pay panel counts as the open module.
     /// </summary>
     public UISceneModuleType GetOpenModule() {
-        if (GameTreasureControllor.Instance != null && GameTreasureControllor.Instance.IsShowing()) {
+        if (GameTreasureControllor.Instance.IsShowing()) {
             return UISceneModuleType.GameTreasure;
         }
-        if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) {
+        if (GiftPackageControllor.Instance.IsShowing()) {
             return UISceneModuleType.GiftPackage;
         }
         return openModule;
@@ -86,15 +80,15 @@ public class GameUIManager : MonoBehaviour {
     /// open module's screen handles it (the HUD's Back opens pause).
     /// </summary>
     public void Back() {
-        if (GameTreasureControllor.Instance != null && GameTreasureControllor.Instance.IsShowing()) {
+        if (GameTreasureControllor.Instance.IsShowing()) {
             GameTreasureControllor.Instance.Back();
             return;
         }
-        if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) {
+        if (GiftPackageControllor.Instance.IsShowing()) {
             GiftPackageControllor.Instance.Back();
             return;
         }
-        if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.IsShowing()) {
+        if (UIGuideControllor.Instance.IsShowing()) {
             return;
         }
         UIBoxBase screen = GetScreen(openModule);

@@ -30,9 +30,7 @@ public class HintInGameControllor : UIBoxBase {
 
     void Awake() {
         Instance = this;
-        if (panel != null) {
-            panel.SetActive(false);
-        }
+        panel.SetActive(false);
     }
 
     public void InitData(HintType type, System.Action callBack) {
@@ -43,9 +41,9 @@ public class HintInGameControllor : UIBoxBase {
     public override void Show() {
         StopCoroutine("HintIE");
         panel.SetActive(true);
-        SetHintActive(goWinHint, hintType == HintType.Win);
-        SetHintActive(goRoleRelayHint, hintType == HintType.RoleRelay);
-        SetHintActive(goDeadFlyHint, hintType == HintType.DeadFly);
+        goWinHint.SetActive(hintType == HintType.Win);
+        goRoleRelayHint.SetActive(hintType == HintType.RoleRelay);
+        goDeadFlyHint.SetActive(hintType == HintType.DeadFly);
         Debug.Log("Hint: " + hintType);
         StartCoroutine("HintIE");
     }
@@ -68,12 +66,6 @@ public class HintInGameControllor : UIBoxBase {
         Hide();
         if (call != null) {
             call();
-        }
-    }
-
-    void SetHintActive(GameObject go, bool active) {
-        if (go != null) {
-            go.SetActive(active);
         }
     }
 }

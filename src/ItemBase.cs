@@ -31,29 +31,14 @@ public class ItemBase : MonoBehaviour
     /// </summary>
     public Transform ChangeTo(string prefabName)
     {
-        if (pool == null)
-        {
-            pool = PoolManager.Pools["ItemsPool"];
-        }
         Transform newItem = pool.Spawn(prefabName);
-        if (newItem == null)
-        {
-            return null;
-        }
         newItem.parent = transform.parent;
         newItem.position = transform.position;
         newItem.rotation = transform.rotation;
         newItem.localScale = transform.localScale;
         newItem.gameObject.SetActive(true);
-        ItemBase item = newItem.GetComponent<ItemBase>();
-        if (item != null)
-        {
-            item.Init();
-        }
-        if (gameObject.activeInHierarchy)
-        {
-            pool.Despawn(transform);
-        }
+        newItem.GetComponent<ItemBase>().Init();
+        DespawnSelf();
         return newItem;
     }
 
@@ -62,6 +47,7 @@ public class ItemBase : MonoBehaviour
     /// </summary>
     protected void DespawnSelf()
     {
+        // Some props' Init does not run the base one (GiftBagProp, MissionTipsProp).
         if (pool == null)
         {
             pool = PoolManager.Pools["ItemsPool"];

@@ -49,8 +49,5 @@ public class LoadingPage : MonoSingletonBase<LoadingPage> {
             AutoGiftChecker.iEnterLevelSelectTimes++;
         }
         Debug.Log("UI scene opens " + module);
-        if (GameUIManager.Instance != null) {
-            GameUIManager.Instance.ShowModule(module);
-        }
     }
 }

@@ -67,11 +67,8 @@ public class MonsterSpace : MonoBehaviour
         }
         gameData.isMonsterSpace = false;
         gameData.curScore += gameData.monsterSpcaceScore;
-        if (spaceSection != null)
-        {
-            spaceSection.Recycle();
-            spaceSection = null;
-        }
+        spaceSection.Recycle();
+        spaceSection = null;
 
         PlayerController player = PlayerController.Instance;
         player.ExitMonsterSpace();

@@ -66,8 +66,6 @@ public class ObstacleBase : ItemBase
 
     public virtual void Reset()
     {
-        transform.DOKill();
-        isActive = true;
     }
 
     /// <summary>

@@ -17,18 +17,14 @@ public class PayPanelBase : UIBoxBase {
 
     protected PayType payType;
     protected System.Action callBack;
-    private bool isPaying;
 
     protected virtual void Awake() {
-        if (panel != null) {
-            panel.SetActive(false);
-        }
+        panel.SetActive(false);
     }
 
     public void Show(PayType payType, System.Action callBack) {
         this.payType = payType;
         this.callBack = callBack;
-        isPaying = false;
         panel.SetActive(true);
         PayUIConfigurator.PayUIConfig(payType, hint1Text, hint2Text, buyButtonText, closeButton, buyButtonArea, ShowCancelButton);
         Debug.Log("Pay panel " + payType + ": " + buyButtonText.text);
@@ -43,26 +39,24 @@ public class PayPanelBase : UIBoxBase {
     }
 
     public bool IsShowing() {
-        return panel != null && panel.activeSelf;
+        return panel.activeSelf;
     }
 
     public void BuyOnClick() {
-        if (!IsShowing() || isPaying) {
+        if (!IsShowing()) {
             return;
         }
-        if (IsFree(payType)) {
-            Bought(payType);
+        // A free offer is taken at once.
+        if (PayData.Instance.GetCost(payType) <= 0) {
+            Bought();
             return;
         }
-        isPaying = true;
-        PayType paying = payType;
-        Billing.Pay(GetProductId(paying), delegate(bool paid) {
-            isPaying = false;
+        Billing.Pay(payType.ToString(), delegate(bool paid) {
             if (!paid) {
-                Debug.Log("Pay " + paying + " not paid");
+                Debug.Log("Pay " + payType + " not paid");
                 return;
             }
-            Bought(paying);
+            Bought();
         });
     }
 
@@ -78,13 +72,9 @@ public class PayPanelBase : UIBoxBase {
         ResumeRun();
     }
 
-    void Bought(PayType bought) {
-        GrantItems(bought);
-        Debug.Log("Pay " + bought + " taken");
-        // A payment answered after the panel moved on still grants, but leads nowhere.
-        if (bought != payType || !IsShowing()) {
-            return;
-        }
+    void Bought() {
+        GrantItems();
+        Debug.Log("Pay " + payType + " taken");
         // Hidden before the callback: a callback may show this panel again (HUD BuyMagnet).
         System.Action call = callBack;
         callBack = null;
@@ -97,16 +87,12 @@ public class PayPanelBase : UIBoxBase {
     }
 
     void ResumeRun() {
+        // The UI scene has no run.
         if (GameController.Instance == null || !GameData.Instance.IsPause) {
             return;
         }
-        if (GameUIManager.Instance != null && GameUIManager.Instance.GetOpenModule() != UISceneModuleType.GamePlayerUI) {
-            return;
-        }
-        if (PlayerController.Instance == null || !PlayerController.Instance.isStartRun || PlayerController.Instance.isDead) {
-            return;
-        }
-        if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.IsShowing()) {
+        if (GameUIManager.Instance.GetOpenModule() != UISceneModuleType.GamePlayerUI || !PlayerController.Instance.isStartRun
+            || PlayerController.Instance.isDead || UIGuideControllor.Instance.IsShowing()) {
             return;
         }
         GameController.Instance.ResumeGame();
@@ -116,26 +102,19 @@ public class PayPanelBase : UIBoxBase {
         goCancelButton.SetActive(show);
     }
 
-    bool IsFree(PayType type) {
-        return type == PayType.FreeYizeGift || PayData.Instance.GetCost(type) <= 0;
-    }
-
-    string GetProductId(PayType type) {
-        return type.ToString();
-    }
-
     /// <summary>
     /// Adds the offer's items: each "ItemType=count" part of the row's Items column.
     /// </summary>
-    void GrantItems(PayType type) {
-        string items = PayData.Instance.GetItems(type);
+    void GrantItems() {
+        string items = PayData.Instance.GetItems(payType);
         if (string.IsNullOrEmpty(items)) {
             return;
         }
         string[] parts = items.Split(';');
         for (int i = 0; i < parts.Length; i++) {
-            PlayerData.ItemType itemType = (PlayerData.ItemType)System.Enum.Parse(typeof(PlayerData.ItemType), parts[i].Split('=')[0]);
-            int count = ConvertTool.StringToAnyTypeArray<int>(parts[i], '=')[1];
+            string[] pair = parts[i].Split('=');
+            PlayerData.ItemType itemType = (PlayerData.ItemType)System.Enum.Parse(typeof(PlayerData.ItemType), pair[0]);
+            int count = int.Parse(pair[1]);
             PlayerData.Instance.AddItemNum(itemType, count);
             Debug.Log("Got " + itemType + " x" + count);
         }

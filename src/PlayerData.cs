@@ -92,12 +92,6 @@ public class PlayerData : SingletonBase<PlayerData>
         return PlayerPrefs.GetString("GameMode", GameMode.Level.ToString());
     }
 
-    public void SetGameMode(string mode)
-    {
-        PlayerPrefs.SetString("GameMode", mode);
-        PlayerPrefs.Save();
-    }
-
     public bool IsWuJinGameMode()
     {
         return GetGameMode() == GameMode.WuJin.ToString();
@@ -108,31 +102,16 @@ public class PlayerData : SingletonBase<PlayerData>
         return PlayerPrefs.GetInt("SelectedLevel", 1);
     }
 
-    public void SetSelectedLevel(int level)
-    {
-        SetInt("SelectedLevel", level);
-    }
-
     // Model id: type * 100 + level.
     public int GetSelectedModel()
     {
         return PlayerPrefs.GetInt("SelectedModel", 101);
     }
 
-    public void SetSelectedModel(int modelId)
-    {
-        SetInt("SelectedModel", modelId);
-    }
-
     // The level the player has reached; 1 is the tutorial.
     public int GetCurrentChallengeLevel()
     {
         return PlayerPrefs.GetInt("CurrentChallengeLevel", 1);
-    }
-
-    public void SetCurrentChallengeLevel(int level)
-    {
-        SetInt("CurrentChallengeLevel", level);
     }
 
     public bool GetNewPlayerState()

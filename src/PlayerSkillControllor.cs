@@ -34,7 +34,7 @@ public class PlayerSkillControllor : MonoBehaviour {
         for (int index = 1; index <= count; index++) {
             GameObject row = (GameObject)Instantiate(rowPrefab.gameObject);
             row.name = "PlayerSkillItem" + index;
-            row.transform.SetParent(rowParent != null ? rowParent : transform);
+            row.transform.SetParent(rowParent);
             row.transform.localPosition = new Vector3(0, (index - 1) * rowSpacing, 0);
             row.SetActive(true);
             PlayerSkillItem item = row.GetComponent<PlayerSkillItem>();
@@ -45,9 +45,7 @@ public class PlayerSkillControllor : MonoBehaviour {
 
     public void SetDescText(int randomId) {
         string desc = RandomBoxData.Instance.GetDesc(randomId);
-        if (randomBoxDescText != null) {
-            randomBoxDescText.text = desc;
-        }
+        randomBoxDescText.text = desc;
         Debug.Log("Random box skill: " + desc);
     }
 

@@ -46,10 +46,6 @@ public class PropsBase : ItemBase
         float passTime = 0;
         while (passTime < time)
         {
-            if (!gameObject.activeInHierarchy)
-            {
-                yield break;
-            }
             while (MonoSingletonBase<GameData>.Instance.IsPause)
             {
                 yield return null;

@@ -51,9 +51,7 @@ public class UIGuideControllor : MonoBehaviour {
         goBubbleTip.SetActive(true);
         goBubbleTip.transform.localPosition = pos;
         bubbleTipText.text = text;
-        if (bubbleTipArrow != null) {
-            bubbleTipArrow.localScale = new Vector3(dir, 1, 1);
-        }
+        bubbleTipArrow.localScale = new Vector3(dir, 1, 1);
         Debug.Log("Guide tip: " + text);
     }
 
@@ -84,15 +82,9 @@ public class UIGuideControllor : MonoBehaviour {
     void HideAll() {
         DOTween.Kill("UIGuideAnim");
         isShowing = false;
-        SetActive(panel, false);
-        SetActive(goJumpGuide, false);
-        SetActive(goAttackGuide, false);
-        SetActive(goBubbleTip, false);
-    }
-
-    void SetActive(GameObject go, bool active) {
-        if (go != null) {
-            go.SetActive(active);
-        }
+        panel.SetActive(false);
+        goJumpGuide.SetActive(false);
+        goAttackGuide.SetActive(false);
+        goBubbleTip.SetActive(false);
     }
 }

@@ -6,6 +6,6 @@ public static class Billing
 
     public static void Pay(string productId, System.Action<bool> result)
     {
-        if (result != null) result(TestAnswersPaid);
+        result(TestAnswersPaid);
     }
 }

@@ -49,11 +49,6 @@ namespace GameSceneExample
             return go;
         }
 
-        public static T With<T>(GameObject go) where T : Component
-        {
-            return go.AddComponent<T>();
-        }
-
         public static ParticleSystem Particle(GameObject parent, string name, bool active = true)
         {
             return Child(parent, name, Vector3.zero, active).AddComponent<ParticleSystem>();

@@ -78,7 +78,7 @@ namespace GameSceneExample
                 ("Show1", 0f, null),
                 ("Show2", 0f, null));
             anim.AddBehaviour(new AnimatorStateCallBack());
-            go.AddComponent<AnimatorManager>().animator = anim;
+            go.AddComponent<AnimatorManager>();
             Child(go, "renwu").AddComponent<SkinnedMeshRenderer>();
             Child(go, "weapon");
         }

@@ -164,7 +164,5 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) { s.Place(s.duration, t); return s; }
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Place(atPosition, t); return s; }
-        public static Sequence AppendInterval(this Sequence s, float interval) { s.duration += interval; return s; }
     }
 }

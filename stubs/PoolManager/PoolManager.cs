@@ -27,15 +27,6 @@ namespace PathologicalGames
             }
         }
 
-        public int Count
-        {
-            get
-            {
-                Prune();
-                return pools.Count;
-            }
-        }
-
         // A new GameObject named poolName holding a SpawnPool that is registered under that name.
         public SpawnPool Create(string poolName)
         {
@@ -80,16 +71,6 @@ namespace PathologicalGames
             {
                 pools.Remove(pool.poolName);
             }
-        }
-
-        void Prune()
-        {
-            List<string> dead = new List<string>();
-            foreach (KeyValuePair<string, SpawnPool> kv in pools)
-            {
-                if (kv.Value == null) dead.Add(kv.Key);
-            }
-            for (int i = 0; i < dead.Count; i++) pools.Remove(dead[i]);
         }
     }
 }

@@ -75,11 +75,6 @@ namespace PathologicalGames
             free.Add(instance);
         }
 
-        public bool IsSpawned(Transform instance)
-        {
-            return instance != null && spawned.Contains(instance);
-        }
-
         void OnDestroy()
         {
             PoolManager.Pools.Remove(this);

@@ -4,7 +4,6 @@ using UnityEngine;
 public class tk2dTextMesh : MonoBehaviour
 {
     public string text = "";
-    public Color color = Color.white;
 }
 
 public class EasyFontTextMesh : MonoBehaviour

@@ -15,14 +15,9 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int shortHash, fullHash;
-        internal float time, stateLength;
+        internal int shortHash;
 
         public int shortNameHash => shortHash;
-        public int fullPathHash => fullHash;
-        public float length => stateLength;
-        public float normalizedTime => stateLength > 0f ? time / stateLength : 0f;
-        public bool IsName(string name) => Animator.StringToHash(name) == shortHash || Animator.StringToHash(name) == fullHash;
     }
 
     /// <summary>
@@ -32,7 +27,7 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        internal sealed class State { public string name; public int hash, fullHash; public float length; public string next; }
+        internal sealed class State { public string name; public int hash; public float length; public string next; }
         internal sealed class Trigger { public int hash; public string state; }
 
         public float speed = 1f;
@@ -62,7 +57,7 @@ namespace UnityEngine
         /// <summary>After length seconds of animator time the state goes to next (length 0 or no next: it stays).</summary>
         public void AddState(string name, float length, string next)
         {
-            states.Add(new State { name = name, hash = StringToHash(name), fullHash = StringToHash("Base Layer." + name), length = length, next = next });
+            states.Add(new State { name = name, hash = StringToHash(name), length = length, next = next });
         }
 
         public void AddBehaviour(StateMachineBehaviour b) => behaviours.Add(b);
@@ -70,15 +65,10 @@ namespace UnityEngine
         /// <summary>SetTrigger(trigger) enters the state from any state.</summary>
         public void AddTrigger(string trigger, string state) => triggerStates.Add(new Trigger { hash = StringToHash(trigger), state = state });
 
-        // ---- parameters (bools and floats are kept; only triggers move between states) ----
+        // ---- parameters (bools are kept; only triggers move between states) ----
 
         public void SetTrigger(string name) { int id = StringToHash(name); if (!setTriggers.Contains(id)) setTriggers.Add(id); }
-        public void ResetTrigger(string name) => setTriggers.Remove(StringToHash(name));
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
 
         /// <summary>Enters the state at the next update; the current state is not restarted unless normalizedTime is given.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -90,8 +80,6 @@ namespace UnityEngine
             else { pending = s; pendingTime = restart ? normalizedTime * s.length : 0f; }
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(current);
-
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
             List<T> found = new List<T>();
@@ -100,7 +88,7 @@ namespace UnityEngine
         }
 
         AnimatorStateInfo Info(State s) =>
-            s == null ? new AnimatorStateInfo() : new AnimatorStateInfo { shortHash = s.hash, fullHash = s.fullHash, stateLength = s.length, time = stateTime };
+            s == null ? new AnimatorStateInfo() : new AnimatorStateInfo { shortHash = s.hash };
 
         /// <summary>One animator update: pending Play or trigger, then time (times speed), then timed moves to the next state.</summary>
         internal void Tick(float dt)

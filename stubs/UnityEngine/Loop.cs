@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         /// <summary>Scaled game time; the fixed-step time inside FixedUpdate and physics callbacks.</summary>
         public static float time => (float)EngineLoop.Now;
-        public static int frameCount => EngineLoop.frameCount;
     }
 
     public class YieldInstruction { }
@@ -55,7 +54,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName);
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(c => c.owner == this);
 
         /// <summary>Calls the method after time seconds of game time. As in Unity it still fires when the object is inactive; destroying it cancels.</summary>
         public void Invoke(string methodName, float time)
@@ -68,8 +66,6 @@ namespace UnityEngine
 
         public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => EngineLoop.invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.owner == this && i.method == methodName);
 
         internal override void OnEnabledChanged()
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         const float ScreenWidth = 1136f, ScreenHeight = 640f;
 
-        public bool orthographic;
         public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
@@ -45,12 +44,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         internal Material() { name = "Default-Material (Instance)"; }
 
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
     public class Renderer : Component
@@ -72,13 +69,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         [NonSerialized] bool playing;
 
-        public bool isPlaying => playing;
         public void Play() => playing = clip != null;
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public class TextAsset : Object
@@ -110,7 +104,7 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -136,13 +130,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) =>
             int.TryParse(Raw(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            float.TryParse(Raw(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Raw(key) ?? defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Raw(key) != null;
 
         public static void Save()
         {

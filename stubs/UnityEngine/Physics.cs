@@ -188,7 +188,8 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>Sort and sweep on x; new overlaps send OnTriggerEnter, ended ones OnTriggerExit, to both objects' scripts.</summary>
+        /// <summary>Sort and sweep on x; new overlaps send OnTriggerEnter, ended ones OnTriggerExit, to both objects' scripts.
+        /// As in Unity, a pair whose collider was disabled, deactivated or destroyed is dropped without OnTriggerExit.</summary>
         internal static void TriggerPass()
         {
             List<Entry> entries = new List<Entry>();
@@ -222,15 +223,15 @@ namespace UnityEngine
             List<KeyValuePair<Collider, Collider>> exits = new List<KeyValuePair<Collider, Collider>>();
             List<KeyValuePair<Collider, Collider>> enters = new List<KeyValuePair<Collider, Collider>>();
             foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in pairs)
-                if (!now.ContainsKey(p.Key)) exits.Add(p.Value);
+                if (!now.ContainsKey(p.Key) && Live(p.Value.Key) && Live(p.Value.Value)) exits.Add(p.Value);
             foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in now)
                 if (!pairs.ContainsKey(p.Key)) enters.Add(p.Value);
             pairs = now;
 
             foreach (KeyValuePair<Collider, Collider> p in exits)
             {
-                if (!p.Key.go.destroyed) EngineLoop.SendTrigger(p.Key.go, false, p.Value);
-                if (!p.Value.go.destroyed) EngineLoop.SendTrigger(p.Value.go, false, p.Key);
+                EngineLoop.SendTrigger(p.Key.go, false, p.Value);
+                EngineLoop.SendTrigger(p.Value.go, false, p.Key);
             }
             foreach (KeyValuePair<Collider, Collider> p in enters)
             {

@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Contains("3 RoleRelay x1 10 Jewel [off]", runner.Execute("use 3"));
 
             // The UI scene's mode select saves the mode; start fly is a WuJin skill.
-            Data.SetGameMode(PlayerData.GameMode.WuJin.ToString());
+            UnityEngine.PlayerPrefs.SetString("GameMode", "WuJin");
             runner.Execute("play");
             Assert.Contains("flying", TestGame.Field(runner.Execute("wait 2"), "state"));
             Assert.Equal(0, Data.GetItemNum(PlayerData.ItemType.StartFly));
