@@ -107,6 +107,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AiLeiVolleyCutterHurtsEvenOnAnInstanceKnockedAwayBefore()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            FlyCutterObs knocked = Spawn<FlyCutterObs>("FlyCutter", 60f, 4f);
+            knocked.AttackAway();
+            TestGame.RunUntil(() => !knocked.gameObject.activeSelf, 2f);
+
+            Spawn<AiLeiMonsterObs>("AiLeiMonster", 40f, 1f, "5");
+            float hp = Data.curHp;
+            TestGame.RunUntil(() => Data.curHp < hp, 5f);
+
+            // The first cutter of the volley reuses the knocked one and hurts as its AiLei says.
+            Assert.True(knocked.gameObject.activeSelf);
+            Assert.Equal(hp - MonsterData.Instance.GetCutterHurt(5), Data.curHp);
+        }
+
+        [Fact]
         public void LetterPropInWuJinShowsAndCompletesTheFirstUnfinishedDailyMission()
         {
             var runner = TestGame.Start(TestGame.WuJin + "\nDailyMissionState=1,0,0,0,0");
