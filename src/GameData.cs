@@ -576,6 +576,7 @@ public class GameData : MonoSingletonBase<GameData> {
                 skillSliverToCoin = RandomBoxData.Instance.GetSliverToCoin(randomId);
                 skillMagnetDelay = RandomBoxData.Instance.GetMagnetDelay(randomId);
                 skillAddHP = RandomBoxData.Instance.GetAddHP(randomId);
+                maxHp = _curHp += skillAddHP;
                 skillUseShield = RandomBoxData.Instance.GetUseShield(randomId);
                 skillUseMagnet = RandomBoxData.Instance.GetUseMagnet(randomId);
                 skillBloodAdd = RandomBoxData.Instance.GetBloodAdd(randomId);
@@ -595,6 +596,7 @@ public class GameData : MonoSingletonBase<GameData> {
                 // A base HP of 200 adds 100 extra, for a starting total of 300.
                 extraHp = _curHp * 0.5f;
                 maxExtraHp = extraHp;
+                PlayerData.Instance.SetExtraPowerSkill(false);
             }
 
         }

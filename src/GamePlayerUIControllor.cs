@@ -586,6 +586,9 @@ public class GamePlayerUIControllor : UIBoxBase {
     }
 
     private void MPChange(float MPNum) {
+        // Draws what GameData holds now: an earlier listener (full MP entering the monster space)
+        // may already have changed MP again.
+        MPNum = MonoSingletonBase<GameData>.Instance.curMp;
         float maxMp = MonoSingletonBase<GameData>.Instance.maxMp;
         float length;
         // Any value below max, including 0, is raised to at least 40 wide, so the energy bar never

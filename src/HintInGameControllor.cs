@@ -22,7 +22,7 @@ public class HintInGameControllor : UIBoxBase {
 
     // The win effect plays this long before its callback opens the score module.
     public float winEffectTime = 1.5f;
-    // The offers' accept buttons are not in the command set; the offer is taken after this delay.
+    // An offer plays this long, as the win hint does, then its callback runs.
     public float offerAcceptTime = 1f;
 
     private HintType hintType;

@@ -134,8 +134,10 @@ namespace GameSceneExample
             Child(spring.gameObject, "Model").AddComponent<Animation>();
             Particle(spring.gameObject, "Effect");
 
-            var enter = Prop<GameSpaceEnterProp>(pool, "GameSpaceEnterProp");
-            Particle(enter.gameObject, "Effect").duration = 2f;
+            // An effect, not a pickup: no "Item" trigger.
+            var enter = Item(pool, "GameSpaceEnterProp");
+            enter.AddComponent<GameSpaceEnterProp>();
+            Particle(enter, "Effect").duration = 2f;
 
             var exit = Prop<MonsterSpaceExitProp>(pool, "MonsterSpaceExitProp");
             var hole = Child(exit.gameObject, "Hole", new Vector3(8f, 5f, 0f));
@@ -268,7 +270,8 @@ namespace GameSceneExample
         }
 
         /// <summary>Local x 0..length, top at y 0, a solid box below; the points and triggers
-        /// Section and CreateSectionManage read; a dead line far below.</summary>
+        /// Section and CreateSectionManage read; a dead line far below, as long as the road, so
+        /// neighbouring roads' dead lines meet without overlapping.</summary>
         static GameObject Road(SpawnPool pool, string name, float length)
         {
             var go = Prefab(pool, name);
@@ -281,7 +284,7 @@ namespace GameSceneExample
             Box(Child(go, "LeaveCollider", new Vector3(length, 0f, 0f)), Vector3.zero, new Vector3(4f, 50f, 50f), true);
             road.roadSafeRebornPointList.Add(Child(go, "SafePoint", new Vector3(length / 2f, 2f, 0f)).transform);
             road.flyDownPointList.Add(Child(go, "FlyDownPoint", new Vector3(length / 2f, 6f, 0f)).transform);
-            TriggerChild(go, "DeadLine", "RoadDeadLine", new Vector3(length / 2f, -15f, 0f), new Vector3(length + 40f, 2f, 10f));
+            TriggerChild(go, "DeadLine", "RoadDeadLine", new Vector3(length / 2f, -15f, 0f), new Vector3(length, 2f, 10f));
             return go;
         }
 

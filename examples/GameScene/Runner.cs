@@ -266,6 +266,7 @@ namespace GameSceneExample
             if (GiftPackageControllor.Instance != null && GiftPackageControllor.Instance.IsShowing()) sb.Append(" panel=giftpack(" + GiftPackageControllor.Instance.buyButtonText.text + ")");
             string fx = NewlyShown("ItemEffectsPool", t => t.name);
             if (fx.Length > 0) sb.Append(" fx=").Append(fx);
+            if (UnityEngine.Object.FindObjectOfType<GameSpaceEnterProp>() != null) sb.Append(" effect=GameSpaceEnter");
             string pop = NewlyShown("DropItemPool", PopText);
             if (pop.Length > 0) sb.Append(" pop=").Append(pop);
         }

@@ -81,18 +81,26 @@ namespace Game.Tests
         [Fact]
         public void WuJinRandomBoxSkillServesOneRunAndExtraPowerAddsHp()
         {
-            // RandomBoxData row 5: ScoreAdd 20 (%), BloodAdd 50. Model 101 has 300 HP, no score bonus.
-            TestGame.Start(TestGame.WuJin + "\nRandomBoxSkill=5\nExtraPowerSkill=1");
+            // RandomBoxData row 4: AddHP 100. Model 101 has 300 HP; extra power adds half the HP.
+            TestGame.Start(TestGame.WuJin + "\nRandomBoxSkill=4\nExtraPowerSkill=1");
             GameData data = GameData.Instance;
-            Assert.Equal(0.2f, data.scoreAddtionPercent, 4);
-            Assert.Equal(50, data.skillBloodAdd);
-            Assert.Equal(150f, data.extraHp);
-            Assert.Equal(450f, data.curHp);
+            Assert.Equal(400f, data.maxHp);
+            Assert.Equal(200f, data.extraHp);
+            Assert.Equal(600f, data.curHp);
             Assert.Equal(0, PlayerData.Instance.GetRandomBoxSkill());
+            Assert.False(PlayerData.Instance.GetExtraPowerSkill());
 
+            // Box 4's HP and the extra power served their run. Row 1 for the next: 20 % less damage,
+            // so the cutter's 20 hurts 16.
+            PlayerData.Instance.SetRandomBoxSkill(1);
             ReloadGameScene();
-            Assert.Equal(0f, GameData.Instance.scoreAddtionPercent);
-            Assert.Equal(0, GameData.Instance.skillBloodAdd);
+            data = GameData.Instance;
+            Assert.Equal(300f, data.curHp);
+            Assert.Equal(0f, data.extraHp);
+            TestGame.RunTo(50f);
+            SceneTests.Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
+            TestGame.RunUntil(() => data.curHp < 300f, 2f);
+            Assert.Equal(284f, data.curHp);
         }
 
         // ModelData rows: type 1 kill score 100 +5 a level, bonus 0, mid skill addScore; type 2: 110 +5,

@@ -16,7 +16,7 @@ namespace Game.Tests
 
         /// <summary>Puts an item from ItemsPool ahead of the player as a Section does: spawn, the
         /// layout's id, Init.</summary>
-        static T Spawn<T>(string prefab, float ahead, float y, string id = "") where T : ItemBase
+        internal static T Spawn<T>(string prefab, float ahead, float y, string id = "") where T : ItemBase
         {
             Transform item = PoolManager.Pools["ItemsPool"].Spawn(prefab);
             item.position = new Vector3(Player.transform.position.x + ahead, y, 0f);
@@ -223,23 +223,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RandomBoxHurtReductionCutsDamage()
-        {
-            // RandomBoxData row 1: 20 % less damage, so the cutter's 20 hurts 16.
-            TestGame.Start(TestGame.WuJin + "\nRandomBoxSkill=1");
-            TestGame.RunTo(50f);
-            float hp = Data.curHp;
-            Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
-            TestGame.RunUntil(() => Data.curHp < hp, 2f);
-            Assert.Equal(hp - 16, Data.curHp);
-        }
-
-        [Fact]
         public void FallIsCarriedBackToTheSafePointAheadForHundredHp()
         {
             // Level 2's gap is x 380..386; the next road (386..426) has its safe point at 406.
             TestGame.Start(TestGame.Level2);
             TestGame.RunUntil(() => Player.isOutOfRoad, 40f);
+            Assert.Single(Debug.TakeLog(), line => line == "OutOfRoad"); // one fall, one carry back
             float hp = Data.curHp;
 
             TestGame.RunUntil(() => !Player.isRebroningGoToRoad, 10f);
@@ -254,7 +243,7 @@ namespace Game.Tests
         [InlineData(false)]
         public void MonsterSpaceIsEnteredAndLeftThroughTheExitProp(bool byBiggerProp)
         {
-            TestGame.Start(TestGame.Level2);
+            var runner = TestGame.Start(TestGame.Level2);
             TestGame.RunTo(50f);
             if (byBiggerProp) Spawn<BiggerProp>("BiggerProp", 8f, 1.5f);
             else Data.curMp += Data.maxMp;
@@ -263,6 +252,14 @@ namespace Game.Tests
             Assert.Equal(0f, Data.curMp);
             float score = Data.curScore;
 
+            // The entry effect plays where the player appears; nothing picks it up; it goes when it ends.
+            GameSpaceEnterProp effect = null;
+            TestGame.RunUntil(() => (effect = Object.FindObjectOfType<GameSpaceEnterProp>()) != null, 0.5f);
+            Assert.True(Vector3.Distance(effect.transform.position, MonsterSpace.Instance.transform.position + new Vector3(3f, 4f, 0f)) < 0.1f);
+            float start = Time.time;
+            TestGame.RunUntil(() => !effect.gameObject.activeSelf, 3f);
+            Assert.InRange(Time.time - start, 1.9f, 2.1f);
+
             TestGame.RunUntil(() => !Data.isMonsterSpace, 30f);
 
             // Section 900: ten monsters at model 101's 100 each, added when leaving.
@@ -270,6 +267,7 @@ namespace Game.Tests
             Assert.Equal(score + 1000, Data.curScore);
             Assert.InRange(Player.transform.position.y, -1f, 3f);
             Assert.InRange(Player.transform.position.x, 55f, 70f);
+            Assert.Equal("40", TestGame.Field(runner.Execute("wait 1"), "mp")); // the bar's least width: MP is 0
         }
 
         [Fact]

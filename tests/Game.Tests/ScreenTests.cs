@@ -54,13 +54,19 @@ namespace Game.Tests
             var runner = TestGame.Start("GameMode=Level\nSelectedLevel=1\nCurrentChallengeLevel=2\nNewPlayer=0");
             TestGame.JumpOverWallFrom(runner, 503f);
             TestGame.RunUntil(() => GameData.Instance.IsWin, 60f);
+            float winX = PlayerController.Instance.transform.position.x;
             string status = runner.Status();
             Assert.Contains("[GameScene HintInGame]", status);
             Assert.Contains("buttons=none", status);
             Assert.Contains("Hint: Win", status);
             Assert.False(GamePlayerUIControllor.Instance.goPuaseButton.GetComponent<BoxCollider>().enabled);
 
-            Assert.StartsWith("[GameScene HintInGame]", runner.Execute("wait 1"));
+            status = runner.Execute("wait 1");
+            Assert.StartsWith("[GameScene HintInGame]", status);
+            // Meanwhile the player has run out, the background standing, and stopped at the stop prop 10 on.
+            Assert.Equal("0", TestGame.Field(status, "bg"));
+            Assert.True(PlayerController.Instance.isStopRun);
+            Assert.InRange(PlayerController.Instance.transform.position.x, winX + 9f, winX + 11f);
             Assert.StartsWith("[GameScene GameEndingScore]", runner.Execute("wait 1"));
         }
 
