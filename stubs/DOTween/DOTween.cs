@@ -152,7 +152,6 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
             t.updateType = updateType;
-            t.isIndependentUpdate = isIndependentUpdate;
             return t;
         }
 

@@ -40,8 +40,8 @@ namespace DG.Tweening
             return DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration).SetTarget(target);
         }
 
-        // Fast/FastBeyond360 tween the local euler angles; the AxisAdd modes add endValue on top of
-        // the rotation, step by step, so other changes to the rotation are kept.
+        // Fast/FastBeyond360 tween the local euler angles; LocalAxisAdd adds endValue on top of
+        // the local rotation, step by step, so other changes to the rotation are kept.
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             if (mode == RotateMode.Fast || mode == RotateMode.FastBeyond360)
@@ -53,8 +53,7 @@ namespace DG.Tweening
             return DOTween.To(() => last = Vector3.zero, x =>
             {
                 Quaternion step = Quaternion.Euler(x - last);
-                if (mode == RotateMode.LocalAxisAdd) target.localRotation = target.localRotation * step;
-                else target.rotation = step * target.rotation;
+                target.localRotation = target.localRotation * step;
                 last = x;
             }, endValue, duration).SetTarget(target);
         }

@@ -10,10 +10,10 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
 
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum UpdateType { Normal, Fixed }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 
     public abstract class Tween
     {
@@ -27,7 +27,6 @@ namespace DG.Tweening
         internal Ease easeType = Ease.OutQuad;  // DOTween's default ease
         internal bool isRelative;
         internal UpdateType updateType;
-        internal bool isIndependentUpdate;      // kept only; tweens always run on scaled time here
         internal float lookAhead = -1f;         // >= 0: path tweens face along the path
         internal TweenCallback onStart, onUpdate, onComplete;
 

@@ -144,9 +144,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Like the engine, an animator that is enabled again starts over from its default state.</summary>
-        internal override void OnActivation(bool on) { if (on && enabledFlag) Rebind(); }
-        internal override void OnEnabledChanged() { if (enabledFlag && go.activeInHierarchy) Rebind(); }
+        /// <summary>Like the engine, an animator whose object is active again starts over from its default state.</summary>
+        internal override void OnActivation(bool on) { if (on) Rebind(); }
         void Rebind() { current = pending = null; stateTime = 0f; setTriggers.Clear(); parameters.Clear(); }
 
         /// <summary>Each animator gets its own copies of the behaviours, as in Unity.</summary>
@@ -163,26 +162,18 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Legacy animation: keeps the name of the clip last played.</summary>
+    /// <summary>Legacy animation: Play shows nothing here.</summary>
     public class Animation : Behaviour
     {
-        [NonSerialized] string playing;
-
-        public bool isPlaying => playing != null;
-        public bool Play(string animation) { playing = animation; return true; }
-        public bool IsPlaying(string name) => playing == name;
-        public void Stop() => playing = null;
+        public bool Play(string animation) => true;
     }
 
-    /// <summary>Plays until stopped; duration is a plain field the scene may set.</summary>
+    /// <summary>Play and Stop show nothing here; duration is a plain field the scene may set.</summary>
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        [NonSerialized] bool playing;
 
-        public bool isPlaying => playing;
-        public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = true; }
-        public void Stop(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = false; }
-        ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName);
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(c => c == routine);
 
         /// <summary>Calls the method after time seconds of game time. As in Unity it still fires when the object is inactive; destroying it cancels.</summary>
         public void Invoke(string methodName, float time)
@@ -64,15 +63,7 @@ namespace UnityEngine
                 EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, at = EngineLoop.Now + time, frame = EngineLoop.frameCount });
         }
 
-        public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-
-        internal override void OnEnabledChanged()
-        {
-            if (!awoken || !go.activeInHierarchy) return;
-            if (enabledFlag && !enableCalled) EngineLoop.EnableScript(this);
-            else if (!enabledFlag && enableCalled) EngineLoop.DisableScript(this);
-        }
     }
 
     /// <summary>The Unity message methods of a script type, found once (private ones and base classes too).</summary>
@@ -129,7 +120,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Animator> animators = new List<Animator>();
-        internal static readonly List<Camera> cameras = new List<Camera>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -160,7 +150,7 @@ namespace UnityEngine
                 RunPhase(m => m.Update);
                 RunCoroutinesAndInvokes();
                 foreach (Animator a in animators.ToArray())
-                    if (!a.destroyed && a.enabledFlag && a.go.activeInHierarchy) a.Tick(frameDelta);
+                    if (!a.destroyed && a.go.activeInHierarchy) a.Tick(frameDelta);
                 RunPhase(m => m.LateUpdate);
                 Input.EndFrame();
                 ProcessDestroys();
@@ -185,7 +175,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parentTransform is null) DestroyNow(go);
-            objects.Clear(); scripts.Clear(); colliders.Clear(); animators.Clear(); cameras.Clear();
+            objects.Clear(); scripts.Clear(); colliders.Clear(); animators.Clear();
             pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); PhysicsWorld.pairs.Clear();
             time = fixedTime = 0;
             frameDelta = 0f;
@@ -203,7 +193,6 @@ namespace UnityEngine
             if (c is MonoBehaviour) scripts.Add((MonoBehaviour)c);
             else if (c is Collider) colliders.Add((Collider)c);
             else if (c is Animator) animators.Add((Animator)c);
-            else if (c is Camera) cameras.Add((Camera)c);
         }
 
         /// <summary>Awake/OnEnable (on) or OnDisable and stopped coroutines (off) for the object and the children that follow it.</summary>
@@ -235,7 +224,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Call(mb, Magic.Of(mb.GetType()).Awake);
             }
-            if (mb.enabledFlag && !mb.enableCalled && !mb.destroyed && mb.go.activeInHierarchy) EnableScript(mb);
+            if (!mb.enableCalled && !mb.destroyed && mb.go.activeInHierarchy) EnableScript(mb);
         }
 
         internal static void EnableScript(MonoBehaviour mb)
@@ -375,7 +364,6 @@ namespace UnityEngine
             scripts.RemoveAll(o => o.destroyed);
             colliders.RemoveAll(o => o.destroyed);
             animators.RemoveAll(o => o.destroyed);
-            cameras.RemoveAll(o => o.destroyed);
         }
 
         /// <summary>OnDisable, then OnDestroy on scripts that were awake; then the object counts as null.</summary>

@@ -14,17 +14,6 @@ namespace UnityEngine
 
         public float orthographicSize = 5f;
 
-        /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in EngineLoop.cameras)
-                    if (!c.destroyed && c.enabledFlag && c.go.activeInHierarchy && c.go.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
-
         float PixelsPerUnit => ScreenHeight / (2f * orthographicSize);
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -78,7 +67,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
         public string text => content;
     }
@@ -104,7 +92,7 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -211,5 +199,5 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
-    public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 }

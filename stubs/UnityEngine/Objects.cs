@@ -53,10 +53,8 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
+        public static Object Instantiate(Object original) => Cloner.Clone(original);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -134,7 +132,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
-        public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
         public T[] GetComponents<T>() { List<T> found = new List<T>(); foreach (Component c in components) if (c is T && !c.destroyed) found.Add((T)(object)c); return found.ToArray(); }
 
         /// <summary>Depth first, self included; inactive objects only with includeInactive.</summary>
@@ -166,12 +163,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go is null ? base.name : go.name; set { if (go is null) base.name = value; else go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.CompareTag(t);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
@@ -181,18 +175,7 @@ namespace UnityEngine
         internal virtual void AfterClone(Dictionary<Object, Object> map) { }
     }
 
-    public class Behaviour : Component
-    {
-        internal bool enabledFlag = true;
-
-        public bool enabled
-        {
-            get => enabledFlag;
-            set { if (enabledFlag == value) return; enabledFlag = value; if (go is object && !destroyed) OnEnabledChanged(); }
-        }
-
-        internal virtual void OnEnabledChanged() { }
-    }
+    public class Behaviour : Component { }
 
     /// <summary>Instantiate: copies a GameObject tree the way Unity serializes it.</summary>
     static class Cloner
@@ -200,7 +183,7 @@ namespace UnityEngine
         static readonly Assembly coreLib = typeof(object).Assembly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             if ((object)original == null || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -219,8 +202,8 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Value is Component && !(pair.Value is Transform)) ((Component)pair.Value).AfterClone(map);
 
-            root.transform.position = placed ? position : srcRoot.transform.position;
-            root.transform.rotation = placed ? rotation : srcRoot.transform.rotation;
+            root.transform.position = srcRoot.transform.position;
+            root.transform.rotation = srcRoot.transform.rotation;
             if (root.activeInHierarchy) EngineLoop.SetHierarchyActive(root, true);
             return map[original];
         }
@@ -248,10 +231,8 @@ namespace UnityEngine
 
         static void CopyComponent(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            Behaviour sb = src as Behaviour;
-            if (sb is object) ((Behaviour)dst).enabledFlag = sb.enabledFlag;
             bool script = src is MonoBehaviour;
-            Type stop = script ? typeof(MonoBehaviour) : (sb is object ? typeof(Behaviour) : typeof(Component));
+            Type stop = script ? typeof(MonoBehaviour) : typeof(Component);
             CopyFields(src, dst, src.GetType(), stop, !script, map, 0);
         }
 

@@ -32,7 +32,6 @@ namespace UnityEngine
             set => localRot = Quaternion.Normalized(parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * Quaternion.Normalized(value));
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
         /// <summary>Setting the parent keeps the world position, rotation and scale.</summary>

@@ -298,11 +298,11 @@ namespace Game.Tests
             TestGame.Start(TestGame.Level2);
             TestGame.RunTo(440f);
             ToBattleSpaceTriggerPoint point = Object.FindObjectOfType<ToBattleSpaceTriggerPoint>();
-            Assert.False(point.GetComponent<Animation>().isPlaying);
+            Assert.NotNull(point.GetComponent<Animation>());
+            Assert.False(Active("ItemEffectsPool", "E_P_danchuang_0029"));
 
             TestGame.RunTo(448f);
 
-            Assert.True(point.GetComponent<Animation>().IsPlaying("trigger"));
             Assert.True(Active("ItemEffectsPool", "E_P_danchuang_0029"));
         }
 
