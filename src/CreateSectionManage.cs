@@ -116,24 +116,12 @@ public class CreateSectionManage : MonoBehaviour
     /// </summary>
     public Vector3 GetNearestSafeRebornPointPos(Vector3 pos)
     {
-        List<Transform> points = new List<Transform>();
-        List<Section> sections = GetLiveSections();
-        for (int i = 0; i < sections.Count; i++)
-        {
-            points.AddRange(sections[i].roadSafeRebornPointList);
-        }
-        return GetNearestPointPos(points, pos);
+        return GetNearestPointPos(pos, section => section.roadSafeRebornPointList);
     }
 
     public Vector3 GetNearestFlyDownPointPos(Vector3 pos)
     {
-        List<Transform> points = new List<Transform>();
-        List<Section> sections = GetLiveSections();
-        for (int i = 0; i < sections.Count; i++)
-        {
-            points.AddRange(sections[i].flyDownPointList);
-        }
-        return GetNearestPointPos(points, pos);
+        return GetNearestPointPos(pos, section => section.flyDownPointList);
     }
 
     // The run's sections, or the monster space's while the player is in it.
@@ -159,8 +147,14 @@ public class CreateSectionManage : MonoBehaviour
         return sections;
     }
 
-    Vector3 GetNearestPointPos(List<Transform> points, Vector3 pos)
+    Vector3 GetNearestPointPos(Vector3 pos, System.Func<Section, List<Transform>> pointsOf)
     {
+        List<Transform> points = new List<Transform>();
+        List<Section> sections = GetLiveSections();
+        for (int i = 0; i < sections.Count; i++)
+        {
+            points.AddRange(pointsOf(sections[i]));
+        }
         Transform ahead = null;
         float aheadDis = float.MaxValue;
         Transform any = null;

@@ -50,7 +50,6 @@ public enum EventLayer
     Nothing,
     Normal,
     Guide,
-    All,
 }
 
 public enum UIGuideType

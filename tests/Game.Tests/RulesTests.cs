@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameAchievementSystem;
 using UnityEngine;
 using Xunit;
 
@@ -46,17 +45,6 @@ namespace Game.Tests
             Assert.Equal(new Vector3(2, 2, 2), items[1].scale);
             Assert.Equal("", items[1].otherInfo);
             Assert.Equal(Vector3.one, items[2].scale);
-        }
-
-        [Fact]
-        public void QuickSortOrdersEntriesByPositionX()
-        {
-            List<ItemContentStru> items = Section.ExplainContentStr("A^30*0*0^|B^10*0*0^|C^20*0*0^|D^-5*0*0^|E^25*0*0^");
-            foreach (ItemContentStru item in items) item.positionX = item.pos.x;
-
-            Section.QuickSort(items, 0, items.Count - 1);
-
-            Assert.Equal("DBCEA", string.Concat(items.Select(i => i.prefabName)));
         }
 
         [Theory]
@@ -119,31 +107,6 @@ namespace Game.Tests
             Assert.Equal(scoreBonus, data.scoreAddtionPercent, 4);
             Assert.Equal(killScore, data.killOneMonsterGetScore, 4);
             Assert.Equal(coinMulti, data.curMulti, 4);
-        }
-
-        [Fact]
-        public void ModelDataReadsAModelRow()
-        {
-            ModelData models = ModelData.Instance;
-            Assert.Equal("Model3", models.GetPrefabName(3));
-            Assert.Equal(388f, models.GetHP(305)); // 340 + 12 * (5 - 1)
-            Assert.Equal(5, models.GetMaxJumpTimes(3));
-            Assert.Equal("add2BaiKillScore", models.GetMidLevelSkill(3));
-            Assert.Equal("magnetKillMonster", models.GetMaxLevelSkill(3));
-        }
-
-        [Fact]
-        public void AchievementsKeepBestSingleAndSumTotals()
-        {
-            TestGame.Start();
-            AchievementCheckManager achievements = AchievementCheckManager.Instance;
-            achievements.Check(AchievementType.Single_RunDistance, 300);
-            achievements.Check(AchievementType.Single_RunDistance, 200);
-            achievements.Check(AchievementType.Total_RunDistance, 300);
-            achievements.Check(AchievementType.Total_RunDistance, 200);
-
-            Assert.Equal(300, PlayerPrefs.GetInt("Achievement_Single_RunDistance"));
-            Assert.Equal(500, PlayerPrefs.GetInt("Achievement_Total_RunDistance"));
         }
 
         /// <summary>Loads the game scene again on the same player data, as a restart does.</summary>

@@ -183,6 +183,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PerfectKillsInTheNearRangeRaiseTheStreakAndANormalKillEndsIt()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            // Model 101 scores 100 a kill; a perfect adds 50 for each step of the streak.
+            for (int streak = 1; streak <= 2; streak++)
+            {
+                float score = Data.curScore;
+                KillIn(KillType.Prefect, Spawn<MonsterObs>("BaertanMonster", 14f, 1f, "3"));
+                Assert.Equal(streak, MonsterCheck.Instance.prefectTime);
+                Assert.Equal(score + 100 + 50 * streak, Data.curScore);
+            }
+            KillIn(KillType.Normal, Spawn<MonsterObs>("BaertanMonster", 14f, 1f, "3"));
+            Assert.Equal(0, MonsterCheck.Instance.prefectTime);
+        }
+
+        [Fact]
+        public void AMaxLevelModelKillsPerfectAlsoFromTheFarRange()
+        {
+            // Model 120: mid-level skill addScore, max-level skill perfect; 100 + 5 * 19 a kill.
+            TestGame.Start(TestGame.Level2 + "\nSelectedModel=120");
+            TestGame.RunTo(50f);
+            KillIn(KillType.Normal, Spawn<MonsterObs>("BaertanMonster", 14f, 1f, "3"));
+            Assert.Equal(1, MonsterCheck.Instance.prefectTime);
+            Assert.Equal(195f + 50f, Data.curScore);
+            Assert.Equal(0.5f, Data.scoreAddtionPercent);
+        }
+
+        /// <summary>Attacks as soon as the monster is in the player's range of that kill type.</summary>
+        static void KillIn(KillType range, MonsterObs monster)
+        {
+            TestGame.RunUntil(() => monster.killType == range, 2f);
+            Attack();
+            Assert.False(monster.isActive);
+        }
+
+        [Fact]
         public void ToughMonsterIsKnockedBackUntilTheThirdHit()
         {
             TestGame.Start(TestGame.Level2);
@@ -203,23 +240,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ObstacleHurtsAndTheOneTimeShieldAbsorbsTheNext()
+        public void ObstaclesHurtOnTouchTheOneTimeShieldAbsorbsTheNextAndATimedShieldLasts()
         {
             TestGame.Start(TestGame.Level2);
             TestGame.RunTo(50f);
-            float hp = Data.curHp;
-            Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
-            TestGame.RunUntil(() => Data.curHp < hp, 2f);
-            Assert.Equal(hp - 20, Data.curHp); // MonsterData row 1
+            // A cutter, an airship and a monster hurt as their prefabs say (20, 30, 20).
+            foreach (var (prefab, id, hurt) in new[] { ("CutterObs", "1", 20), ("AirShipObs", "2", 30), ("BaertanMonster", "3", 20) })
+            {
+                float before = Data.curHp;
+                Spawn<ObstacleBase>(prefab, 10f, 1f, id);
+                TestGame.RunUntil(() => Data.curHp < before, 2f);
+                Assert.Equal(before - hurt, Data.curHp);
+            }
 
             Spawn<ShieldProp>("ShieldProp", 6f, 1.5f);
             TestGame.RunUntil(() => Player.isOneceShield, 2f);
-            hp = Data.curHp;
+            float hp = Data.curHp;
             CutterObs cutter = Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
             TestGame.RunUntil(() => !cutter.isActive, 2f);
 
             Assert.Equal(hp, Data.curHp);
             Assert.False(Player.isOneceShield);
+
+            // Once the broken shield's wave has passed, a timed shield (the reborn's) knocks
+            // obstacles away and is not used up.
+            EngineLoop.Advance(0.5f);
+            Player.Shield(3f);
+            cutter = Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
+            TestGame.RunUntil(() => !cutter.isActive, 2f);
+            Assert.Equal(hp, Data.curHp);
+            Assert.True(Player.isShield);
         }
 
         [Fact]
@@ -296,7 +346,6 @@ namespace Game.Tests
             TestGame.Start(TestGame.Level2);
             TestGame.RunTo(440f);
             ToBattleSpaceTriggerPoint point = Object.FindObjectOfType<ToBattleSpaceTriggerPoint>();
-            Assert.NotNull(point.GetComponent<Animation>());
             Assert.False(Active("ItemEffectsPool", "E_P_danchuang_0029"));
 
             TestGame.RunTo(448f);

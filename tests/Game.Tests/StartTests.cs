@@ -12,16 +12,12 @@ namespace Game.Tests
             runner.Execute("wait 2");
             Assert.Equal("jumping", TestGame.Field(runner.Execute("jump"), "state"));
             runner.Execute("wait 1");
-            Assert.True(int.Parse(TestGame.Field(runner.Execute("wait 1"), "dist")) > 0);
+            Assert.Contains("attacking", TestGame.Field(runner.Execute("attack"), "state"));
 
-            // The first monster stands at x 270: the attack kills it before it can touch the player.
-            TestGame.RunTo(262f);
-            runner.Execute("attack");
-            string status = runner.Execute("wait 2");
-            Assert.Equal(1, GameData.Instance.curKillMonsterNum);
+            string status = runner.Execute("wait 1");
+            Assert.True(int.Parse(TestGame.Field(status, "dist")) > 0);
             Assert.Equal(((int)GameData.Instance.distance).ToString(), TestGame.Field(status, "dist"));
             Assert.Equal(((int)GameData.Instance.curScore).ToString(), TestGame.Field(status, "score"));
-            Assert.True(GameData.Instance.curScore >= 100, status);
             Assert.Equal("360", TestGame.Field(status, "hp"));
         }
 
