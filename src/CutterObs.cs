@@ -83,13 +83,15 @@ public class CutterObs : ObstacleBase
 
     private void PauseEvent(bool isPause)
     {
-        // Only tweens on this transform pause; the spin on cutterTran keeps running.
+        // The flight on this transform and the spin on cutterTran pause together.
         if (isPause)
         {
             transform.DOPause();
+            cutterTran.DOPause();
         }
         else
         {
             transform.DOPlay();
+            cutterTran.DOPlay();
         }
 } }

@@ -561,6 +561,9 @@ public class GameData : MonoSingletonBase<GameData> {
         selectedModelId = selectid;
         selectedModelLevel = IDTool.GetModelLevel(selectedModelId);
         selectedModelType = IDTool.GetModelType(selectedModelId);
+        // InitPlayerData adds the skills' coin multipliers again, so it starts over from the
+        // permanent double coin.
+        curMulti = PlayerData.Instance.GetForeverDoubleCoin() == 1 ? 2 : 1;
         InitPlayerData();
         GamePlayerUIControllor.Instance.SetCharacterSkillIcon();
     }

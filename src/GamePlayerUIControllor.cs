@@ -224,6 +224,11 @@ public class GamePlayerUIControllor : UIBoxBase {
     }
 
     void OnDisable() {
+        MonoSingletonBase<GameData>.Instance.MonsterSpaceScoreChangeEvent -= MonsterSpaceScoreChange;
+        MonoSingletonBase<GameData>.Instance.ScoreChangeEvnet -= ScoreCountChange;
+        MonoSingletonBase<GameData>.Instance.CoinChangeEvnet -= CoinCountChange;
+        MonoSingletonBase<GameData>.Instance.HpChangeEvent -= HPChange;
+        MonoSingletonBase<GameData>.Instance.MpChangeEvent -= MPChange;
         SingletonBase<PlayerData>.Instance.SheildChangeEvent -= ShiledCountChange;
         SingletonBase<PlayerData>.Instance.MagnetChangeEvent -= MagnetCountChange;
         SingletonBase<PlayerData>.Instance.DailyMissionStateChangeEvent -= LettersChange; 
@@ -642,6 +647,12 @@ public class GamePlayerUIControllor : UIBoxBase {
 		tranCompleteCollection.gameObject.SetActive(false);
 		tranCompleteKill.gameObject.SetActive(false);
 		tranCompleteScore.gameObject.SetActive(false);
+		// The handlers of an earlier Show go first, so each mission listens once.
+		MonoSingletonBase<GameData>.Instance.MoonCountChangeEvent -= CollectionNumChange;
+		MonoSingletonBase<GameData>.Instance.LoveHurtCountChangeEvent -= CollectionNumChange;
+		MonoSingletonBase<GameData>.Instance.SliverCountChangeEvent -= CollectionNumChange;
+		MonoSingletonBase<GameData>.Instance.MiddleCoinCountChangeEvent -= CollectionNumChange;
+		MonoSingletonBase<GameData>.Instance.KillCountChangeEvent -= KillNumChange;
 		this.iCurLevel = SingletonBase<PlayerData>.Instance.GetSelectedLevel();
 		int[] missionNums = LevelData.Instance.GetMissionNumList(this.iCurLevel);
         int[] missionIds = LevelData.Instance.GetMissionIdList(this.iCurLevel);

@@ -25,7 +25,8 @@ public class MonsterColliderCheck : MonoBehaviour
     }
 
     /// <summary>
-    /// On leaving, the kill type resets to None and the monster leaves the kill list.
+    /// On leaving, the kill type resets to None and the monster leaves the kill list, unless it is
+    /// still inside another range of the same check, whose kill type it then takes.
     /// </summary>
     void OnTriggerExit(Collider col)
     {
@@ -34,6 +35,14 @@ public class MonsterColliderCheck : MonoBehaviour
         {
             if ((monster = col.transform.parent.GetComponent<MonsterObs>()) != null)
             {
+                foreach (MonsterColliderCheck other in monsterCheck.GetComponentsInChildren<MonsterColliderCheck>())
+                {
+                    if (other != this && other.GetComponent<Collider>().bounds.Intersects(col.bounds))
+                    {
+                        monster.killType = other.killTypeCheck;
+                        return;
+                    }
+                }
                 monster.killType = KillType.None;
                 monsterCheck.RemoveMonsterFromList(monster);
             }

@@ -477,7 +477,7 @@ public class PlayerController : MonoBehaviour {
     IEnumerator AfterDead() {
         float countTime = 1.2f;
         while (countTime > 0) {
-            if (MonoSingletonBase<GameData>.Instance.isPause) {
+            while (MonoSingletonBase<GameData>.Instance.isPause) {
                 yield return null;
             }
             countTime -= Time.deltaTime;
@@ -1081,6 +1081,7 @@ public class PlayerController : MonoBehaviour {
 		isMagnet = true;
 		timeMagnet = time;
 		MagnetCheck.Instance.Magnet (type);
+		StopCoroutine ("IEMagnet");
 		StartCoroutine ("IEMagnet");
 		MagnetParticle(true);
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.Magnet);
@@ -1118,9 +1119,12 @@ public class PlayerController : MonoBehaviour {
 		BackgroundControl.Instance.FastMove();
 		isFlyFixPos = false;
 		isNotAtLand = true;
-		// The magnet countdown stops for the flight; FlyEnd sets the small collider, so the
-		// magnet's remaining time is not resumed.
+		// The flight ends the magnet: its countdown stops and FlyEnd sets the small collider, so
+		// the magnet's remaining time is not resumed.
 		StopCoroutine("IEMagnet");
+		isMagnet = false;
+		timeMagnet = 0;
+		MagnetParticle(false);
 		MagnetCheck.Instance.Magnet(MagnetCheck.MagnetColliderType.Large);
 		StartCoroutine("IEFly");
 		FlyParticle(true);

@@ -18,8 +18,7 @@ public class PrefabsCollection : MonoBehaviour
     {
         for (int i = 0; i < itemPrefabs.Length; i++)
         {
-            // A null slot throws on .name; it is logged and the search goes on, though the log
-            // line can throw again.
+            // A null slot throws on .name; it is logged by its index and the search goes on.
             try
             {
 
@@ -32,7 +31,7 @@ public class PrefabsCollection : MonoBehaviour
             }
             catch
             {
-                Debug.LogError("error in  " + itemPrefabs[i].name);
+                Debug.LogError("error in  itemPrefabs[" + i + "]");
             }
 
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using PathologicalGames;
 
 
@@ -517,7 +518,7 @@ public class Section : MonoBehaviour
             temp.prefabName = contents[0];
 
             string[] posStr = contents[1].Split('*');
-            Vector3 position = new Vector3(float.Parse(posStr[0]), float.Parse(posStr[1]), float.Parse(posStr[2]));
+            Vector3 position = new Vector3(float.Parse(posStr[0], CultureInfo.InvariantCulture), float.Parse(posStr[1], CultureInfo.InvariantCulture), float.Parse(posStr[2], CultureInfo.InvariantCulture));
             temp.pos = position;
 
             Quaternion rotate;
@@ -529,7 +530,7 @@ public class Section : MonoBehaviour
             else
             {
                 string[] rotStr = contents[2].Split('*');
-                rotate = new Quaternion(float.Parse(rotStr[0]), float.Parse(rotStr[1]), float.Parse(rotStr[2]), float.Parse(rotStr[3]));
+                rotate = new Quaternion(float.Parse(rotStr[0], CultureInfo.InvariantCulture), float.Parse(rotStr[1], CultureInfo.InvariantCulture), float.Parse(rotStr[2], CultureInfo.InvariantCulture), float.Parse(rotStr[3], CultureInfo.InvariantCulture));
             }
             temp.rotate = rotate;
 
@@ -543,7 +544,7 @@ public class Section : MonoBehaviour
                 else
                 {
                     string[] scalleStr = contents[3].Split('*');
-                    scale = new Vector3(float.Parse(scalleStr[0]), float.Parse(scalleStr[1]), float.Parse(scalleStr[2]));
+                    scale = new Vector3(float.Parse(scalleStr[0], CultureInfo.InvariantCulture), float.Parse(scalleStr[1], CultureInfo.InvariantCulture), float.Parse(scalleStr[2], CultureInfo.InvariantCulture));
                 }
                 temp.scale = scale;
             }

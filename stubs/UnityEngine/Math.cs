@@ -209,5 +209,8 @@ namespace UnityEngine
         public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
+        /// <summary>The boxes overlap; touching is not overlapping, as in the trigger pass.</summary>
+        public bool Intersects(Bounds b) =>
+            min.x < b.max.x && max.x > b.min.x && min.y < b.max.y && max.y > b.min.y && min.z < b.max.z && max.z > b.min.z;
     }
 }

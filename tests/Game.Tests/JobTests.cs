@@ -19,7 +19,9 @@ namespace Game.Tests
         [Fact]
         public void DeathInWuJinOffersRoleRelayThenDeadFlyOnceEachThenRebornGivesFullHpAndAGraceShield()
         {
-            var runner = TestGame.Start(TestGame.WuJin + "\nRoleRelaySkill=1\nDeadFlySkill=1");
+            // Random box 2 doubles coins, for the relayed model too.
+            var runner = TestGame.Start(TestGame.WuJin + "\nRoleRelaySkill=1\nDeadFlySkill=1\nRandomBoxSkill=2");
+            Assert.Equal(2f, GameData.Instance.curMulti);
             runner.Execute("wait 3");
             HitAllHp();
             string status = runner.Execute("wait 1.5");
@@ -27,6 +29,7 @@ namespace Game.Tests
             Assert.Contains("Hint: RoleRelay", status);
             TestGame.RunUntil(() => !Player.isDead, 2f);
             Assert.Equal(GameData.Instance.maxHp, GameData.Instance.curHp);
+            Assert.Equal(2f, GameData.Instance.curMulti);
 
             runner.Execute("wait 1");
             HitAllHp();
@@ -59,6 +62,11 @@ namespace Game.Tests
             Assert.DoesNotContain("disabled", runner.Execute("magnet"));
             Assert.True(Player.isMagnet);
             Assert.Equal(5, Data.GetItemNum(PlayerData.ItemType.Jewel));
+
+            // A flight ends the magnet, so the button is free again after it.
+            Player.Fly(1f);
+            TestGame.RunUntil(() => !Player.isFly, 10f);
+            Assert.False(Player.isMagnet);
         }
 
         [Fact]
@@ -97,6 +105,13 @@ namespace Game.Tests
             Assert.True(data.curHp < data.maxHp);
             float width = Mathf.Max(40f, data.curHp / data.maxHp * 360f);
             Assert.Equal(System.Math.Round(width).ToString(), TestGame.Field(status, "hp"));
+
+            // A hidden HUD no longer follows the score.
+            GamePlayerUIControllor hud = GamePlayerUIControllor.Instance;
+            hud.Hide();
+            data.curScore += 100;
+            EngineLoop.Advance(1f);
+            Assert.Equal(TestGame.Field(status, "score"), hud.textScoreCount.text);
         }
 
         [Fact]

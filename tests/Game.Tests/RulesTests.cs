@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,8 +34,19 @@ namespace Game.Tests
         [Fact]
         public void LayoutStringIsParsedWithDefaults()
         {
-            List<ItemContentStru> items = Section.ExplainContentStr(
-                "CutterObs^27*1*0^^^1|Road40^40*0*0^0*0.5*0*0.5^2*2*2|SmallCoinProp^5*1.5*0^");
+            // Also on a device whose locale writes the decimal point as a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            List<ItemContentStru> items;
+            try
+            {
+                items = Section.ExplainContentStr(
+                    "CutterObs^27*1*0^^^1|Road40^40*0*0^0*0.5*0*0.5^2*2*2|SmallCoinProp^5*1.5*0^");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Assert.Equal(new[] { "CutterObs", "Road40", "SmallCoinProp" }, items.Select(i => i.prefabName));
             Assert.Equal(new Vector3(27, 1, 0), items[0].pos);

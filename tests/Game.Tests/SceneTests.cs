@@ -91,9 +91,11 @@ namespace Game.Tests
         {
             TestGame.Start(TestGame.Level2);
             TestGame.RunTo(50f);
-            Spawn<MagnetProp>("MagnetProp", 6f, 1.5f, "2");
+            // A shorter magnet still runs when the prop's comes; the prop's time counts in full.
+            Player.Magnet(1f);
+            MagnetProp prop = Spawn<MagnetProp>("MagnetProp", 6f, 1.5f, "2");
             CoinProp high = Spawn<CoinProp>("LargeCoinProp", 20f, 8f);  // far above the player's head
-            TestGame.RunUntil(() => Player.isMagnet, 1f);
+            TestGame.RunUntil(() => !prop.gameObject.activeSelf, 1f);
             float start = Time.time;
             int coin = Data.curCoin;
 
@@ -209,6 +211,22 @@ namespace Game.Tests
             Assert.Equal(1, MonsterCheck.Instance.prefectTime);
             Assert.Equal(195f + 50f, Data.curScore);
             Assert.Equal(0.5f, Data.scoreAddtionPercent);
+        }
+
+        [Fact]
+        public void AMonsterPushedFromTheNearRangeIntoTheFarOneStaysInReachAsANormalKill()
+        {
+            TestGame.Start(TestGame.Level2);
+            TestGame.RunTo(50f);
+            MonsterObs monster = Spawn<MonsterObs>("BaertanMonster", 14f, 1f, "3");
+            TestGame.RunUntil(() => monster.killType == KillType.Prefect, 2f);
+            // Ahead by 4, as a knock-back moves it: out of the near range, still in the far one.
+            monster.transform.position += new Vector3(4f, 0f, 0f);
+            TestGame.RunUntil(() => monster.killType != KillType.Prefect, 1f);
+            Assert.Equal(KillType.Normal, monster.killType);
+            Attack();
+            Assert.False(monster.isActive);
+            Assert.Equal(0, MonsterCheck.Instance.prefectTime);
         }
 
         /// <summary>Attacks as soon as the monster is in the player's range of that kill type.</summary>
@@ -386,6 +404,8 @@ namespace Game.Tests
         {
             TestGame.Start(TestGame.Level2);
             PrefabsCollection collection = Object.FindObjectOfType<PrefabsCollection>();
+            // An unassigned slot is logged and passed over.
+            collection.itemPrefabs = new Transform[] { null }.Concat(collection.itemPrefabs).ToArray();
 
             Transform cutter = collection.getItemTransformByName("CutterObs");
 
