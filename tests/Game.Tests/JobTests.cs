@@ -29,7 +29,8 @@ namespace Game.Tests
             Assert.Contains("Hint: RoleRelay", status);
             TestGame.RunUntil(() => !Player.isDead, 2f);
             Assert.Equal(GameData.Instance.maxHp, GameData.Instance.curHp);
-            Assert.Equal(2f, GameData.Instance.curMulti);
+            // The relayed model is drawn at random; model 4 at level 30 adds its own x0.5.
+            Assert.Equal(PlayerSelfSkill.Instance.addFivePreCoin ? 2.5f : 2f, GameData.Instance.curMulti);
 
             runner.Execute("wait 1");
             HitAllHp();
