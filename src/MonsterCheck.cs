@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Game.Components;
 
 /// <summary>
 /// Collects monsters in kill range and resolves them when the player attacks.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Game.Components;
 
 public class MonsterColliderCheck : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Game.Components;
 
 public class ScoreProp : PropsBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameAchievementSystem;
-using Assets.Scripts.Game.Components;
 
 public class SpringProp : PropsBase
 {
