@@ -39,7 +39,7 @@ public class AiLeiMonsterObs : MonsterObs
         {
             // 发射飞镖
             StartCoroutine(IERunCutter());
-            while (MonoSingletonBase<GameData>.Instance.IsPause)
+            while (GameData.Instance.IsPause)
             {
                 yield return null;
             }
@@ -52,7 +52,7 @@ public class AiLeiMonsterObs : MonsterObs
     {
         monsterAnimator.Attack();
 
-        while (MonoSingletonBase<GameData>.Instance.IsPause)
+        while (GameData.Instance.IsPause)
         {
             yield return null;
         }
@@ -75,7 +75,7 @@ public class AiLeiMonsterObs : MonsterObs
         {
             // Returns before isFired is set, so a later touch outside this state can still start
             // the volley.
-            if (MonoSingletonBase<GameData>.Instance.isMonsterSpace || isFired)
+            if (GameData.Instance.isMonsterSpace || isFired)
             {
                 return;
             }

@@ -64,7 +64,7 @@ public class AirShipObs : ObstacleBase
         }
 
         // In this state the ship is knocked away and deals no damage.
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if (GameData.Instance.isMonsterSpace)
         {
             AttackAway();
             return;
@@ -73,11 +73,11 @@ public class AirShipObs : ObstacleBase
         AudioManger.Instance.PlaySound(AudioManger.SoundName.Bang);
 
         // 减少伤害
-        int realHurt = (int)(hurt * (1f - MonoSingletonBase<GameData>.Instance.skillHurtReduce / 100f));
+        int realHurt = (int)(hurt * (1f - GameData.Instance.skillHurtReduce / 100f));
 
         // skillHurtReduce is a percentage and the cast truncates: hurt 100 with 30 gives 70, and
         // hurt 15 with 10 gives 13.5, which becomes 13.
-        MonoSingletonBase<GameData>.Instance.curHp -= realHurt;
+        GameData.Instance.curHp -= realHurt;
         PlayerController.Instance.TouchObstacle(true);
     }
 
@@ -94,15 +94,15 @@ public class AirShipObs : ObstacleBase
             animator.applyRootMotion = true;
 			AttackAway();
 			PlayerController.Instance.EndOneceShield();
-            MonoSingletonBase<GameData>.Instance.airshipKillCount += 1;
-            MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Kill_AirShip, 1);
+            GameData.Instance.airshipKillCount += 1;
+            AchievementCheckManager.Instance.Check(AchievementType.Kill_AirShip, 1);
 		}
         else if (PlayerController.Instance.isShield)
         {
             animator.applyRootMotion = true;
             AttackAway();
-            MonoSingletonBase<GameData>.Instance.airshipKillCount += 1;
-            MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Kill_AirShip, 1);
+            GameData.Instance.airshipKillCount += 1;
+            AchievementCheckManager.Instance.Check(AchievementType.Kill_AirShip, 1);
         }
 	}
 

@@ -30,7 +30,7 @@ public class Bullet : MonoBehaviour
         if (flyTime >= lifeTime)
         {
             isFlying = false;
-            SingletonBase<BulletManager>.Instance.Recycle(transform);
+            BulletManager.Instance.Recycle(transform);
         }
     }
 }

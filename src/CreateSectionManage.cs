@@ -28,7 +28,7 @@ public class CreateSectionManage : MonoBehaviour
 
     void Start()
     {
-        PlayerData playerData = SingletonBase<PlayerData>.Instance;
+        PlayerData playerData = PlayerData.Instance;
         isLoop = playerData.IsWuJinGameMode();
         int level = isLoop ? 0 : playerData.GetSelectedLevel();
         sectionIdList = LevelData.Instance.GetSectionIdList(level);
@@ -39,7 +39,7 @@ public class CreateSectionManage : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if (GameData.Instance.isMonsterSpace)
         {
             return;
         }
@@ -128,7 +128,7 @@ public class CreateSectionManage : MonoBehaviour
     List<Section> GetLiveSections()
     {
         List<Section> sections = new List<Section>();
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if (GameData.Instance.isMonsterSpace)
         {
             Transform space = MonsterSpace.Instance.transform;
             for (int i = 0; i < space.childCount; i++)

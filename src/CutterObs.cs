@@ -20,7 +20,7 @@ public class CutterObs : ObstacleBase
             return;
         }
 
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if (GameData.Instance.isMonsterSpace)
         {
             AttackAway();
             return;
@@ -28,9 +28,9 @@ public class CutterObs : ObstacleBase
 
         AudioManger.Instance.PlaySound(AudioManger.SoundName.Bang);
 
-        int realHurt = (int)(hurt * (1f - MonoSingletonBase<GameData>.Instance.skillHurtReduce / 100f));
+        int realHurt = (int)(hurt * (1f - GameData.Instance.skillHurtReduce / 100f));
 
-        MonoSingletonBase<GameData>.Instance.curHp -= realHurt;
+        GameData.Instance.curHp -= realHurt;
         PlayerController.Instance.TouchObstacle(true);
     }
 
@@ -73,12 +73,12 @@ public class CutterObs : ObstacleBase
     /// </summary>
     private void OnEnable()
     {
-        MonoSingletonBase<GameData>.Instance.IsPauseChangeEvent += PauseEvent;
+        GameData.Instance.IsPauseChangeEvent += PauseEvent;
     }
 
     private void OnDisable()
     {
-        MonoSingletonBase<GameData>.Instance.IsPauseChangeEvent -= PauseEvent;
+        GameData.Instance.IsPauseChangeEvent -= PauseEvent;
     }
 
     private void PauseEvent(bool isPause)

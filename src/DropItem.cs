@@ -42,6 +42,6 @@ public class DropItem : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
-        SingletonBase<DropItemManage>.Instance.Recycle(this.transform);
+        DropItemManage.Instance.Recycle(this.transform);
     }
 }

@@ -30,7 +30,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
         dropItemList = new List<Transform>();
         displayedTips = new List<int>();
         skillTipsCount = 0;
-        curLevel = SingletonBase<PlayerData>.Instance.GetSelectedLevel();
+        curLevel = PlayerData.Instance.GetSelectedLevel();
         dropItemRewardIdList = LevelData.Instance.GetDropItemRewardIdList(curLevel);
         littleMonsterPropPercent = LevelData.Instance.GetLittleMonsterPropPercent(curLevel);
         bigMonsterPropPercent = LevelData.Instance.GetBigMonsterPropPercent(curLevel);
@@ -60,11 +60,11 @@ public class DropItemManage : SingletonBase<DropItemManage>
         {
             case KillType.None:
             case KillType.Normal:
-                MonoSingletonBase<GameData>.Instance.curCoin += littleMonsterAddCoin;
+                GameData.Instance.curCoin += littleMonsterAddCoin;
                 propPercent = littleMonsterPropPercent;
                 break;
             case KillType.Prefect:
-                MonoSingletonBase<GameData>.Instance.curCoin += bigMonsterAddCoin;
+                GameData.Instance.curCoin += bigMonsterAddCoin;
                 propPercent = bigMonsterPropPercent;
                 break;
         }
@@ -78,7 +78,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
             itemRewardId = dropItemRewardIdList[Random.Range(0, dropItemRewardIdList.Length)];
             curItemType = RewardData.Instance.GetItemType(itemRewardId);
             // Only the random items are counted here; the extra item added below is not.
-            MonoSingletonBase<GameData>.Instance.RewardDic[curItemType]++;
+            GameData.Instance.RewardDic[curItemType]++;
             dropItemList.Add(dropItemPool.Spawn(RewardData.Instance.GetIconName(itemRewardId)));
         }
         // One more item, reward id 1, is always added, so at least one item drops.

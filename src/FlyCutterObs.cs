@@ -21,7 +21,7 @@ public class FlyCutterObs : ObstacleBase
         {
             return;
         }
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if (GameData.Instance.isMonsterSpace)
         {
             AttackAway();
             return;
@@ -30,11 +30,11 @@ public class FlyCutterObs : ObstacleBase
         AudioManger.Instance.PlaySound(AudioManger.SoundName.Bang);
 
         // 减少伤害
-        int realHurt = (int)(hurt * (1f - MonoSingletonBase<GameData>.Instance.skillHurtReduce / 100f));
+        int realHurt = (int)(hurt * (1f - GameData.Instance.skillHurtReduce / 100f));
 
         // skillHurtReduce is a percentage and the cast truncates: hurt 15 with 10 gives 13.5,
         // which becomes 13.
-        MonoSingletonBase<GameData>.Instance.curHp -= realHurt;
+        GameData.Instance.curHp -= realHurt;
         PlayerController.Instance.TouchObstacle(true);
     }
 
@@ -104,12 +104,12 @@ public class FlyCutterObs : ObstacleBase
     /// </summary>
     private void OnEnable()
     {
-        MonoSingletonBase<GameData>.Instance.IsPauseChangeEvent += PauseEvent;
+        GameData.Instance.IsPauseChangeEvent += PauseEvent;
     }
 
     private void OnDisable()
     {
-        MonoSingletonBase<GameData>.Instance.IsPauseChangeEvent -= PauseEvent;
+        GameData.Instance.IsPauseChangeEvent -= PauseEvent;
     }
 
     private void PauseEvent(bool isPause)

@@ -473,7 +473,7 @@ public class GameData : MonoSingletonBase<GameData> {
     public void InitPlayerData()
     {
         // maxHp follows the starting HP, which is model HP plus skillAddHP.
-        _curHp = ModelData.Instance.GetHP(selectedModelId)+ MonoSingletonBase<GameData>.Instance.skillAddHP;
+        _curHp = ModelData.Instance.GetHP(selectedModelId)+ GameData.Instance.skillAddHP;
         maxHp = _curHp;
         extraHp = 0;
         maxExtraHp = 0;
@@ -608,13 +608,13 @@ public class GameData : MonoSingletonBase<GameData> {
     public void GameEndAchievement()
     {
         //单局金币
-        MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Single_CollectionCoin, coinCount);
+        AchievementCheckManager.Instance.Check(AchievementType.Single_CollectionCoin, coinCount);
         //金币总数
-        MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_CollectionCoin, coinCount);
+        AchievementCheckManager.Instance.Check(AchievementType.Total_CollectionCoin, coinCount);
         //单局奔跑距离
-        MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Single_RunDistance, (int)distance);
+        AchievementCheckManager.Instance.Check(AchievementType.Single_RunDistance, (int)distance);
         //奔跑总距离
-        MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_RunDistance, (int)distance);
+        AchievementCheckManager.Instance.Check(AchievementType.Total_RunDistance, (int)distance);
     }
 
     void HpChange(float curHP)

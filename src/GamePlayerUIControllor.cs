@@ -115,7 +115,7 @@ public class GamePlayerUIControllor : UIBoxBase {
         if(!isMonsterSpace)
         {
             monsterScore.gameObject.SetActive(false);
-            if(SingletonBase<PlayerData>.Instance.IsWuJinGameMode())
+            if(PlayerData.Instance.IsWuJinGameMode())
             {
                 goMissionBoard.SetActive(false);
             }
@@ -125,7 +125,7 @@ public class GamePlayerUIControllor : UIBoxBase {
             }            
         }
         // Challenge level 1 never shows the energy bar or the gift button.
-        if(SingletonBase<PlayerData>.Instance.GetCurrentChallengeLevel()== 1)
+        if(PlayerData.Instance.GetCurrentChallengeLevel()== 1)
         {
             this.MPProgress.SetActive(false);
             goYizeGiftButton.SetActive(false);
@@ -211,27 +211,27 @@ public class GamePlayerUIControllor : UIBoxBase {
         // MPChange(0) sets the energy bar to the 40 minimum width when maxMp is above 0.
         MPChange(0);
         InitHP();
-		imageAtemanIcon.SetSprite(ModelData.Instance.GetPlayerIcon(MonoSingletonBase<GameData>.Instance.selectedModelType));
-        this.LettersChange(SingletonBase<PlayerData>.Instance.GetDailyMissionState());
-        MonoSingletonBase<GameData>.Instance.MonsterSpaceScoreChangeEvent += MonsterSpaceScoreChange;
-        MonoSingletonBase<GameData>.Instance.ScoreChangeEvnet += ScoreCountChange;
-        MonoSingletonBase<GameData>.Instance.CoinChangeEvnet += CoinCountChange;
-        MonoSingletonBase<GameData>.Instance.HpChangeEvent += HPChange;
-        MonoSingletonBase<GameData>.Instance.MpChangeEvent += MPChange;
-        SingletonBase<PlayerData>.Instance.SheildChangeEvent += ShiledCountChange;
-        SingletonBase<PlayerData>.Instance.MagnetChangeEvent += MagnetCountChange;
-        SingletonBase<PlayerData>.Instance.DailyMissionStateChangeEvent += LettersChange;
+		imageAtemanIcon.SetSprite(ModelData.Instance.GetPlayerIcon(GameData.Instance.selectedModelType));
+        this.LettersChange(PlayerData.Instance.GetDailyMissionState());
+        GameData.Instance.MonsterSpaceScoreChangeEvent += MonsterSpaceScoreChange;
+        GameData.Instance.ScoreChangeEvnet += ScoreCountChange;
+        GameData.Instance.CoinChangeEvnet += CoinCountChange;
+        GameData.Instance.HpChangeEvent += HPChange;
+        GameData.Instance.MpChangeEvent += MPChange;
+        PlayerData.Instance.SheildChangeEvent += ShiledCountChange;
+        PlayerData.Instance.MagnetChangeEvent += MagnetCountChange;
+        PlayerData.Instance.DailyMissionStateChangeEvent += LettersChange;
     }
 
     void OnDisable() {
-        MonoSingletonBase<GameData>.Instance.MonsterSpaceScoreChangeEvent -= MonsterSpaceScoreChange;
-        MonoSingletonBase<GameData>.Instance.ScoreChangeEvnet -= ScoreCountChange;
-        MonoSingletonBase<GameData>.Instance.CoinChangeEvnet -= CoinCountChange;
-        MonoSingletonBase<GameData>.Instance.HpChangeEvent -= HPChange;
-        MonoSingletonBase<GameData>.Instance.MpChangeEvent -= MPChange;
-        SingletonBase<PlayerData>.Instance.SheildChangeEvent -= ShiledCountChange;
-        SingletonBase<PlayerData>.Instance.MagnetChangeEvent -= MagnetCountChange;
-        SingletonBase<PlayerData>.Instance.DailyMissionStateChangeEvent -= LettersChange; 
+        GameData.Instance.MonsterSpaceScoreChangeEvent -= MonsterSpaceScoreChange;
+        GameData.Instance.ScoreChangeEvnet -= ScoreCountChange;
+        GameData.Instance.CoinChangeEvnet -= CoinCountChange;
+        GameData.Instance.HpChangeEvent -= HPChange;
+        GameData.Instance.MpChangeEvent -= MPChange;
+        PlayerData.Instance.SheildChangeEvent -= ShiledCountChange;
+        PlayerData.Instance.MagnetChangeEvent -= MagnetCountChange;
+        PlayerData.Instance.DailyMissionStateChangeEvent -= LettersChange; 
     }
 
     /// <summary>
@@ -241,11 +241,11 @@ public class GamePlayerUIControllor : UIBoxBase {
     public override void Init() {
         Instance = this;
         this.transform.localPosition = Vector3.zero;
-        ShiledCountChange(SingletonBase<PlayerData>.Instance.GetItemNum(PlayerData.ItemType.ProtectShield));
-        MagnetCountChange(SingletonBase<PlayerData>.Instance.GetItemNum(PlayerData.ItemType.Magnet));
+        ShiledCountChange(PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield));
+        MagnetCountChange(PlayerData.Instance.GetItemNum(PlayerData.ItemType.Magnet));
 
-        if (SingletonBase<PlayerData>.Instance.GetNewPlayerState() && 
-            SingletonBase<PlayerData>.Instance.GetCurrentChallengeLevel() == 1)
+        if (PlayerData.Instance.GetNewPlayerState() && 
+            PlayerData.Instance.GetCurrentChallengeLevel() == 1)
         {
             this.goAttackButton.SetActive(false);
             this.goJumpButton.SetActive(false);
@@ -280,11 +280,11 @@ public class GamePlayerUIControllor : UIBoxBase {
         this.gameObject.SetActive(true);
         // The game mode is compared as a string with the enum name. WuJin shows the daily letters,
         // and any other mode shows the mission board.
-        bool isWuJinMode = SingletonBase<PlayerData>.Instance.GetGameMode().CompareTo(PlayerData.GameMode.WuJin.ToString()) == 0;
+        bool isWuJinMode = PlayerData.Instance.GetGameMode().CompareTo(PlayerData.GameMode.WuJin.ToString()) == 0;
         this.goMissionBoard.SetActive(!isWuJinMode);
         this.goDailyMission.SetActive(isWuJinMode);
         // Missions are rebuilt only in Level mode, which also resets the completion flags.
-        if (SingletonBase<PlayerData>.Instance.GetGameMode().CompareTo(PlayerData.GameMode.Level.ToString()) == 0)
+        if (PlayerData.Instance.GetGameMode().CompareTo(PlayerData.GameMode.Level.ToString()) == 0)
         {
             this.InitMission();
         }
@@ -334,16 +334,16 @@ public class GamePlayerUIControllor : UIBoxBase {
         {
             // The shield is used only after the run has started and before a win. A count change
             // in menus or after victory only updates the label.
-            if (PlayerController.Instance.isStartRun && !MonoSingletonBase<GameData>.Instance.IsWin)
+            if (PlayerController.Instance.isStartRun && !GameData.Instance.IsWin)
             {
                 if (!PlayerController.Instance.isShield && !PlayerController.Instance.isOneceShield)
                 {
                     // Reducing the stock fires this handler again with the lower count. The
                     // isOneceShield check set by OneceShield is what keeps that second call from
                     // using another shield.
-                    MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_UseSheild, 1);
+                    AchievementCheckManager.Instance.Check(AchievementType.Total_UseSheild, 1);
                     PlayerController.Instance.OneceShield();
-                    SingletonBase<PlayerData>.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
+                    PlayerData.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
                 }
             }
         }
@@ -380,21 +380,21 @@ public class GamePlayerUIControllor : UIBoxBase {
 		if (PlayerController.Instance.isMagnet) {
 			return;
 		}
-        int magnetCount = SingletonBase<PlayerData>.Instance.GetItemNum(PlayerData.ItemType.Magnet);
+        int magnetCount = PlayerData.Instance.GetItemNum(PlayerData.ItemType.Magnet);
         if (magnetCount > 0)
         {
-            MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_UseMust, 1);
-            PlayerController.Instance.Magnet(fMagnetTime + MonoSingletonBase<GameData>.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
-            SingletonBase<PlayerData>.Instance.SetItemNum(PlayerData.ItemType.Magnet, magnetCount - 1);
+            AchievementCheckManager.Instance.Check(AchievementType.Total_UseMust, 1);
+            PlayerController.Instance.Magnet(fMagnetTime + GameData.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
+            PlayerData.Instance.SetItemNum(PlayerData.ItemType.Magnet, magnetCount - 1);
             ShowUsingMagnetMask();
         }else
         {
-            int costItemNum = SingletonBase<PlayerData>.Instance.GetItemNum(this.MagnetCostType);
+            int costItemNum = PlayerData.Instance.GetItemNum(this.MagnetCostType);
             if (costItemNum >= this.MagnetPrice)
             {
-                SingletonBase<PlayerData>.Instance.ReduceItemNum(this.MagnetCostType, this.MagnetPrice);
-                MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_UseMust, 1);
-                PlayerController.Instance.Magnet(fMagnetTime + MonoSingletonBase<GameData>.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
+                PlayerData.Instance.ReduceItemNum(this.MagnetCostType, this.MagnetPrice);
+                AchievementCheckManager.Instance.Check(AchievementType.Total_UseMust, 1);
+                PlayerController.Instance.Magnet(fMagnetTime + GameData.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
                 ShowUsingMagnetMask();
             }else
             {
@@ -421,13 +421,13 @@ public class GamePlayerUIControllor : UIBoxBase {
     /// </summary>
     private void BuyMagnet()
     {
-        int coin = SingletonBase<PlayerData>.Instance.GetItemNum(this.MagnetCostType);
+        int coin = PlayerData.Instance.GetItemNum(this.MagnetCostType);
         if (coin >= this.MagnetPrice)
         {
             GameController.Instance.ResumeGame();
-            SingletonBase<PlayerData>.Instance.ReduceItemNum(this.MagnetCostType, this.MagnetPrice);
-            MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Total_UseMust, 1);
-            PlayerController.Instance.Magnet(fMagnetTime + MonoSingletonBase<GameData>.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
+            PlayerData.Instance.ReduceItemNum(this.MagnetCostType, this.MagnetPrice);
+            AchievementCheckManager.Instance.Check(AchievementType.Total_UseMust, 1);
+            PlayerController.Instance.Magnet(fMagnetTime + GameData.Instance.skillMagnetDelay, MagnetCheck.MagnetColliderType.Middle);
             ShowUsingMagnetMask();
         }else
         {
@@ -494,7 +494,7 @@ public class GamePlayerUIControllor : UIBoxBase {
         // climbing from what is shown toward the latest score over 0.8 s.
         DOTween.Kill("ScoreCountChange");
         DOTween.To(() => this.iScoreCount, x => this.iScoreCount = x, (int)scoreNum, 0.8f).OnUpdate(UpdateScoreCount).SetId("ScoreCountChange");
-        if (SingletonBase<PlayerData>.Instance.GetGameMode().CompareTo(PlayerData.GameMode.Level.ToString()) == 0)
+        if (PlayerData.Instance.GetGameMode().CompareTo(PlayerData.GameMode.Level.ToString()) == 0)
         {
             // The score mission awards its star once per run, guarded by bCompleteScore, which
             // InitMission resets. Its id is read from slot 2 of the level's mission id list.
@@ -504,8 +504,8 @@ public class GamePlayerUIControllor : UIBoxBase {
                 this.bCompleteScore = true;
                 // completeMissionIds and StarCount are changed together, so each completed mission
                 // adds exactly one star.
-                MonoSingletonBase<GameData>.Instance.completeMissionIds.Add(missionIds[2]);
-                MonoSingletonBase<GameData>.Instance.StarCount++;
+                GameData.Instance.completeMissionIds.Add(missionIds[2]);
+                GameData.Instance.StarCount++;
                 this.tranCompleteScore.gameObject.SetActive(true);
                 this.tranCompleteScore.localScale = new Vector3(2.0f, 2.0f, 2.0f);
                 DOTween.Kill("CompleteScore");
@@ -533,7 +533,7 @@ public class GamePlayerUIControllor : UIBoxBase {
     /// With no extra HP, the background returns to its base 280 length and the extra bar is hidden.
     /// </summary>
     public void InitHP() {
-        if (MonoSingletonBase<GameData>.Instance.extraHp <= 0)
+        if (GameData.Instance.extraHp <= 0)
         {
             imageHpProgressBG.dimensions = new Vector2(fHpProgressBGLength, imageHpProgressBG.dimensions.y);
             imageHpExtraProgressFront.gameObject.SetActive(false);
@@ -549,7 +549,7 @@ public class GamePlayerUIControllor : UIBoxBase {
             // extraRadio is extra HP divided by the HP without it. For example, curHp 150 with
             // extraHp 50 gives 50 / 100 = 0.5. With a 360 wide front bar, the extra bar becomes
             // 180 wide. The background becomes 280 + (180 - 16) × the extra bar's x scale.
-            float extraRadio = MonoSingletonBase<GameData>.Instance.extraHp / (MonoSingletonBase<GameData>.Instance.curHp - MonoSingletonBase<GameData>.Instance.extraHp);
+            float extraRadio = GameData.Instance.extraHp / (GameData.Instance.curHp - GameData.Instance.extraHp);
             imageHpExtraProgressFront.gameObject.SetActive(true);
             fHpProgressExtraMaxLength = extraRadio * imageHpProgressFront.dimensions.x;
             imageHpExtraProgressFront.dimensions = new Vector2(fHpProgressExtraMaxLength, imageHpProgressFront.dimensions.y);
@@ -558,13 +558,13 @@ public class GamePlayerUIControllor : UIBoxBase {
     }
 
     private void HPChange(float HPNum) {
-		float maxHp =  MonoSingletonBase<GameData>.Instance.maxHp;
+		float maxHp =  GameData.Instance.maxHp;
         // While extra HP remains, only the extra bar moves, as extraHp / maxExtraHp of its maximum
         // length. The main bar is left as it is until extra HP is gone.
-        if (MonoSingletonBase<GameData>.Instance.extraHp > 0)
+        if (GameData.Instance.extraHp > 0)
         {
 			DOTween.Kill("HPExtraChange");
-			DOTween.To(() => this.imageHpExtraProgressFront.dimensions, x => this.imageHpExtraProgressFront.dimensions = x, new Vector2((MonoSingletonBase<GameData>.Instance.extraHp / MonoSingletonBase<GameData>.Instance.maxExtraHp) * fHpProgressExtraMaxLength, imageHpProgressFront.dimensions.y), 0.5f).SetId("HPExtraChange");
+			DOTween.To(() => this.imageHpExtraProgressFront.dimensions, x => this.imageHpExtraProgressFront.dimensions = x, new Vector2((GameData.Instance.extraHp / GameData.Instance.maxExtraHp) * fHpProgressExtraMaxLength, imageHpProgressFront.dimensions.y), 0.5f).SetId("HPExtraChange");
         }else 
 		{
             imageHpExtraProgressFront.gameObject.SetActive(false); 
@@ -593,8 +593,8 @@ public class GamePlayerUIControllor : UIBoxBase {
     private void MPChange(float MPNum) {
         // Draws what GameData holds now: an earlier listener (full MP entering the monster space)
         // may already have changed MP again.
-        MPNum = MonoSingletonBase<GameData>.Instance.curMp;
-        float maxMp = MonoSingletonBase<GameData>.Instance.maxMp;
+        MPNum = GameData.Instance.curMp;
+        float maxMp = GameData.Instance.maxMp;
         float length;
         // Any value below max, including 0, is raised to at least 40 wide, so the energy bar never
         // looks fully empty here. For example, 30 of 120 gives 90. At or above max gives the full
@@ -621,8 +621,8 @@ public class GamePlayerUIControllor : UIBoxBase {
     }
 
 	public void SetCharacterSkillIcon() {
-		int modelType = MonoSingletonBase<GameData>.Instance.selectedModelType;
-		int currentLevel = MonoSingletonBase<GameData>.Instance.selectedModelLevel;
+		int modelType = GameData.Instance.selectedModelType;
+		int currentLevel = GameData.Instance.selectedModelLevel;
 		maxLevel = ModelData.Instance.GetMaxLevel(modelType);
 		midLevel = ModelData.Instance.GetMidLevel(modelType);
 		imageModelBuff1Icon.gameObject.SetActive(currentLevel >= midLevel);
@@ -648,12 +648,12 @@ public class GamePlayerUIControllor : UIBoxBase {
 		tranCompleteKill.gameObject.SetActive(false);
 		tranCompleteScore.gameObject.SetActive(false);
 		// The handlers of an earlier Show go first, so each mission listens once.
-		MonoSingletonBase<GameData>.Instance.MoonCountChangeEvent -= CollectionNumChange;
-		MonoSingletonBase<GameData>.Instance.LoveHurtCountChangeEvent -= CollectionNumChange;
-		MonoSingletonBase<GameData>.Instance.SliverCountChangeEvent -= CollectionNumChange;
-		MonoSingletonBase<GameData>.Instance.MiddleCoinCountChangeEvent -= CollectionNumChange;
-		MonoSingletonBase<GameData>.Instance.KillCountChangeEvent -= KillNumChange;
-		this.iCurLevel = SingletonBase<PlayerData>.Instance.GetSelectedLevel();
+		GameData.Instance.MoonCountChangeEvent -= CollectionNumChange;
+		GameData.Instance.LoveHurtCountChangeEvent -= CollectionNumChange;
+		GameData.Instance.SliverCountChangeEvent -= CollectionNumChange;
+		GameData.Instance.MiddleCoinCountChangeEvent -= CollectionNumChange;
+		GameData.Instance.KillCountChangeEvent -= KillNumChange;
+		this.iCurLevel = PlayerData.Instance.GetSelectedLevel();
 		int[] missionNums = LevelData.Instance.GetMissionNumList(this.iCurLevel);
         int[] missionIds = LevelData.Instance.GetMissionIdList(this.iCurLevel);
         string[] missonIcons = new string[missionIds.Length];
@@ -670,7 +670,7 @@ public class GamePlayerUIControllor : UIBoxBase {
             // The Moon, Heart, Sliver and Gold missions share the one collection panel and
             // iMissionNum. Each listens to its own collected counter.
             case MissionType.Moon:
-                MonoSingletonBase<GameData>.Instance.MoonCountChangeEvent += CollectionNumChange;
+                GameData.Instance.MoonCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
@@ -678,7 +678,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Heart:
-                MonoSingletonBase<GameData>.Instance.LoveHurtCountChangeEvent += CollectionNumChange;
+                GameData.Instance.LoveHurtCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
@@ -686,7 +686,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Sliver:
-                MonoSingletonBase<GameData>.Instance.SliverCountChangeEvent += CollectionNumChange;
+                GameData.Instance.SliverCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
@@ -694,7 +694,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Gold:
-                MonoSingletonBase<GameData>.Instance.MiddleCoinCountChangeEvent += CollectionNumChange;
+                GameData.Instance.MiddleCoinCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
@@ -704,7 +704,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 // The kill mission also writes iMissionNum, so its target and a collection target
                 // share one field.
                 case MissionType.Kill:
-                    MonoSingletonBase<GameData>.Instance.KillCountChangeEvent += KillNumChange;
+                    GameData.Instance.KillCountChangeEvent += KillNumChange;
                     iMissionNum = missionNums[i];
                     tranMissionKiller.gameObject.SetActive(true);
                     tranMissionKiller.Find("Desc").GetComponent<EasyFontTextMesh>().text = "消灭".ToString();
@@ -723,8 +723,8 @@ public class GamePlayerUIControllor : UIBoxBase {
 				if (!this.bCompleteDistance)
 					{
 						this.bCompleteDistance = true;
-						MonoSingletonBase<GameData>.Instance.completeMissionIds.Add(missionIds[0]);
-						MonoSingletonBase<GameData>.Instance.StarCount++;
+						GameData.Instance.completeMissionIds.Add(missionIds[0]);
+						GameData.Instance.StarCount++;
 					}
 					break;
             }
@@ -745,8 +745,8 @@ public class GamePlayerUIControllor : UIBoxBase {
         {
             int[] missionIds = LevelData.Instance.GetMissionIdList(this.iCurLevel);
             this.bCompleteCollection = true;
-            MonoSingletonBase<GameData>.Instance.completeMissionIds.Add(missionIds[1]);
-            MonoSingletonBase<GameData>.Instance.StarCount++;
+            GameData.Instance.completeMissionIds.Add(missionIds[1]);
+            GameData.Instance.StarCount++;
             this.tranCompleteCollection.gameObject.SetActive(true);
             this.tranCompleteCollection.localScale = new Vector3(2.0f, 2.0f, 2.0f);
             DOTween.Kill("CompleteCollection");
@@ -767,8 +767,8 @@ public class GamePlayerUIControllor : UIBoxBase {
 		{
 			int[] missionIds = LevelData.Instance.GetMissionIdList(this.iCurLevel);
 			this.bCompleteKill = true;
-			MonoSingletonBase<GameData>.Instance.completeMissionIds.Add(missionIds[1]);
-			MonoSingletonBase<GameData>.Instance.StarCount++;
+			GameData.Instance.completeMissionIds.Add(missionIds[1]);
+			GameData.Instance.StarCount++;
 			this.tranCompleteKill.gameObject.SetActive(true);
 			this.tranCompleteKill.localScale = new Vector3(2.0f, 2.0f, 2.0f);
 			DOTween.Kill("CompleteKill");
@@ -837,7 +837,7 @@ public class GamePlayerUIControllor : UIBoxBase {
 	/// the started check.
 	/// </summary>
 	public void PuaseButtonOnClick() {
-		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl || PlayerController.Instance.GetIsNewPlayerGuide())
+		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl || PlayerController.Instance.GetIsNewPlayerGuide())
 		{
 			return;
 		}
@@ -849,7 +849,7 @@ public class GamePlayerUIControllor : UIBoxBase {
 	/// Magnet and shield need a started, living, controllable run that is not won.
 	/// </summary>
 	public void UseMagnetBtnOnClick() {
-		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl)
+		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl)
 		{
 			return;
 		}
@@ -858,7 +858,7 @@ public class GamePlayerUIControllor : UIBoxBase {
 	}
 
 	public void UseShieldBtnOnClick() {
-		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl)
+		if (PlayerController.Instance.isDead || !PlayerController.Instance.isStartRun || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl)
 		{
 			return;
 		}
@@ -871,14 +871,14 @@ public class GamePlayerUIControllor : UIBoxBase {
 	/// win or lost control.
 	/// </summary>
 	public void AttackButtonOnDown() {
-		if (PlayerController.Instance.isDead || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl) {
+		if (PlayerController.Instance.isDead || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl) {
 			return;
 		}
         PlayerController.Instance.BtnDownAttack();
 	}
 
 	public void JumpButtonOnDown() {
-		if (PlayerController.Instance.isDead || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl)
+		if (PlayerController.Instance.isDead || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl)
 		{
 			return;
 		}
@@ -889,7 +889,7 @@ public class GamePlayerUIControllor : UIBoxBase {
 	/// The gift button pauses the game before opening the treasure pack.
 	/// </summary>
 	public void YizeGiftButtonOnClick() {
-		if (PlayerController.Instance.isDead || MonoSingletonBase<GameData>.Instance.IsWin || !MonoSingletonBase<GameData>.Instance.IsPlayerCanControl) {
+		if (PlayerController.Instance.isDead || GameData.Instance.IsWin || !GameData.Instance.IsPlayerCanControl) {
 			return;
 		}
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.ButtonClick);

@@ -10,7 +10,7 @@ public class GiftBagProp : PropsBase
     {
         // Hidden in WuJin mode, under the four listed pay versions, or when neither gift state is
         // set for the selected level.
-        if (SingletonBase<PlayerData>.Instance.GetGameMode().CompareTo(PlayerData.GameMode.WuJin.ToString()) == 0)
+        if (PlayerData.Instance.GetGameMode().CompareTo(PlayerData.GameMode.WuJin.ToString()) == 0)
         {
             Hide();
             return;
@@ -25,8 +25,8 @@ public class GiftBagProp : PropsBase
             return;
         }
 
-        if ((!LevelData.Instance.GetYizeGiftState(SingletonBase<PlayerData>.Instance.GetSelectedLevel()))
-            && !LevelData.Instance.GetFreeYizeGiftState(SingletonBase<PlayerData>.Instance.GetSelectedLevel()))
+        if ((!LevelData.Instance.GetYizeGiftState(PlayerData.Instance.GetSelectedLevel()))
+            && !LevelData.Instance.GetFreeYizeGiftState(PlayerData.Instance.GetSelectedLevel()))
         {
             Hide();
             return;
@@ -39,7 +39,7 @@ public class GiftBagProp : PropsBase
         // The game stays paused until the offer panel calls CallBack.
         GameController.Instance.PauseGame();
         // The free offer is checked first, so it wins when both states are set.
-        if (LevelData.Instance.GetFreeYizeGiftState(SingletonBase<PlayerData>.Instance.GetSelectedLevel()))
+        if (LevelData.Instance.GetFreeYizeGiftState(PlayerData.Instance.GetSelectedLevel()))
         {
             GameTreasureControllor.Instance.Show(PayType.FreeYizeGift, CallBack);
         }

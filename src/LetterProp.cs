@@ -20,14 +20,14 @@ public class LetterProp : PropsBase
         // Picks the lowest of missions 0 to 4 whose state is 0. If none is left, index stays -1.
         for (int i = 0; i < 5; i++)
         {
-            if (SingletonBase<PlayerData>.Instance.GetDailyMissionState(i) == 0)
+            if (PlayerData.Instance.GetDailyMissionState(i) == 0)
             {
                 index = i;
                 break;
             }
         }
 
-        if (index == -1 || (!SingletonBase<PlayerData>.Instance.IsWuJinGameMode()))
+        if (index == -1 || (!PlayerData.Instance.IsWuJinGameMode()))
         {
             // Returned to the pool only if it is active, so it is not despawned twice.
             if (transform.gameObject.activeInHierarchy)
@@ -80,6 +80,6 @@ public class LetterProp : PropsBase
     {
         base.GetItem();
         // Marks the mission picked in Init as done.
-        SingletonBase<PlayerData>.Instance.SetDailyMissionState(curLetterIndex, 1);
+        PlayerData.Instance.SetDailyMissionState(curLetterIndex, 1);
     }
 }

@@ -13,6 +13,6 @@ public class MissionTextItem : MonoBehaviour
 
     private void Recycle()
     {
-        SingletonBase<DropItemManage>.Instance.Recycle(transform);
+        DropItemManage.Instance.Recycle(transform);
     }
 }

@@ -13,7 +13,7 @@ public class MissionTipsProp : PropsBase
     public override void GetItem()
     {
         base.GetItem();
-        SingletonBase<DropItemManage>.Instance.ShowMissionTips();
+        DropItemManage.Instance.ShowMissionTips();
     }
 
 }

@@ -67,7 +67,7 @@ public class MonsterCheck : MonoBehaviour
         {
             AudioManger.Instance.PlaySound(AudioManger.SoundName.RoleMidLevelSkill);
             PlayerController.Instance.ChangeWave(ChangeToCheck.ChangeType.ToSliver);
-            SingletonBase<DropItemManage>.Instance.ShowSKillTips("SelfSkillAllKill");
+            DropItemManage.Instance.ShowSKillTips("SelfSkillAllKill");
         }
         // The perfect skill makes every kill a perfect before BeAttack reads killType.
         if (PlayerSelfSkill.Instance.perfect)
@@ -76,11 +76,11 @@ public class MonsterCheck : MonoBehaviour
         }
 
         // In monster space the drop is always normal and the streak is left unchanged.
-        if(MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+        if(GameData.Instance.isMonsterSpace)
         {
             KillType type = monster.BeAttack();
             CameraFollow.instace.Shake(0.3f);
-            SingletonBase<DropItemManage>.Instance.DropItem(KillType.Normal, transform.position);
+            DropItemManage.Instance.DropItem(KillType.Normal, transform.position);
             monster.SuccessKillAddValue();
         }
         else
@@ -90,7 +90,7 @@ public class MonsterCheck : MonoBehaviour
                 case KillType.Prefect:
                     CameraFollow.instace.Shake(1);
                     // Drops spawn at this checker's position, not the monster's.
-                    SingletonBase<DropItemManage>.Instance.DropItem(KillType.Prefect, transform.position);
+                    DropItemManage.Instance.DropItem(KillType.Prefect, transform.position);
                     isLastPrefect = true;
                     if (prefectTime <= maxPrefectTime)
                     {
@@ -101,7 +101,7 @@ public class MonsterCheck : MonoBehaviour
                     break;
                 case KillType.Normal:
                     CameraFollow.instace.Shake(0.3f);
-                    SingletonBase<DropItemManage>.Instance.DropItem(KillType.Normal, transform.position);
+                    DropItemManage.Instance.DropItem(KillType.Normal, transform.position);
                     isLastPrefect = false;
                     prefectTime = 0;
                     monster.SuccessKillAddValue();

@@ -23,7 +23,7 @@ public class MonsterSpace : MonoBehaviour
 
     public void EnterSpace()
     {
-        GameData gameData = MonoSingletonBase<GameData>.Instance;
+        GameData gameData = GameData.Instance;
         if (gameData.isMonsterSpace)
         {
             return;
@@ -35,7 +35,7 @@ public class MonsterSpace : MonoBehaviour
         gameData.curMp = 0;
         gameData.monsterSpcaceScore = 0;
 
-        int level = SingletonBase<PlayerData>.Instance.IsWuJinGameMode() ? 0 : SingletonBase<PlayerData>.Instance.GetSelectedLevel();
+        int level = PlayerData.Instance.IsWuJinGameMode() ? 0 : PlayerData.Instance.GetSelectedLevel();
         int sectionId = LevelData.Instance.GetMonsterSpaceSectionId(level);
         GameObject go = new GameObject("MonsterSpaceSection");
         go.transform.parent = transform;
@@ -60,7 +60,7 @@ public class MonsterSpace : MonoBehaviour
 
     public void ExitSpace()
     {
-        GameData gameData = MonoSingletonBase<GameData>.Instance;
+        GameData gameData = GameData.Instance;
         if (!gameData.isMonsterSpace)
         {
             return;

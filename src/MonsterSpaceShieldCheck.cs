@@ -16,7 +16,7 @@ public class MonsterSpaceShieldCheck : MonoBehaviour
             // Monsters are tested first, so an object with both components counts as a monster.
             if ((monster = col.transform.parent.GetComponent<MonsterObs>()) != null)
             {
-                if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+                if (GameData.Instance.isMonsterSpace)
                 {
                     // The kill type is cleared before the kill.
                     monster.killType = KillType.None;
@@ -26,7 +26,7 @@ public class MonsterSpaceShieldCheck : MonoBehaviour
             }
             else if ((obstacle = col.transform.parent.GetComponent<ObstacleBase>()) != null)
             {
-                if (MonoSingletonBase<GameData>.Instance.isMonsterSpace)
+                if (GameData.Instance.isMonsterSpace)
                 {
                     obstacle.AttackAway();
                 }

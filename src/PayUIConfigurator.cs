@@ -27,9 +27,9 @@ public class PayUIConfigurator
             string.IsNullOrEmpty(PlatformSetting.Instance.PayButtonText) ||
             PlatformSetting.Instance.PayButtonText == "0")
         {
-            if (SingletonBase<PayJsonData>.Instance.GetIsJsonCtrlBt())
+            if (PayJsonData.Instance.GetIsJsonCtrlBt())
             {
-                btText = SingletonBase<PayJsonData>.Instance.GetButtonText(payType, 0f);
+                btText = PayJsonData.Instance.GetButtonText(payType, 0f);
             }
             else
             {
@@ -40,8 +40,8 @@ public class PayUIConfigurator
         {
             btText = PlatformSetting.Instance.PayButtonText;
         }
-        hint1 = SingletonBase<PayJsonData>.Instance.GetHintText1(payType);
-        if (SingletonBase<PayJsonData>.Instance.GetHintTextDependOnBt())
+        hint1 = PayJsonData.Instance.GetHintText1(payType);
+        if (PayJsonData.Instance.GetHintTextDependOnBt())
         {
             // Quotes the button label before the hint, e.g. label Buy and hint " now" give
             // "\"Buy\" now".
@@ -50,49 +50,49 @@ public class PayUIConfigurator
 
         GetBt.text = btText;
 
-        Hint1.gameObject.SetActive(SingletonBase<PayJsonData>.Instance.GetHintText1ActiveState(payType));
+        Hint1.gameObject.SetActive(PayJsonData.Instance.GetHintText1ActiveState(payType));
 
-        Hint2.gameObject.SetActive(SingletonBase<PayJsonData>.Instance.GetHintText2ActiveState(payType));
+        Hint2.gameObject.SetActive(PayJsonData.Instance.GetHintText2ActiveState(payType));
 
         Hint1.text = hint1;
-        Hint2.text = SingletonBase<PayJsonData>.Instance.GetHintText2(payType);
+        Hint2.text = PayJsonData.Instance.GetHintText2(payType);
 
         // Top and bottom share one color, so the text shows no gradient.
-        Hint1.FontColorTop = SingletonBase<PayJsonData>.Instance.GetHintText1Color(payType);
-        Hint1.FontColorBottom = SingletonBase<PayJsonData>.Instance.GetHintText1Color(payType);
+        Hint1.FontColorTop = PayJsonData.Instance.GetHintText1Color(payType);
+        Hint1.FontColorBottom = PayJsonData.Instance.GetHintText1Color(payType);
 
-        Hint2.FontColorTop = SingletonBase<PayJsonData>.Instance.GetHintText2Color(payType);
-        Hint2.FontColorBottom = SingletonBase<PayJsonData>.Instance.GetHintText2Color(payType);
+        Hint2.FontColorTop = PayJsonData.Instance.GetHintText2Color(payType);
+        Hint2.FontColorBottom = PayJsonData.Instance.GetHintText2Color(payType);
 
         // Only recolors effects the mesh already has enabled.
         if (Hint1.EnableShadow)
         {
-            Hint1.ShadowColor = SingletonBase<PayJsonData>.Instance.GetHintText1ShadowColor(payType);
+            Hint1.ShadowColor = PayJsonData.Instance.GetHintText1ShadowColor(payType);
         }
         if (Hint2.EnableShadow)
         {
-            Hint2.ShadowColor = SingletonBase<PayJsonData>.Instance.GetHintText2ShadowColor(payType);
+            Hint2.ShadowColor = PayJsonData.Instance.GetHintText2ShadowColor(payType);
         }
 
         if (Hint1.EnableOutline)
         {
-            Hint1.OutlineColor = SingletonBase<PayJsonData>.Instance.GetHintText1OutlineColor(payType);
+            Hint1.OutlineColor = PayJsonData.Instance.GetHintText1OutlineColor(payType);
         }
         if (Hint2.EnableOutline)
         {
-            Hint2.OutlineColor = SingletonBase<PayJsonData>.Instance.GetHintText2OutlineColor(payType);
+            Hint2.OutlineColor = PayJsonData.Instance.GetHintText2OutlineColor(payType);
         }
 
-        Hint1.FontSize = SingletonBase<PayJsonData>.Instance.GetHintText1FontSize();
-        Hint1.Size = SingletonBase<PayJsonData>.Instance.GetHintText1FontSize();
+        Hint1.FontSize = PayJsonData.Instance.GetHintText1FontSize();
+        Hint1.Size = PayJsonData.Instance.GetHintText1FontSize();
 
-        Hint2.FontSize = SingletonBase<PayJsonData>.Instance.GetHintText2FontSize();
-        Hint2.Size = SingletonBase<PayJsonData>.Instance.GetHintText2FontSize();
+        Hint2.FontSize = PayJsonData.Instance.GetHintText2FontSize();
+        Hint2.Size = PayJsonData.Instance.GetHintText2FontSize();
 
-        CloseBt.SetSprite(SingletonBase<PayJsonData>.Instance.GetCloseBtSprite(payType));
-        CloseBt.scale = SingletonBase<PayJsonData>.Instance.GetCloseBtScale(payType);
+        CloseBt.SetSprite(PayJsonData.Instance.GetCloseBtSprite(payType));
+        CloseBt.scale = PayJsonData.Instance.GetCloseBtScale(payType);
 
-        btArea.size = SingletonBase<PayJsonData>.Instance.GetNowBuyOnClickArea(payType);
+        btArea.size = PayJsonData.Instance.GetNowBuyOnClickArea(payType);
 
         // Runs after every text is set, so a "￥" in the button label or in the quoted label inside
         // Hint1 is also replaced. Each "￥" becomes cost.ToString(), which uses the current
@@ -103,7 +103,7 @@ public class PayUIConfigurator
 
         if (CancelBtConfigCall!=null)
         {
-            CancelBtConfigCall(SingletonBase<PayJsonData>.Instance.GetNeedShowCancelBt(payType));
+            CancelBtConfigCall(PayJsonData.Instance.GetNeedShowCancelBt(payType));
         }
     }
 }

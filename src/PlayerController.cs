@@ -304,7 +304,7 @@ public class PlayerController : MonoBehaviour {
 	//---------------------------------------------------------------------
 
 	public void Init() {
-		selectedModelType = IDTool.GetModelType (SingletonBase<PlayerData>.Instance.GetSelectedModel ());
+		selectedModelType = IDTool.GetModelType (PlayerData.Instance.GetSelectedModel ());
 		PathologicalGames.SpawnPool pools = PathologicalGames.PoolManager.Pools["CharactersPool"];
 		Transform model = pools.Spawn(ModelData.Instance.GetPrefabName(selectedModelType));
 		model.SetParent(transform);
@@ -323,7 +323,7 @@ public class PlayerController : MonoBehaviour {
 
         // Random.Range with ints excludes 6, so the backup is one of types 1 to 5, redrawn until
         // it differs from the selected one.
-        if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode() && SingletonBase<PlayerData>.Instance.GetRoleRelaySkill()) {
+        if (PlayerData.Instance.IsWuJinGameMode() && PlayerData.Instance.GetRoleRelaySkill()) {
             relayModelType = UnityEngine.Random.Range(1, 6);
             while (relayModelType == selectedModelType) {
                 relayModelType = UnityEngine.Random.Range(1, 6);
@@ -342,7 +342,7 @@ public class PlayerController : MonoBehaviour {
 		InitParticle ();
 
         newPlayerGuideIndex = 0;
-        isNewPlayerGuide = SingletonBase<PlayerData>.Instance.GetNewPlayerState();
+        isNewPlayerGuide = PlayerData.Instance.GetNewPlayerState();
         // Kept because FixedUpdate sets jumpDownGraityChangeSpeed to 0 for some jumps and needs
         // the value to restore.
         jumpDownGraityChangeOrigSpeed = jumpDownGraityChangeSpeed;
@@ -377,7 +377,7 @@ public class PlayerController : MonoBehaviour {
     }
 
 	public void Born () {
-        MonoSingletonBase<PublicSceneObject>.Instance.IsReceiveAndroidBackKeyEvent = false;
+        PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = false;
         animatorManager.SetSpeed(0f);
         ControlSkinAndOtherTransformVisiable(true, false);
 		BornParticle (true);
@@ -398,23 +398,23 @@ public class PlayerController : MonoBehaviour {
         ControlSkinAndOtherTransformVisiable(true, true);
 		GameController.Instance.PlayerDownRoadToRun ();
         animatorManager.OpenScene();
-        int shieldNum = SingletonBase<PlayerData>.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
+        int shieldNum = PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
         // A shield from the skill does not use up an inventory shield; only the fallback spends
         // one.
-        if (MonoSingletonBase<GameData>.Instance.skillUseShield > 0) {
+        if (GameData.Instance.skillUseShield > 0) {
 			OneceShield();
 		} else if (shieldNum > 0) {
             OneceShield();
-            SingletonBase<PlayerData>.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
+            PlayerData.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
         }
-		if (MonoSingletonBase<GameData>.Instance.skillUseMagnet > 0) {
+		if (GameData.Instance.skillUseMagnet > 0) {
 			Magnet (5f, MagnetCheck.MagnetColliderType.Middle);
 		}
 		yield return new WaitForSeconds (1f);
 		BornParticle (false);
 
-		if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode () && SingletonBase<PlayerData>.Instance.GetStartFlySkill ()) {
-			SingletonBase<PlayerData>.Instance.SetStartFlySkill (false);
+		if (PlayerData.Instance.IsWuJinGameMode () && PlayerData.Instance.GetStartFlySkill ()) {
+			PlayerData.Instance.SetStartFlySkill (false);
 			Fly(5f);
 		} 
 		yield return new WaitForSeconds(0.5f);
@@ -422,7 +422,7 @@ public class PlayerController : MonoBehaviour {
     }
 
 	public void StartRun () {
-        MonoSingletonBase<PublicSceneObject>.Instance.IsReceiveAndroidBackKeyEvent = true;
+        PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = true;
         isStartRun = true;
         animatorManager.Run ();
 	}
@@ -431,7 +431,7 @@ public class PlayerController : MonoBehaviour {
     {
         Reborn(false);
         isDeadFly = true;
-        MonoSingletonBase<GameData>.Instance.curHp = 1;
+        GameData.Instance.curHp = 1;
         Fly(5);
     }
 
@@ -447,7 +447,7 @@ public class PlayerController : MonoBehaviour {
         ControlSkinAndOtherTransformVisiable(true, true);
         animatorManager = relayModelTrans.GetComponent<AnimatorManager>();
         animatorManager.Init();
-        MonoSingletonBase<GameData>.Instance.RoleRelay(relayModelType);
+        GameData.Instance.RoleRelay(relayModelType);
         Reborn(false);
         animatorManager.OpenScene();
         RefreshPlayerParitcle(relayModelType);
@@ -477,7 +477,7 @@ public class PlayerController : MonoBehaviour {
     IEnumerator AfterDead() {
         float countTime = 1.2f;
         while (countTime > 0) {
-            while (MonoSingletonBase<GameData>.Instance.isPause) {
+            while (GameData.Instance.isPause) {
                 yield return null;
             }
             countTime -= Time.deltaTime;
@@ -485,12 +485,12 @@ public class PlayerController : MonoBehaviour {
         }
         // The backup character is offered first, then dead-fly; each skill is cleared when
         // offered, so each is used at most once per run.
-        if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode() && SingletonBase<PlayerData>.Instance.GetRoleRelaySkill()) {
-            SingletonBase<PlayerData>.Instance.SetRoleRelaySkill(false);
+        if (PlayerData.Instance.IsWuJinGameMode() && PlayerData.Instance.GetRoleRelaySkill()) {
+            PlayerData.Instance.SetRoleRelaySkill(false);
             HintInGameControllor.Instance.InitData(HintInGameControllor.HintType.RoleRelay, RolaRelay);
             GameUIManager.Instance.ShowModule(UISceneModuleType.HintInGame);
-        } else if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode() && SingletonBase<PlayerData>.Instance.GetDeadFlySkill()) {
-            SingletonBase<PlayerData>.Instance.SetDeadFlySkill(false);
+        } else if (PlayerData.Instance.IsWuJinGameMode() && PlayerData.Instance.GetDeadFlySkill()) {
+            PlayerData.Instance.SetDeadFlySkill(false);
             HintInGameControllor.Instance.InitData(HintInGameControllor.HintType.DeadFly, DeadFly);
             GameUIManager.Instance.ShowModule(UISceneModuleType.HintInGame);
         } else {
@@ -527,7 +527,7 @@ public class PlayerController : MonoBehaviour {
 	//---------------------------------------------------------------------
 
 	void FixedUpdate() {
-		GameData gameData = MonoSingletonBase<GameData>.Instance;
+		GameData gameData = GameData.Instance;
 		if (gameData.IsPause || isStopRun || gameData.isMonsterSpaceDisappear) {
 			return;
 		}
@@ -724,7 +724,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void Update () {
-		GameData gameData = MonoSingletonBase<GameData>.Instance;
+		GameData gameData = GameData.Instance;
 		if (gameData.IsPause || isDead || gameData.isMonsterSpaceDisappear) {
 			return;
 		}
@@ -822,7 +822,7 @@ public class PlayerController : MonoBehaviour {
                 AudioManger.Instance.PlaySound(AudioManger.SoundName.RoleMidLevelSkill);
                 PlayerSelfSkill.Instance.changeScorePropTime = 0;
                 Instance.ChangeWave(ChangeToCheck.ChangeType.ToScoreGroup);
-                SingletonBase<DropItemManage>.Instance.ShowSKillTips("SelfSkillGetScore");
+                DropItemManage.Instance.ShowSKillTips("SelfSkillGetScore");
             }
 		}
 	}
@@ -874,7 +874,7 @@ public class PlayerController : MonoBehaviour {
 		if (IsUnEffectState()) {
 			return;
 		}
-		MonoSingletonBase<GameData>.Instance.curGraity = 0;
+		GameData.Instance.curGraity = 0;
 		moveDelta.y = 0;
 		hangJumpDelta = jumpDelta;
 		isHanging = true;
@@ -886,7 +886,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	public void HangExit() {
-        MonoSingletonBase<GameData>.Instance.curGraity = MonoSingletonBase<GameData>.Instance.originGraity;
+        GameData.Instance.curGraity = GameData.Instance.originGraity;
 		if (hangJumpDelta.x < 0) {
 			animatorManager.IsClimb = false;
 		} else {
@@ -997,7 +997,7 @@ public class PlayerController : MonoBehaviour {
 
 	public void OutOfRoad() {
         // Falling is ignored inside the monster space.
-        if (MonoSingletonBase<GameData>.Instance.isMonsterSpace) {
+        if (GameData.Instance.isMonsterSpace) {
             return;
         }
         Debug.Log("OutOfRoad");
@@ -1037,7 +1037,7 @@ public class PlayerController : MonoBehaviour {
 		isOneceShield = true;
 		ShieldParticle(true);
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.Shield);
-        SingletonBase<DropItemManage>.Instance.ShowSKillTips("SelfSkillShield");
+        DropItemManage.Instance.ShowSKillTips("SelfSkillShield");
 	}
 
 	public void EndOneceShield() {
@@ -1045,10 +1045,10 @@ public class PlayerController : MonoBehaviour {
 		ShieldParticle (false);
 		ChangeToCheck.Instance.StartWave (ChangeToCheck.ChangeType.ToNone);
 		AudioManger.Instance.PlaySound (AudioManger.SoundName.ShieldBroken);
-		int shieldNum = SingletonBase<PlayerData>.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
+		int shieldNum = PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
 		if (shieldNum > 0) {
 			OneceShield ();
-			SingletonBase<PlayerData>.Instance.ReduceItemNum (PlayerData.ItemType.ProtectShield, 1);
+			PlayerData.Instance.ReduceItemNum (PlayerData.ItemType.ProtectShield, 1);
 		}
 	}
 
@@ -1066,7 +1066,7 @@ public class PlayerController : MonoBehaviour {
 
 	IEnumerator IEShield() {
 		while (timeShield > Time.deltaTime) {
-            while (MonoSingletonBase<GameData>.Instance.IsPause) {
+            while (GameData.Instance.IsPause) {
                 yield return null;
             }
             timeShield -= Time.deltaTime;
@@ -1087,13 +1087,13 @@ public class PlayerController : MonoBehaviour {
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.Magnet);
 		// Short magnets, under 3 s, skip the tip.
 		if (timeMagnet >= 3) {
-            SingletonBase<DropItemManage>.Instance.ShowSKillTips("SelfSkillMagnet");
+            DropItemManage.Instance.ShowSKillTips("SelfSkillMagnet");
         }
     }
 
 	IEnumerator IEMagnet() {
 		while (timeMagnet > Time.deltaTime) {
-            while (MonoSingletonBase<GameData>.Instance.IsPause) {
+            while (GameData.Instance.IsPause) {
                 yield return null;
             }
             timeMagnet -= Time.deltaTime;
@@ -1133,7 +1133,7 @@ public class PlayerController : MonoBehaviour {
 
 	IEnumerator IEFly() {
 		while (timeFly > Time.deltaTime) {
-            while (MonoSingletonBase<GameData>.Instance.IsPause) {
+            while (GameData.Instance.IsPause) {
                 yield return null;
             }
             timeFly -= Time.deltaTime;
@@ -1494,14 +1494,14 @@ public class PlayerController : MonoBehaviour {
 
     public void BtnDownJump() {
         // Taps are ignored for the whole tutorial.
-        if (MonoSingletonBase<GameData>.Instance.IsPause || isNewPlayerGuide) {
+        if (GameData.Instance.IsPause || isNewPlayerGuide) {
             return;
         }
         isTouchJump = true;
     }
 
     public void BtnDownAttack() {
-        if (MonoSingletonBase<GameData>.Instance.IsPause || isNewPlayerGuide) {
+        if (GameData.Instance.IsPause || isNewPlayerGuide) {
             return;
         }
         isTouchAttack = true;

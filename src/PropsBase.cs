@@ -15,7 +15,7 @@ public class PropsBase : ItemBase
 
     public override void GetItem()
     {
-        GameData gameData = MonoSingletonBase<GameData>.Instance;
+        GameData gameData = GameData.Instance;
         if (score > 0)
         {
             gameData.curScore += score * (1f + gameData.scoreAddtionPercent);
@@ -46,7 +46,7 @@ public class PropsBase : ItemBase
         float passTime = 0;
         while (passTime < time)
         {
-            while (MonoSingletonBase<GameData>.Instance.IsPause)
+            while (GameData.Instance.IsPause)
             {
                 yield return null;
             }

@@ -19,7 +19,7 @@ public class ScoreProp : PropsBase
     public override void GetItem()
     {
         // Counted for every score type before base GetItem runs.
-        ++MonoSingletonBase<GameData>.Instance.scoreCount;
+        ++GameData.Instance.scoreCount;
 
         base.GetItem();
         // Only LargeStar plays the big particle. It adds to no per-type counter.
@@ -31,13 +31,13 @@ public class ScoreProp : PropsBase
         else if (scorePropType == ScorePropType.middleLove)
         {
             PlayerController.Instance.PlayGetScoreParticle();
-            ++MonoSingletonBase<GameData>.Instance.loveHurtCount;
+            ++GameData.Instance.loveHurtCount;
             AudioManger.Instance.PlaySound(AudioManger.SoundName.GetScore);
         }
         else if (scorePropType == ScorePropType.smallMoon)
         {
             PlayerController.Instance.PlayGetScoreParticle();
-            ++MonoSingletonBase<GameData>.Instance.littleMoonCount;
+            ++GameData.Instance.littleMoonCount;
             // Moon plays the power sound instead of the score sound.
             AudioManger.Instance.PlaySound(AudioManger.SoundName.GetPower);
         }

@@ -16,7 +16,7 @@ public class SelfSkillItem : MonoBehaviour
     {
         // Kills the tweens first, so a pooled item carries none into its next use.
         DG.Tweening.DOTween.Kill(transform);
-        SingletonBase<DropItemManage>.Instance.Recycle(transform);
-        SingletonBase<DropItemManage>.Instance.HideSKillTips();
+        DropItemManage.Instance.Recycle(transform);
+        DropItemManage.Instance.HideSKillTips();
     }
 }

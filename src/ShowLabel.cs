@@ -24,6 +24,6 @@ public class ShowLabel : MonoBehaviour
     void Recycle()
     {
         gameObject.SetActive(false);
-        SingletonBase<DropItemManage>.Instance.Recycle(transform);
+        DropItemManage.Instance.Recycle(transform);
     }
 }

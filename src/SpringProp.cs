@@ -34,9 +34,9 @@ public class SpringProp : PropsBase
         {
             particle.Play();
         }
-        ++MonoSingletonBase<GameData>.Instance.springCount;
+        ++GameData.Instance.springCount;
         // The counter must rise before the achievement check reads it.
-        MonoSingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.Spring_Count);
+        AchievementCheckManager.Instance.Check(AchievementType.Spring_Count);
 
         AudioManger.Instance.PlaySound(AudioManger.SoundName.HighJump);
     }

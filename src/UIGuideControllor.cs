@@ -74,7 +74,7 @@ public class UIGuideControllor : MonoBehaviour {
         }
         // The last step clears the player's guide flag when it shows; its tap ends the tutorial.
         if (!PlayerController.Instance.GetIsNewPlayerGuide()) {
-            SingletonBase<PlayerData>.Instance.SetNewPlayerState(false);
+            PlayerData.Instance.SetNewPlayerState(false);
             Debug.Log("Guide done");
         }
     }
