@@ -25,7 +25,7 @@ public class AiLeiMonsterObs : MonsterObs
         flyCutterHurt = MonsterData.Instance.GetCutterHurt(id);
     }
 
-    IEnumerator LuanchFlyCutter()
+    IEnumerator LaunchFlyCutter()
     {
         if (pool == null)
         {
@@ -80,7 +80,7 @@ public class AiLeiMonsterObs : MonsterObs
                 return;
             }
 
-            StartCoroutine("LuanchFlyCutter");
+            StartCoroutine("LaunchFlyCutter");
 
             isFired = true;
         }

@@ -89,11 +89,11 @@ public class AirShipObs : ObstacleBase
 		}
 		// The one-time shield is used up on this hit and the lasting shield is not; both count an
 		// airship kill. Without a shield nothing happens here.
-		if (PlayerController.Instance.isOneceShield) 
+		if (PlayerController.Instance.isOnceShield) 
         {
             animator.applyRootMotion = true;
 			AttackAway();
-			PlayerController.Instance.EndOneceShield();
+			PlayerController.Instance.EndOnceShield();
             GameData.Instance.airshipKillCount += 1;
             AchievementCheckManager.Instance.Check(AchievementType.Kill_AirShip, 1);
 		}

@@ -197,15 +197,15 @@ public class AnimatorManager : MonoBehaviour
         PlayerController player = PlayerController.Instance;
         if (stateHash == AnimatorNameDefine.Attack1State)
         {
-            player.StartCoroutine("HideAttac1Particle");
+            player.StartCoroutine("HideAttack1Particle");
         }
         else if (stateHash == AnimatorNameDefine.Attack2State)
         {
-            player.StartCoroutine("HideAttac2Particle");
+            player.StartCoroutine("HideAttack2Particle");
         }
         else if (stateHash == AnimatorNameDefine.Attack3State)
         {
-            player.StartCoroutine("HideAttac3Particle");
+            player.StartCoroutine("HideAttack3Particle");
         }
         else
         {

@@ -26,18 +26,18 @@ public class CameraControlProp : PropsBase
     {
         if (recoverCameraFollowSpeed)
         {
-            CameraFollow.instace.RecoverFollowSpeed(recoverTime);
+            CameraFollow.Instance.RecoverFollowSpeed(recoverTime);
         }
         else {         
-            CameraFollow.instace.ChangeFollowSpeedWithMulti(cameraFollowSpeedMulti,isBaseOnOriginalFollowSpeed);
+            CameraFollow.Instance.ChangeFollowSpeedWithMulti(cameraFollowSpeedMulti,isBaseOnOriginalFollowSpeed);
         }
 
         if (recoverCameraPos)
         {
-            CameraFollow.instace.RecoverCameraPos();
+            CameraFollow.Instance.RecoverCameraPos();
         }
         else {
-            CameraFollow.instace.ChangeCameraPosWithDelta(cameraPosDelta, isBaseOnOriginalCameraPos);
+            CameraFollow.Instance.ChangeCameraPosWithDelta(cameraPosDelta, isBaseOnOriginalCameraPos);
         }
     }
 

@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class CameraFollow : MonoBehaviour
 {
-    public static CameraFollow instace;
+    public static CameraFollow Instance;
 
     //各轴跟随速度
     public Vector3 followSpeed = new Vector3(20f, 3f, 5f);
@@ -32,7 +32,7 @@ public class CameraFollow : MonoBehaviour
 
     void Awake()
     {
-        instace = this;
+        Instance = this;
         // The inspector values are the originals.
         origFollowSpeed = followSpeed;
         origOffset = offset;

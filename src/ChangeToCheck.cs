@@ -117,8 +117,8 @@ public class ChangeToCheck : MonoBehaviour
                     // obstacles are counted, despawned and replaced with a coin group.
                     if (obs_mid.GetComponent<FlyCutterObs>() != null || obs_mid.GetComponent<CutterObs>() != null)
                     {
-                        Transform an = obs_mid.ChangeTo("MiddleCoinProp");
-                        an.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
+                        Transform propTran = obs_mid.ChangeTo("MiddleCoinProp");
+                        propTran.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
                     }
                     else {
                         MonsterObs mo = obs_mid.GetComponent<MonsterObs>();
@@ -135,24 +135,24 @@ public class ChangeToCheck : MonoBehaviour
                 }
                 break;
             case ChangeType.ToSliver:
-                ObstacleBase never;
-                if ((never = tran.GetComponent<ObstacleBase>()) != null)
+                ObstacleBase obs_sliver;
+                if ((obs_sliver = tran.GetComponent<ObstacleBase>()) != null)
                 {
-                    if (never.GetComponent<FlyCutterObs>() != null || never.GetComponent<CutterObs>() != null)
+                    if (obs_sliver.GetComponent<FlyCutterObs>() != null || obs_sliver.GetComponent<CutterObs>() != null)
                     {
-                        Transform an = never.ChangeTo("SmallCoinProp");
-                        an.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
+                        Transform propTran = obs_sliver.ChangeTo("SmallCoinProp");
+                        propTran.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
                     }
                     else {
 
 
-                        MonsterObs mo = never.GetComponent<MonsterObs>();
+                        MonsterObs mo = obs_sliver.GetComponent<MonsterObs>();
                         AddKillMonster(mo);
-                        itemPool.Despawn(never.transform);
+                        itemPool.Despawn(obs_sliver.transform);
 
-                        ItemEffect.Instance.PlayItemEffect(never.transform.position + new Vector3(0f, 3f, 0f),
+                        ItemEffect.Instance.PlayItemEffect(obs_sliver.transform.position + new Vector3(0f, 3f, 0f),
                                                            "NPC_Bian_YB", 0f);
-                        AddItemAndAbsorb(sliverCoinID, never.transform.parent.parent, never.transform.position + new Vector3(0f, 2f, 0f));
+                        AddItemAndAbsorb(sliverCoinID, obs_sliver.transform.parent.parent, obs_sliver.transform.position + new Vector3(0f, 2f, 0f));
 
                     }
                 }
@@ -160,24 +160,24 @@ public class ChangeToCheck : MonoBehaviour
 
             case ChangeType.ToScoreGroup:
 
-                ObstacleBase never1;
-                if ((never1 = tran.GetComponent<ObstacleBase>()) != null)
+                ObstacleBase obs_score;
+                if ((obs_score = tran.GetComponent<ObstacleBase>()) != null)
                 {
-                    if (never1.GetComponent<FlyCutterObs>() != null || never1.GetComponent<CutterObs>() != null)
+                    if (obs_score.GetComponent<FlyCutterObs>() != null || obs_score.GetComponent<CutterObs>() != null)
                     {
-                        Transform an = never1.ChangeTo("MiddleLoveScoreProp");
-                        an.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
+                        Transform propTran = obs_score.ChangeTo("MiddleLoveScoreProp");
+                        propTran.GetComponent<PropsBase>().UseAbsorbAnim(PlayerController.Instance.transform, 0.3f);
                     }
                     else {
 
 
-                        MonsterObs mo = never1.GetComponent<MonsterObs>();
+                        MonsterObs mo = obs_score.GetComponent<MonsterObs>();
                         AddKillMonster(mo);
-                        itemPool.Despawn(never1.transform);
+                        itemPool.Despawn(obs_score.transform);
 
-                        ItemEffect.Instance.PlayItemEffect(never1.transform.position + new Vector3(0f, 3f, 0f),
+                        ItemEffect.Instance.PlayItemEffect(obs_score.transform.position + new Vector3(0f, 3f, 0f),
                                                            "NPC_Bian_JB", 0f);
-                        AddItemAndAbsorb(scoreGroup, never1.transform.parent.parent, never1.transform.position + new Vector3(0f, 2f, 0f));
+                        AddItemAndAbsorb(scoreGroup, obs_score.transform.parent.parent, obs_score.transform.position + new Vector3(0f, 2f, 0f));
 
                     }
                 }

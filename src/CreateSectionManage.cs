@@ -11,7 +11,7 @@ public class CreateSectionManage : MonoBehaviour
     public static CreateSectionManage Instance;
 
     //各分段的进入/离开触发(由Section加入和移除)
-    public List<Transform> enterCollderList = new List<Transform>();
+    public List<Transform> enterColliderList = new List<Transform>();
     public List<Transform> leaveColliderList = new List<Transform>();
 
     List<Section> sectionList = new List<Section>();
@@ -49,7 +49,7 @@ public class CreateSectionManage : MonoBehaviour
         for (int i = sectionList.Count - 1; i > curSectionIndex; i--)
         {
             Transform enter = sectionList[i].enterCollider;
-            if (enter != null && enterCollderList.Contains(enter) && playerX > enter.position.x)
+            if (enter != null && enterColliderList.Contains(enter) && playerX > enter.position.x)
             {
                 EnterSection(i);
                 break;

@@ -142,7 +142,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
     /// 显示技能提示
     /// </summary>
     /// <param name="name"></param>
-    public void ShowSKillTips(string name)
+    public void ShowSkillTips(string name)
     {
         Transform item = dropItemPool.Spawn(name);
         if (item == null)
@@ -151,7 +151,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
         }
 
         // The first skill tip sits at y 50 and every later one at y -50; each Show must be paired
-        // with HideSKillTips to keep the count right.
+        // with HideSkillTips to keep the count right.
         if (skillTipsCount == 0)
         { 
             item.localPosition = new Vector3(160f, 50, 0f); 
@@ -165,7 +165,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
         skillTipsCount++;
     }
 
-    public void HideSKillTips()
+    public void HideSkillTips()
     {
         skillTipsCount--;
     }

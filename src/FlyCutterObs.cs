@@ -46,10 +46,10 @@ public class FlyCutterObs : ObstacleBase
         }
         // The one-time shield is used up and the lasting shield is not. Without a shield nothing
         // happens here.
-        if (PlayerController.Instance.isOneceShield)
+        if (PlayerController.Instance.isOnceShield)
         {
             AttackAway();
-            PlayerController.Instance.EndOneceShield();
+            PlayerController.Instance.EndOnceShield();
         }
         else if (PlayerController.Instance.isShield)
         {

@@ -109,8 +109,8 @@ public class GameData : MonoSingletonBase<GameData> {
     #region 事件触发
     public delegate void DataChangeHandle<T>(T curNum);
 
-    public event DataChangeHandle<float> ScoreChangeEvnet;
-    public event DataChangeHandle<int> CoinChangeEvnet;
+    public event DataChangeHandle<float> ScoreChangeEvent;
+    public event DataChangeHandle<int> CoinChangeEvent;
     public event DataChangeHandle<float> HpChangeEvent;
     public event DataChangeHandle<float> MpChangeEvent;
     public event DataChangeHandle<int> StarCountChangeEvent;
@@ -144,9 +144,9 @@ public class GameData : MonoSingletonBase<GameData> {
         {
             _curScore = value;
 
-            if (ScoreChangeEvnet != null)
+            if (ScoreChangeEvent != null)
             {
-                ScoreChangeEvnet(_curScore);
+                ScoreChangeEvent(_curScore);
             }
 
         }
@@ -162,9 +162,9 @@ public class GameData : MonoSingletonBase<GameData> {
         {
             _curCoin = value;
 
-            if (CoinChangeEvnet != null)
+            if (CoinChangeEvent != null)
             {
-                CoinChangeEvnet(_curCoin);
+                CoinChangeEvent(_curCoin);
             }
 
         }
@@ -249,7 +249,7 @@ public class GameData : MonoSingletonBase<GameData> {
     }
 
     //怪物空间时候每吃到一次怪物，增加的积分属性
-    public int monsterSpcaceScore
+    public int monsterSpaceScore
     {
         get
         {
@@ -414,8 +414,8 @@ public class GameData : MonoSingletonBase<GameData> {
     void OnDisable()
     {
         //一定要置空，否则可能报空异常
-        ScoreChangeEvnet = null;
-        CoinChangeEvnet = null;
+        ScoreChangeEvent = null;
+        CoinChangeEvent = null;
         HpChangeEvent = null;
         MpChangeEvent = null;
         StarCountChangeEvent = null;
@@ -434,7 +434,7 @@ public class GameData : MonoSingletonBase<GameData> {
         IsPause = true;
         IsPlayerCanControl = true;
 
-        InitAchiveData();
+        InitAchieveData();
 
         selectedModelId = PlayerData.Instance.GetSelectedModel();
 
@@ -516,7 +516,7 @@ public class GameData : MonoSingletonBase<GameData> {
     }
 
     //初始化成就统计数据
-    void InitAchiveData()
+    void InitAchieveData()
     {
         // Resetting through the properties raises their change events, so listeners already
         // subscribed see the zeros.

@@ -64,7 +64,7 @@ public class GamePlayerUIControllor : UIBoxBase {
 	private Camera mainCamera;
 	private Camera uiCamera;
     [HideInInspector]
-    public int iShiledCount;
+    public int iShieldCount;
 	[HideInInspector]
 	public int iMagnetCount;
     [HideInInspector]
@@ -157,10 +157,10 @@ public class GamePlayerUIControllor : UIBoxBase {
         // The effect's end point is the monster score panel's local position, and it is parented
         // under this HUD.
         Vector3 pos2 = GamePlayerUIControllor.Instance.monsterScore.transform.localPosition;
-        ItemEffect.Instance.PlayeMoveEffect(pos1, pos2, "JiFen_FX", 1, GamePlayerUIControllor.Instance.transform);
+        ItemEffect.Instance.PlayMoveEffect(pos1, pos2, "JiFen_FX", 1, GamePlayerUIControllor.Instance.transform);
     }
 
-    public void PlayerMonsterScorePartilce()
+    public void PlayMonsterScoreParticle()
     {
         this.monsterScore.gameObject.SetActive(false);
 
@@ -168,16 +168,16 @@ public class GamePlayerUIControllor : UIBoxBase {
         this.scorePanelParti.Play();
     }
 
-    public void PlayerMonsterSpaceStartTips()
+    public void PlayMonsterSpaceStartTips()
     {        
-        StartCoroutine(IEPlayerMonsterSpaceStartTips());
+        StartCoroutine(IEPlayMonsterSpaceStartTips());
     }
 
     /// <summary>
     /// Timeline: the panel bounces in from x -600 over 0.8 s and holds the label until 1.2 s. It
     /// then swaps to the score text, shrinks to 0.6 in 0.1 s, and glides to (113, 167) in 0.6 s.
     /// </summary>
-    private IEnumerator IEPlayerMonsterSpaceStartTips()
+    private IEnumerator IEPlayMonsterSpaceStartTips()
     {
         this.monsterScore.gameObject.SetActive(true);
         this.monsterScore.transform.localPosition = new Vector3(-600f, 0 , 0);
@@ -193,9 +193,9 @@ public class GamePlayerUIControllor : UIBoxBase {
         monsterScore.transform.DOLocalMove(new Vector3(113,167,0), 0.6f).SetEase(Ease.OutCubic);
     }
 
-    public void SetPauseButtonEnable(bool isEanble)
+    public void SetPauseButtonEnable(bool isEnable)
     {
-        goPuaseButton.GetComponent<BoxCollider>().enabled = isEanble;
+        goPuaseButton.GetComponent<BoxCollider>().enabled = isEnable;
     }
     /// <summary>
     /// Counters reset to zero each time the HUD is enabled. The bars and the icon are rebuilt
@@ -204,7 +204,7 @@ public class GamePlayerUIControllor : UIBoxBase {
     void OnEnable() {
         iScoreCount = 0;
         iCoinCount = 0;
-        iShiledCount =0 ;
+        iShieldCount =0 ;
         iMagnetCount = 0;
         textScoreCount.text = iScoreCount.ToString();
         textCoinCount.text = iCoinCount.ToString();
@@ -214,22 +214,22 @@ public class GamePlayerUIControllor : UIBoxBase {
 		imageAtemanIcon.SetSprite(ModelData.Instance.GetPlayerIcon(GameData.Instance.selectedModelType));
         this.LettersChange(PlayerData.Instance.GetDailyMissionState());
         GameData.Instance.MonsterSpaceScoreChangeEvent += MonsterSpaceScoreChange;
-        GameData.Instance.ScoreChangeEvnet += ScoreCountChange;
-        GameData.Instance.CoinChangeEvnet += CoinCountChange;
+        GameData.Instance.ScoreChangeEvent += ScoreCountChange;
+        GameData.Instance.CoinChangeEvent += CoinCountChange;
         GameData.Instance.HpChangeEvent += HPChange;
         GameData.Instance.MpChangeEvent += MPChange;
-        PlayerData.Instance.SheildChangeEvent += ShiledCountChange;
+        PlayerData.Instance.ShieldChangeEvent += ShieldCountChange;
         PlayerData.Instance.MagnetChangeEvent += MagnetCountChange;
         PlayerData.Instance.DailyMissionStateChangeEvent += LettersChange;
     }
 
     void OnDisable() {
         GameData.Instance.MonsterSpaceScoreChangeEvent -= MonsterSpaceScoreChange;
-        GameData.Instance.ScoreChangeEvnet -= ScoreCountChange;
-        GameData.Instance.CoinChangeEvnet -= CoinCountChange;
+        GameData.Instance.ScoreChangeEvent -= ScoreCountChange;
+        GameData.Instance.CoinChangeEvent -= CoinCountChange;
         GameData.Instance.HpChangeEvent -= HPChange;
         GameData.Instance.MpChangeEvent -= MPChange;
-        PlayerData.Instance.SheildChangeEvent -= ShiledCountChange;
+        PlayerData.Instance.ShieldChangeEvent -= ShieldCountChange;
         PlayerData.Instance.MagnetChangeEvent -= MagnetCountChange;
         PlayerData.Instance.DailyMissionStateChangeEvent -= LettersChange; 
     }
@@ -241,7 +241,7 @@ public class GamePlayerUIControllor : UIBoxBase {
     public override void Init() {
         Instance = this;
         this.transform.localPosition = Vector3.zero;
-        ShiledCountChange(PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield));
+        ShieldCountChange(PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield));
         MagnetCountChange(PlayerData.Instance.GetItemNum(PlayerData.ItemType.Magnet));
 
         if (PlayerData.Instance.GetNewPlayerState() && 
@@ -314,7 +314,7 @@ public class GamePlayerUIControllor : UIBoxBase {
     /// during a run that is not won, and no shield is active or pending, one shield is used at once
     /// and removed from stock.
     /// </summary>
-    private void ShiledCountChange(int count) {
+    private void ShieldCountChange(int count) {
         if (count > 0)
         {
             sheildParticle.Stop();
@@ -325,33 +325,33 @@ public class GamePlayerUIControllor : UIBoxBase {
             sheildParticle.gameObject.SetActive(true);
             sheildParticle.Play();
         }
-        DOTween.Kill("ShiledCountChange");
+        DOTween.Kill("ShieldCountChange");
         // The tween starts from the number currently shown, not from the last target. The label
-        // must keep the "x<integer>" form written by UpdateShiledCount, or int.Parse throws.
-        this.iShiledCount = int.Parse(textShiledCount.text.Replace("x", string.Empty));
-        DOTween.To(() => this.iShiledCount, x => this.iShiledCount = x, count, 0.8f).OnUpdate(UpdateShiledCount).SetId("ShiledCountChange");
+        // must keep the "x<integer>" form written by UpdateShieldCount, or int.Parse throws.
+        this.iShieldCount = int.Parse(textShiledCount.text.Replace("x", string.Empty));
+        DOTween.To(() => this.iShieldCount, x => this.iShieldCount = x, count, 0.8f).OnUpdate(UpdateShieldCount).SetId("ShieldCountChange");
         if (count > 0)
         {
             // The shield is used only after the run has started and before a win. A count change
             // in menus or after victory only updates the label.
             if (PlayerController.Instance.isStartRun && !GameData.Instance.IsWin)
             {
-                if (!PlayerController.Instance.isShield && !PlayerController.Instance.isOneceShield)
+                if (!PlayerController.Instance.isShield && !PlayerController.Instance.isOnceShield)
                 {
                     // Reducing the stock fires this handler again with the lower count. The
-                    // isOneceShield check set by OneceShield is what keeps that second call from
+                    // isOnceShield check set by OnceShield is what keeps that second call from
                     // using another shield.
                     AchievementCheckManager.Instance.Check(AchievementType.Total_UseSheild, 1);
-                    PlayerController.Instance.OneceShield();
+                    PlayerController.Instance.OnceShield();
                     PlayerData.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
                 }
             }
         }
     }
 
-    private void UpdateShiledCount()
+    private void UpdateShieldCount()
     {
-        textShiledCount.text = "x" + this.iShiledCount.ToString();
+        textShiledCount.text = "x" + this.iShieldCount.ToString();
     }
 
     private void MagnetCountChange(int count) {
@@ -546,14 +546,14 @@ public class GamePlayerUIControllor : UIBoxBase {
             {
                 return;
             }
-            // extraRadio is extra HP divided by the HP without it. For example, curHp 150 with
+            // extraRatio is extra HP divided by the HP without it. For example, curHp 150 with
             // extraHp 50 gives 50 / 100 = 0.5. With a 360 wide front bar, the extra bar becomes
             // 180 wide. The background becomes 280 + (180 - 16) × the extra bar's x scale.
-            float extraRadio = GameData.Instance.extraHp / (GameData.Instance.curHp - GameData.Instance.extraHp);
+            float extraRatio = GameData.Instance.extraHp / (GameData.Instance.curHp - GameData.Instance.extraHp);
             imageHpExtraProgressFront.gameObject.SetActive(true);
-            fHpProgressExtraMaxLength = extraRadio * imageHpProgressFront.dimensions.x;
+            fHpProgressExtraMaxLength = extraRatio * imageHpProgressFront.dimensions.x;
             imageHpExtraProgressFront.dimensions = new Vector2(fHpProgressExtraMaxLength, imageHpProgressFront.dimensions.y);
-            imageHpProgressBG.dimensions = new Vector2(fHpProgressBGLength + (extraRadio * imageHpProgressFront.dimensions.x - 16) * imageHpExtraProgressFront.transform.localScale.x, imageHpProgressBG.dimensions.y);
+            imageHpProgressBG.dimensions = new Vector2(fHpProgressBGLength + (extraRatio * imageHpProgressFront.dimensions.x - 16) * imageHpExtraProgressFront.transform.localScale.x, imageHpProgressBG.dimensions.y);
         }
     }
 
@@ -656,12 +656,12 @@ public class GamePlayerUIControllor : UIBoxBase {
 		this.iCurLevel = PlayerData.Instance.GetSelectedLevel();
 		int[] missionNums = LevelData.Instance.GetMissionNumList(this.iCurLevel);
         int[] missionIds = LevelData.Instance.GetMissionIdList(this.iCurLevel);
-        string[] missonIcons = new string[missionIds.Length];
+        string[] missionIcons = new string[missionIds.Length];
         MissionType[] missionTypes = new MissionType[missionIds.Length];
         for (int j = 0; j < missionIds.Length; j++)
         {
             missionTypes[j] = MissionData.Instance.GetMissionType(missionIds[j]);
-            missonIcons[j] = MissionData.Instance.GetIcon(missionIds[j]);
+            missionIcons[j] = MissionData.Instance.GetIcon(missionIds[j]);
         }
 		for (int i = 0; i < missionTypes.Length; i++)
         {
@@ -674,7 +674,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
-                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missonIcons[i]);
+                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Heart:
@@ -682,7 +682,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
-                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missonIcons[i]);
+                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Sliver:
@@ -690,7 +690,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
-                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missonIcons[i]);
+                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
             case MissionType.Gold:
@@ -698,7 +698,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
                 tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
-                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missonIcons[i]);
+                tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
                 // The kill mission also writes iMissionNum, so its target and a collection target
@@ -708,7 +708,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                     iMissionNum = missionNums[i];
                     tranMissionKiller.gameObject.SetActive(true);
                     tranMissionKiller.Find("Desc").GetComponent<EasyFontTextMesh>().text = "消灭".ToString();
-                    tranMissionKiller.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missonIcons[i]);
+                    tranMissionKiller.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                     tranMissionKiller.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                     break;
                 case MissionType.Score:

@@ -55,7 +55,7 @@ public class ItemEffect : MonoBehaviour
     /// <summary>
     /// 添加子弹发射特效
     /// </summary>
-    public void PlayeMoveEffect(Vector3 fromPos, Vector3 toPos, string prefabName, float time = 0.8f, Transform parent = null)
+    public void PlayMoveEffect(Vector3 fromPos, Vector3 toPos, string prefabName, float time = 0.8f, Transform parent = null)
     {
         Transform particleTran = pool.Spawn(prefabName);
         if (particleTran == null)

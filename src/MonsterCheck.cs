@@ -67,7 +67,7 @@ public class MonsterCheck : MonoBehaviour
         {
             AudioManger.Instance.PlaySound(AudioManger.SoundName.RoleMidLevelSkill);
             PlayerController.Instance.ChangeWave(ChangeToCheck.ChangeType.ToSliver);
-            DropItemManage.Instance.ShowSKillTips("SelfSkillAllKill");
+            DropItemManage.Instance.ShowSkillTips("SelfSkillAllKill");
         }
         // The perfect skill makes every kill a perfect before BeAttack reads killType.
         if (PlayerSelfSkill.Instance.perfect)
@@ -79,7 +79,7 @@ public class MonsterCheck : MonoBehaviour
         if(GameData.Instance.isMonsterSpace)
         {
             KillType type = monster.BeAttack();
-            CameraFollow.instace.Shake(0.3f);
+            CameraFollow.Instance.Shake(0.3f);
             DropItemManage.Instance.DropItem(KillType.Normal, transform.position);
             monster.SuccessKillAddValue();
         }
@@ -88,7 +88,7 @@ public class MonsterCheck : MonoBehaviour
             switch (monster.BeAttack())
             {
                 case KillType.Prefect:
-                    CameraFollow.instace.Shake(1);
+                    CameraFollow.Instance.Shake(1);
                     // Drops spawn at this checker's position, not the monster's.
                     DropItemManage.Instance.DropItem(KillType.Prefect, transform.position);
                     isLastPrefect = true;
@@ -100,7 +100,7 @@ public class MonsterCheck : MonoBehaviour
                     monster.SuccessKillAddValue();
                     break;
                 case KillType.Normal:
-                    CameraFollow.instace.Shake(0.3f);
+                    CameraFollow.Instance.Shake(0.3f);
                     DropItemManage.Instance.DropItem(KillType.Normal, transform.position);
                     isLastPrefect = false;
                     prefectTime = 0;

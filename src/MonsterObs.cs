@@ -196,7 +196,7 @@ public class MonsterObs : ObstacleBase
         }
 
         bool isAttack = PlayerController.Instance.isAttacking;
-        bool isShield = PlayerController.Instance.isShield || PlayerController.Instance.isOneceShield;
+        bool isShield = PlayerController.Instance.isShield || PlayerController.Instance.isOnceShield;
         // A shielded player who is not attacking knocks the monster away instead of playing a
         // death move.
         if (!isAttack && isShield && !GameData.Instance.isMonsterSpace)
@@ -237,7 +237,7 @@ public class MonsterObs : ObstacleBase
                 // Heals 10% of max HP; maxHp 200 adds 20.
                 float add_hp = GameData.Instance.maxHp * 0.1f;
                 GameData.Instance.curHp += add_hp;
-                DropItemManage.Instance.ShowSKillTips("SelfSkillAddHP");
+                DropItemManage.Instance.ShowSkillTips("SelfSkillAddHP");
             }
         }
 
@@ -348,7 +348,7 @@ public class MonsterObs : ObstacleBase
         {
             // Monster space keeps its own score and gives no MP, score or kill count to the main
             // run.
-            GameData.Instance.monsterSpcaceScore += (int)GameData.Instance.killOneMonsterGetScore;
+            GameData.Instance.monsterSpaceScore += (int)GameData.Instance.killOneMonsterGetScore;
         }
         else {
             GameData.Instance.curMp += addMp;

@@ -33,7 +33,7 @@ public class MonsterSpace : MonoBehaviour
 
         gameData.isMonsterSpace = true;
         gameData.curMp = 0;
-        gameData.monsterSpcaceScore = 0;
+        gameData.monsterSpaceScore = 0;
 
         int level = PlayerData.Instance.IsWuJinGameMode() ? 0 : PlayerData.Instance.GetSelectedLevel();
         int sectionId = LevelData.Instance.GetMonsterSpaceSectionId(level);
@@ -52,10 +52,10 @@ public class MonsterSpace : MonoBehaviour
         player.EnterMonsterSpace();
         player.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         player.PlayBiggerParticle();
-        CameraFollow.instace.AdjustCameraPos();
+        CameraFollow.Instance.AdjustCameraPos();
 
         GamePlayerUIControllor.Instance.SetMonsterSpaceUI(true);
-        GamePlayerUIControllor.Instance.PlayerMonsterSpaceStartTips();
+        GamePlayerUIControllor.Instance.PlayMonsterSpaceStartTips();
     }
 
     public void ExitSpace()
@@ -66,20 +66,20 @@ public class MonsterSpace : MonoBehaviour
             return;
         }
         gameData.isMonsterSpace = false;
-        gameData.curScore += gameData.monsterSpcaceScore;
+        gameData.curScore += gameData.monsterSpaceScore;
         spaceSection.Recycle();
         spaceSection = null;
 
         PlayerController player = PlayerController.Instance;
         player.ExitMonsterSpace();
         GamePlayerUIControllor.Instance.SetMonsterSpaceUI(false);
-        GamePlayerUIControllor.Instance.PlayerMonsterScorePartilce();
+        GamePlayerUIControllor.Instance.PlayMonsterScoreParticle();
         GamePlayerUIControllor.Instance.SetPauseButtonEnable(true);
 
         StopPlayerMoveState(player);
         player.transform.position = CreateSectionManage.Instance.GetNearestSafeRebornPointPos(runPos);
         player.isNotAtLand = true;
-        CameraFollow.instace.AdjustCameraPos();
+        CameraFollow.Instance.AdjustCameraPos();
     }
 
     // Ends the exit prop's arc so the player runs under his own control again.

@@ -48,10 +48,10 @@ public class ObstacleBase : ItemBase
         {
             return;
         }
-        if (PlayerController.Instance.isOneceShield)
+        if (PlayerController.Instance.isOnceShield)
         {
             AttackAway();
-            PlayerController.Instance.EndOneceShield();
+            PlayerController.Instance.EndOnceShield();
         }
         else if (PlayerController.Instance.isShield)
         {

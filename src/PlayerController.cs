@@ -45,7 +45,7 @@ public class PlayerController : MonoBehaviour {
 
     public bool isGoingPath;
 
-	public bool isRebroningGoToRoad;
+	public bool isReborningGoToRoad;
 	public bool isRebornDownToRoad;
 	public bool isOutOfRoad;
 
@@ -92,9 +92,9 @@ public class PlayerController : MonoBehaviour {
 		timeMultiply,
 		timeFly,
 		timeShield,
-		timeOneceShield;
+		timeOnceShield;
 
-	public bool isMagnet, isSprint, isShield, isOneceShield;
+	public bool isMagnet, isSprint, isShield, isOnceShield;
 	bool isDoubleJump, isMultiply;
 
 	ItemBase item;
@@ -110,7 +110,7 @@ public class PlayerController : MonoBehaviour {
 	Vector3 hangJumpDelta;
 	Vector3 slingJumpDelta;
 	Vector3 rebornSafePos = Vector3.zero;
-	Vector3 neaestFlyDownPos = Vector3.zero;
+	Vector3 nearestFlyDownPos = Vector3.zero;
 
     void OnTriggerEnter(Collider col) {
         if (col.CompareTag("RoadDeadLine")) {
@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour {
 				// A shielded player touching an obstacle item hands the contact to the obstacle
 				// instead of collecting it.
 				if ((obstacle = col.transform.parent.GetComponent<ObstacleBase>()) != null) {
-					if (isOneceShield || isShield) {
+					if (isOnceShield || isShield) {
 						obstacle.TouchPlayerShield ();
 						return;
 					}
@@ -364,22 +364,22 @@ public class PlayerController : MonoBehaviour {
         }
     }
 
-    public void ControlSkinAndOtherTransformVisiable(bool includeSkin, bool visiable)
+    public void ControlSkinAndOtherTransformVisible(bool includeSkin, bool visible)
     {
         // Rebuilt on every call so the list follows ActorModelTrans after a relay swap.
         GetSkinOtherTransform(ActorModelTrans);
         if (includeSkin) {
-            skinTrans.gameObject.SetActive(visiable);
+            skinTrans.gameObject.SetActive(visible);
         }
         for (int i = 0; i < skinOtherTranList.Count; i++) {
-            skinOtherTranList[i].gameObject.SetActive(visiable);
+            skinOtherTranList[i].gameObject.SetActive(visible);
         }
     }
 
 	public void Born () {
         PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = false;
         animatorManager.SetSpeed(0f);
-        ControlSkinAndOtherTransformVisiable(true, false);
+        ControlSkinAndOtherTransformVisible(true, false);
 		BornParticle (true);
 		System.GC.Collect ();
 		StartCoroutine (BornCoroutine ());
@@ -395,16 +395,16 @@ public class PlayerController : MonoBehaviour {
 		AudioManger.Instance.PlaySoundByName (ModelData.Instance.GetAotemanShowSound(selectedModelType));
         Invoke("DelayPlayBgMusic", 3f);
         animatorManager.SetSpeed(1f);
-        ControlSkinAndOtherTransformVisiable(true, true);
+        ControlSkinAndOtherTransformVisible(true, true);
 		GameController.Instance.PlayerDownRoadToRun ();
         animatorManager.OpenScene();
         int shieldNum = PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
         // A shield from the skill does not use up an inventory shield; only the fallback spends
         // one.
         if (GameData.Instance.skillUseShield > 0) {
-			OneceShield();
+			OnceShield();
 		} else if (shieldNum > 0) {
-            OneceShield();
+            OnceShield();
             PlayerData.Instance.ReduceItemNum(PlayerData.ItemType.ProtectShield, 1);
         }
 		if (GameData.Instance.skillUseMagnet > 0) {
@@ -435,22 +435,22 @@ public class PlayerController : MonoBehaviour {
         Fly(5);
     }
 
-    public void RolaRelay()
+    public void RoleRelay()
     {
         ActorModelTrans.gameObject.SetActive(false);
         relayModelTrans.gameObject.SetActive(true);
-        ControlSkinAndOtherTransformVisiable(true, false);
+        ControlSkinAndOtherTransformVisible(true, false);
         ActorModelTrans = relayModelTrans;
         skinTrans = ActorModelTrans.GetComponentInChildren<SkinnedMeshRenderer>().transform;
         Material mat = skinTrans.GetComponent<SkinnedMeshRenderer>().material;
         mat.SetFloat("_RimWidth", 0);
-        ControlSkinAndOtherTransformVisiable(true, true);
+        ControlSkinAndOtherTransformVisible(true, true);
         animatorManager = relayModelTrans.GetComponent<AnimatorManager>();
         animatorManager.Init();
         GameData.Instance.RoleRelay(relayModelType);
         Reborn(false);
         animatorManager.OpenScene();
-        RefreshPlayerParitcle(relayModelType);
+        RefreshPlayerParticle(relayModelType);
     }
 
 	//角色死亡
@@ -487,7 +487,7 @@ public class PlayerController : MonoBehaviour {
         // offered, so each is used at most once per run.
         if (PlayerData.Instance.IsWuJinGameMode() && PlayerData.Instance.GetRoleRelaySkill()) {
             PlayerData.Instance.SetRoleRelaySkill(false);
-            HintInGameControllor.Instance.InitData(HintInGameControllor.HintType.RoleRelay, RolaRelay);
+            HintInGameControllor.Instance.InitData(HintInGameControllor.HintType.RoleRelay, RoleRelay);
             GameUIManager.Instance.ShowModule(UISceneModuleType.HintInGame);
         } else if (PlayerData.Instance.IsWuJinGameMode() && PlayerData.Instance.GetDeadFlySkill()) {
             PlayerData.Instance.SetDeadFlySkill(false);
@@ -506,20 +506,20 @@ public class PlayerController : MonoBehaviour {
         // A one-second shield without its effect gives a short grace after revival. It is skipped
         // if any shield is already active.
         Shield(1, false);
-        CameraFollow.instace.AdjustCameraPos();
+        CameraFollow.Instance.AdjustCameraPos();
     }
 
     void RecoverToRun()
     {
         isOutOfRoad = false;
-        isRebroningGoToRoad = false;
+        isReborningGoToRoad = false;
         isRebornDownToRoad = false;
         DeadParticle(false);
     }
 
     public void Stay() {
         animatorManager.IsMoveForward = false;
-        CameraFollow.instace.AdjustCameraPos();
+        CameraFollow.Instance.AdjustCameraPos();
     }
 
 	//---------------------------------------------------------------------
@@ -541,8 +541,8 @@ public class PlayerController : MonoBehaviour {
 			character.Move(moveDelta * Time.deltaTime);
 			return;
 		}
-		CameraFollow.instace.UpdatePos(new Vector3(transform.position.x, transform.position.y, transform.position.z), character.isGrounded);
-		if (isRebroningGoToRoad) {
+		CameraFollow.Instance.UpdatePos(new Vector3(transform.position.x, transform.position.y, transform.position.z), character.isGrounded);
+		if (isReborningGoToRoad) {
 			if (isRebornDownToRoad) { //重生回到路面
 				// The final drop onto the road uses a fixed gravity of 3 instead of curGraity.
 				moveDelta.y -= 3f * Time.deltaTime;
@@ -556,8 +556,8 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 		if (isFlyFixPos) {
-			transform.position = Vector3.Lerp(transform.position, neaestFlyDownPos, 3 * Time.deltaTime);
-			if (Vector3.Distance (transform.position, neaestFlyDownPos) < 1) {
+			transform.position = Vector3.Lerp(transform.position, nearestFlyDownPos, 3 * Time.deltaTime);
+			if (Vector3.Distance (transform.position, nearestFlyDownPos) < 1) {
 				FlyEnd ();
 			}
 			return;
@@ -583,8 +583,8 @@ public class PlayerController : MonoBehaviour {
 			Vector3 sunsetDir = sunset - centerPos;
 			// Arc move: both ends become directions from a centre sunk by centerDelta below their
 			// midpoint, and Slerp swings one onto the other. Slerp clamps t to 0..1 and also
-			// blends lengths. Example: from (0,0,0) to (10,0,0) with cruveValue 0.1 gives centre
-			// (5,-0.1,0), a near-half-circle, and an apex about 4.9 up. With cruveValue 5 the
+			// blends lengths. Example: from (0,0,0) to (10,0,0) with curveValue 0.1 gives centre
+			// (5,-0.1,0), a near-half-circle, and an apex about 4.9 up. With curveValue 5 the
 			// centre is (5,-5,0) and the apex is about 2.1 up, so a larger value gives a flatter
 			// arc.
 			float fracComplete = (Time.time - startTime) / journeyTime;
@@ -596,7 +596,7 @@ public class PlayerController : MonoBehaviour {
 				isTouchAttack = false;
 				//防止太空速度不对
 				animatorManager.SetSpeed(1);
-                CameraFollow.instace.AdjustCameraPos();
+                CameraFollow.Instance.AdjustCameraPos();
             }
 			// The position is set directly, and the empty Move keeps the controller's grounded
 			// state updated.
@@ -658,7 +658,7 @@ public class PlayerController : MonoBehaviour {
 				if (isNotAtLand) {
 					isNotAtLand = false;
 					PlayDustParticle();
-                    CameraFollow.instace.AdjustCameraPos();
+                    CameraFollow.Instance.AdjustCameraPos();
                     moveDelta.y =0;
 					animatorManager.ResetDrop();
                     if (!isFly) {
@@ -728,7 +728,7 @@ public class PlayerController : MonoBehaviour {
 		if (gameData.IsPause || isDead || gameData.isMonsterSpaceDisappear) {
 			return;
 		}
-        if (isRebroningGoToRoad) {
+        if (isReborningGoToRoad) {
             return;
         }
         if (isGoingPath || isGotoTarget) {
@@ -822,7 +822,7 @@ public class PlayerController : MonoBehaviour {
                 AudioManger.Instance.PlaySound(AudioManger.SoundName.RoleMidLevelSkill);
                 PlayerSelfSkill.Instance.changeScorePropTime = 0;
                 Instance.ChangeWave(ChangeToCheck.ChangeType.ToScoreGroup);
-                DropItemManage.Instance.ShowSKillTips("SelfSkillGetScore");
+                DropItemManage.Instance.ShowSkillTips("SelfSkillGetScore");
             }
 		}
 	}
@@ -831,7 +831,7 @@ public class PlayerController : MonoBehaviour {
     /// States in which hang, path, strop and sling requests are ignored.
     /// </summary>
     bool IsUnEffectState() {
-        return (isDead || isDeadFly || isFly || isRebroningGoToRoad || isRebornDownToRoad);
+        return (isDead || isDeadFly || isFly || isReborningGoToRoad || isRebornDownToRoad);
     }
     //--------------------------------------------------------------------------
     //                      状态
@@ -842,11 +842,11 @@ public class PlayerController : MonoBehaviour {
 	/// Ends are world positions. Input flags are cleared so taps made before the arc do not fire
 	/// during it.
 	/// </summary>
-	public void GoToTarget(Vector3 delta, float cruveValue = 0.1f, float useTime = 1, bool isSpringForward = true, bool isSpringVeryShort = false) { 
+	public void GoToTarget(Vector3 delta, float curveValue = 0.1f, float useTime = 1, bool isSpringForward = true, bool isSpringVeryShort = false) { 
 		startTime = Time.time;
         sunset = delta;
         sunrise = transform.position;
-		centerDelta = new Vector3(0, cruveValue, 0);
+		centerDelta = new Vector3(0, curveValue, 0);
 		journeyTime = useTime;
 		isGotoTarget = true;
 		isGotoTargetEnd = false;
@@ -906,7 +906,7 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 		isGoingPath = true;
-        CameraFollow.instace.ChangeFollowSpeed(new Vector3(10, 10, 10));
+        CameraFollow.Instance.ChangeFollowSpeed(new Vector3(10, 10, 10));
         if (animType == GoPathAnimationType.Slide) {
             // Updated in the fixed loop, matching FixedUpdate, which returns early while
             // isGoingPath so only the tween moves the player.
@@ -939,8 +939,8 @@ public class PlayerController : MonoBehaviour {
         // Kills every tween on this transform, including fly, sling and respawn moves.
         transform.DOKill();
         isGoingPath = false;
-        CameraFollow.instace.RecoverFollowSpeed(1);
-        CameraFollow.instace.AdjustCameraPos();
+        CameraFollow.Instance.RecoverFollowSpeed(1);
+        CameraFollow.Instance.AdjustCameraPos();
         animatorManager.IsSlide = false;
         animatorManager.IsRoll = false;
 		isTouchAttack = false;
@@ -1009,7 +1009,7 @@ public class PlayerController : MonoBehaviour {
 		GoBackOnTheRoad();
     }
     public void GoBackOnTheRoad() {
-		isRebroningGoToRoad = true;
+		isReborningGoToRoad = true;
 		isRebornDownToRoad = false;
 		DeadParticle(true);
         rebornSafePos = CreateSectionManage.Instance.GetNearestSafeRebornPointPos(transform.position);
@@ -1032,28 +1032,28 @@ public class PlayerController : MonoBehaviour {
 
 	public void Sprint(float speed, float time) {}
 
-	public void OneceShield() {
-		if (isOneceShield) {return;}
-		isOneceShield = true;
+	public void OnceShield() {
+		if (isOnceShield) {return;}
+		isOnceShield = true;
 		ShieldParticle(true);
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.Shield);
-        DropItemManage.Instance.ShowSKillTips("SelfSkillShield");
+        DropItemManage.Instance.ShowSkillTips("SelfSkillShield");
 	}
 
-	public void EndOneceShield() {
-		isOneceShield = false;
+	public void EndOnceShield() {
+		isOnceShield = false;
 		ShieldParticle (false);
 		ChangeToCheck.Instance.StartWave (ChangeToCheck.ChangeType.ToNone);
 		AudioManger.Instance.PlaySound (AudioManger.SoundName.ShieldBroken);
 		int shieldNum = PlayerData.Instance.GetItemNum(PlayerData.ItemType.ProtectShield);
 		if (shieldNum > 0) {
-			OneceShield ();
+			OnceShield ();
 			PlayerData.Instance.ReduceItemNum (PlayerData.ItemType.ProtectShield, 1);
 		}
 	}
 
 	public void Shield(float time, bool showParticle = true) {
-        if (isOneceShield || isShield) {return;}
+        if (isOnceShield || isShield) {return;}
 		// A shorter request never cuts a longer remaining shield. After expiry timeShield keeps a
 		// leftover of at most one frame.
 		if (time < timeShield) {return;}
@@ -1087,7 +1087,7 @@ public class PlayerController : MonoBehaviour {
 		AudioManger.Instance.PlaySound(AudioManger.SoundName.Magnet);
 		// Short magnets, under 3 s, skip the tip.
 		if (timeMagnet >= 3) {
-            DropItemManage.Instance.ShowSKillTips("SelfSkillMagnet");
+            DropItemManage.Instance.ShowSkillTips("SelfSkillMagnet");
         }
     }
 
@@ -1137,7 +1137,7 @@ public class PlayerController : MonoBehaviour {
                 yield return null;
             }
             timeFly -= Time.deltaTime;
-            if (isShield || isOneceShield) {
+            if (isShield || isOnceShield) {
 				// The shield effect is hidden every frame of flight and is shown again in FlyEnd
 				// if a shield is still active.
 				ShieldParticle(false);
@@ -1148,14 +1148,14 @@ public class PlayerController : MonoBehaviour {
 		// Flight then glides to the nearest fly-down point; FixedUpdate lerps 3*deltaTime of the
 		// gap per step and calls FlyEnd within 1 unit.
 		isFlyFixPos = true;
-        neaestFlyDownPos = CreateSectionManage.Instance.GetNearestFlyDownPointPos(transform.position);
+        nearestFlyDownPos = CreateSectionManage.Instance.GetNearestFlyDownPointPos(transform.position);
         ChangeWave(ChangeToCheck.ChangeType.ToSliver);
     }
 
 	void FlyEnd() {
 		isFlyFixPos = false;
 		isFly = false;
-        if (isShield || isOneceShield) {
+        if (isShield || isOnceShield) {
 			ShieldParticle(true);
 		}
 		MagnetCheck.Instance.Magnet(MagnetCheck.MagnetColliderType.Small);
@@ -1219,7 +1219,7 @@ public class PlayerController : MonoBehaviour {
 		Transform speedUpRoll = particlePool.Spawn("JiaSu_Zhuan");
 		Transform magnet = particlePool.Spawn("XiFu");
 		Transform goldGetMuch = particlePool.Spawn("C_D_JB");
-		Transform SilverGet = particlePool.Spawn("C_YB");
+		Transform silverGet = particlePool.Spawn("C_YB");
 		Transform scoreGetMuch = particlePool.Spawn("C_D_JF");
 		Transform twiceJump = particlePool.Spawn("Tiao_02"); 
 		Transform dust = particlePool.Spawn("HuiChen_FX");
@@ -1240,7 +1240,7 @@ public class PlayerController : MonoBehaviour {
 		speedUpRoll.SetParent(transform);
 		magnet.SetParent(transform);
 		goldGetMuch.SetParent(transform);
-		SilverGet.SetParent(transform);
+		silverGet.SetParent(transform);
 		scoreGetMuch.SetParent(transform);
 		twiceJump.SetParent(transform);
 		speedUpSlide.SetParent(transform);
@@ -1270,7 +1270,7 @@ public class PlayerController : MonoBehaviour {
 		speedUpRollParticle = speedUpRoll.GetComponent<ParticleSystem>();
 		magnetParticle = magnet.GetComponent<ParticleSystem>();
 		getBigGoldParticle = goldGetMuch.GetComponent<ParticleSystem>();
-		getSilverParticle = SilverGet.GetComponent<ParticleSystem>();
+		getSilverParticle = silverGet.GetComponent<ParticleSystem>();
 		getBigScoreParticle = scoreGetMuch.GetComponent<ParticleSystem>();
 		twiceJumpParticle = twiceJump.GetComponent<ParticleSystem>();
 		dustParticle = dust.GetComponent<ParticleSystem>();
@@ -1302,7 +1302,7 @@ public class PlayerController : MonoBehaviour {
         flySpeedUpParticle.gameObject.SetActive(false);
 	}
 
-    void RefreshPlayerParitcle(int modelType) {
+    void RefreshPlayerParticle(int modelType) {
         Transform attack1 = particlePool.Spawn(ParticleData.Instance.GetAttack1(modelType));
         Transform attack2 = particlePool.Spawn(ParticleData.Instance.GetAttack2(modelType));
         Transform attack3 = particlePool.Spawn(ParticleData.Instance.GetAttack3(modelType));
@@ -1384,7 +1384,7 @@ public class PlayerController : MonoBehaviour {
 		attack1Particle.Play ();
     }
 
-	IEnumerator HideAttac1Particle() {
+	IEnumerator HideAttack1Particle() {
 		yield return new WaitForSeconds(2);
 		attack1Particle.gameObject.SetActive(false);
 	}
@@ -1394,7 +1394,7 @@ public class PlayerController : MonoBehaviour {
 		attack2Particle.Play ();
 	}
 
-	IEnumerator HideAttac2Particle() {
+	IEnumerator HideAttack2Particle() {
 		yield return new WaitForSeconds(2);
 		attack2Particle.gameObject.SetActive(false);
 	}
@@ -1404,7 +1404,7 @@ public class PlayerController : MonoBehaviour {
 		attack3Particle.Play ();
 	}
 
-	IEnumerator HideAttac3Particle() {
+	IEnumerator HideAttack3Particle() {
 		yield return new WaitForSeconds(2);
 		attack3Particle.gameObject.SetActive(false);
 	}

@@ -35,7 +35,7 @@ public class PlayerData : SingletonBase<PlayerData>
     public delegate void CountChangeHandle(int count);
     public delegate void StateChangeHandle(int[] state);
 
-    public event CountChangeHandle SheildChangeEvent;
+    public event CountChangeHandle ShieldChangeEvent;
     public event CountChangeHandle MagnetChangeEvent;
     public event StateChangeHandle DailyMissionStateChangeEvent;
 
@@ -64,9 +64,9 @@ public class PlayerData : SingletonBase<PlayerData>
     public void SetItemNum(ItemType type, int num)
     {
         SetInt(ItemKey(type), num);
-        if (type == ItemType.ProtectShield && SheildChangeEvent != null)
+        if (type == ItemType.ProtectShield && ShieldChangeEvent != null)
         {
-            SheildChangeEvent(num);
+            ShieldChangeEvent(num);
         }
         else if (type == ItemType.Magnet && MagnetChangeEvent != null)
         {

@@ -163,7 +163,7 @@ public class Section : MonoBehaviour
 
         if (!isMonsterSpace)
         {
-            CreateSectionManage.Instance.enterCollderList.Remove(enterCollider);
+            CreateSectionManage.Instance.enterColliderList.Remove(enterCollider);
             CreateSectionManage.Instance.leaveColliderList.Remove(leaveCollider);
         }
 
@@ -250,9 +250,9 @@ public class Section : MonoBehaviour
                 {
                     flyDownPointList.AddRange(roadTemp.flyDownPointList);
                 }
-                // DealRaod relies on roadList and roadInfoList sharing indices, so roads must be
+                // DealRoad relies on roadList and roadInfoList sharing indices, so roads must be
                 // added in the same order they are spawned.
-                DealRaod(j);
+                DealRoad(j);
             }
             else
             {
@@ -268,7 +268,7 @@ public class Section : MonoBehaviour
     /// section on x. A road prefab without a child named "EnterCollider" or "LeaveCollider" gives
     /// null here.
     /// </summary>
-    void DealRaod(int curIndex)
+    void DealRoad(int curIndex)
     {
         if (curIndex == 0)
         {
@@ -279,7 +279,7 @@ public class Section : MonoBehaviour
 
             if (!isMonsterSpace)
             {
-                CreateSectionManage.Instance.enterCollderList.Add(enterCollider);
+                CreateSectionManage.Instance.enterColliderList.Add(enterCollider);
             }
         }
 
@@ -543,8 +543,8 @@ public class Section : MonoBehaviour
                 }
                 else
                 {
-                    string[] scalleStr = contents[3].Split('*');
-                    scale = new Vector3(float.Parse(scalleStr[0], CultureInfo.InvariantCulture), float.Parse(scalleStr[1], CultureInfo.InvariantCulture), float.Parse(scalleStr[2], CultureInfo.InvariantCulture));
+                    string[] scaleStr = contents[3].Split('*');
+                    scale = new Vector3(float.Parse(scaleStr[0], CultureInfo.InvariantCulture), float.Parse(scaleStr[1], CultureInfo.InvariantCulture), float.Parse(scaleStr[2], CultureInfo.InvariantCulture));
                 }
                 temp.scale = scale;
             }

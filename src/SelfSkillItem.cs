@@ -17,6 +17,6 @@ public class SelfSkillItem : MonoBehaviour
         // Kills the tweens first, so a pooled item carries none into its next use.
         DG.Tweening.DOTween.Kill(transform);
         DropItemManage.Instance.Recycle(transform);
-        DropItemManage.Instance.HideSKillTips();
+        DropItemManage.Instance.HideSkillTips();
     }
 }

@@ -5,6 +5,6 @@ public class ShieldProp : PropsBase
     public override void GetItem()
     {
         base.GetItem();
-        PlayerController.Instance.OneceShield();
+        PlayerController.Instance.OnceShield();
     }
 }

@@ -246,7 +246,7 @@ namespace GameSceneExample
             Vector3 p = player.transform.position;
             sb.Append(" pos=(").Append(F(p.x)).Append(',').Append(F(p.y)).Append(',').Append(F(p.z)).Append(')');
             sb.Append(" state=").Append(State(player, data));
-            var camera = CameraFollow.instace;
+            var camera = CameraFollow.Instance;
             if (camera != null)
             {
                 Vector3 c = camera.transform.position - p;
@@ -307,7 +307,7 @@ namespace GameSceneExample
             if (data.IsWin) s.Add("won");
             if (player.isDead) s.Add("dead");
             else if (data.IsPause) s.Add("paused");
-            if (player.isRebroningGoToRoad) s.Add("carried back");
+            if (player.isReborningGoToRoad) s.Add("carried back");
             else if (player.isFly || player.isFlyFixPos) s.Add(player.isFlyFixPos ? "flying down" : "flying");
             else if (player.isGotoTarget) s.Add("spring");
             else if (player.isStopRun) s.Add("stopped");
@@ -317,7 +317,7 @@ namespace GameSceneExample
             else if (player.isStartRun) s.Add("running");
             else s.Add("waiting");
             if (player.isAttacking) s.Add("attacking");
-            if (player.isShield || player.isOneceShield) s.Add("shielded");
+            if (player.isShield || player.isOnceShield) s.Add("shielded");
             if (player.isMagnet) s.Add("magnet");
             if (data.isMonsterSpace) s.Add("monster space");
             if (!data.IsPlayerCanControl) s.Add("no control");

@@ -81,7 +81,7 @@ namespace Game.Tests
 
             // What the shield shop (not part of this code) does on a purchase.
             Data.AddItemNum(PlayerData.ItemType.ProtectShield, 2);
-            Assert.True(Player.isOneceShield);
+            Assert.True(Player.isOnceShield);
             Assert.Equal(1, Data.GetItemNum(PlayerData.ItemType.ProtectShield));
 
             Assert.StartsWith("[GameScene GamePlayerUI]", runner.Execute("resume"));

@@ -272,13 +272,13 @@ namespace Game.Tests
             }
 
             Spawn<ShieldProp>("ShieldProp", 6f, 1.5f);
-            TestGame.RunUntil(() => Player.isOneceShield, 2f);
+            TestGame.RunUntil(() => Player.isOnceShield, 2f);
             float hp = Data.curHp;
             CutterObs cutter = Spawn<CutterObs>("CutterObs", 10f, 1f, "1");
             TestGame.RunUntil(() => !cutter.isActive, 2f);
 
             Assert.Equal(hp, Data.curHp);
-            Assert.False(Player.isOneceShield);
+            Assert.False(Player.isOnceShield);
 
             // Once the broken shield's wave has passed, a timed shield (the reborn's) knocks
             // obstacles away and is not used up.
@@ -299,7 +299,7 @@ namespace Game.Tests
             Assert.Single(Debug.TakeLog(), line => line == "OutOfRoad"); // one fall, one carry back
             float hp = Data.curHp;
 
-            TestGame.RunUntil(() => !Player.isRebroningGoToRoad, 10f);
+            TestGame.RunUntil(() => !Player.isReborningGoToRoad, 10f);
 
             Assert.Equal(hp - 100, Data.curHp);
             Assert.InRange(Player.transform.position.x, 406f, 409f);
@@ -331,7 +331,7 @@ namespace Game.Tests
             TestGame.RunUntil(() => !Data.isMonsterSpace, 30f);
 
             // Section 900: ten monsters at model 101's 100 each, added when leaving.
-            Assert.Equal(1000, Data.monsterSpcaceScore);
+            Assert.Equal(1000, Data.monsterSpaceScore);
             Assert.Equal(score + 1000, Data.curScore);
             Assert.InRange(Player.transform.position.y, -1f, 3f);
             Assert.InRange(Player.transform.position.x, 55f, 70f);
