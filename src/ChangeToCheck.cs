@@ -191,7 +191,7 @@ public class ChangeToCheck : MonoBehaviour
                 ScoreProp scoreProp;
                 if ((scoreProp = tran.GetComponent<ScoreProp>()) != null && scoreProp.scorePropType == ScoreProp.ScorePropType.smallMoon)
                 {
-                    Transform t = tran.GetComponent<PropsBase>().ChangeTo("MiddleLoveScoreProp");
+                    tran.GetComponent<PropsBase>().ChangeTo("MiddleLoveScoreProp");
                 }
                 break;
             case ChangeType.ToNone:

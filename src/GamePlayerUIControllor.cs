@@ -673,7 +673,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 GameData.Instance.MoonCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
-                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
+                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集";
                 tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
@@ -681,7 +681,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 GameData.Instance.LoveHurtCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
-                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
+                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集";
                 tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
@@ -689,7 +689,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 GameData.Instance.SliverCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
-                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
+                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集";
                 tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
@@ -697,7 +697,7 @@ public class GamePlayerUIControllor : UIBoxBase {
                 GameData.Instance.MiddleCoinCountChangeEvent += CollectionNumChange;
                 iMissionNum = missionNums[i];
                 tranMissionCollection.gameObject.SetActive(true);
-                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集".ToString();
+                tranMissionCollection.Find("Desc").GetComponent<EasyFontTextMesh>().text = "收集";
                 tranMissionCollection.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                 tranMissionCollection.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                 break;
@@ -707,14 +707,14 @@ public class GamePlayerUIControllor : UIBoxBase {
                     GameData.Instance.KillCountChangeEvent += KillNumChange;
                     iMissionNum = missionNums[i];
                     tranMissionKiller.gameObject.SetActive(true);
-                    tranMissionKiller.Find("Desc").GetComponent<EasyFontTextMesh>().text = "消灭".ToString();
+                    tranMissionKiller.Find("Desc").GetComponent<EasyFontTextMesh>().text = "消灭";
                     tranMissionKiller.Find("Icon").GetComponent<tk2dSprite>().SetSprite(missionIcons[i]);
                     tranMissionKiller.Find("Count").GetComponent<EasyFontTextMesh>().text = "0/" + iMissionNum.ToString();
                     break;
                 case MissionType.Score:
                     tranMissionScore.gameObject.SetActive(true);
                     iMissionScoreNum = missionNums[i];
-                    tranMissionScore.Find("Desc").GetComponent<EasyFontTextMesh>().text = "达到".ToString();
+                    tranMissionScore.Find("Desc").GetComponent<EasyFontTextMesh>().text = "达到";
                     tranMissionScore.Find("Count").GetComponent<EasyFontTextMesh>().text = iMissionScoreNum.ToString();
                     break;
                 // A distance mission has no panel. It is counted complete, with a star and the id

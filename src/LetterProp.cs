@@ -18,7 +18,7 @@ public class LetterProp : PropsBase
 
         int index = -1;
         // Picks the lowest of missions 0 to 4 whose state is 0. If none is left, index stays -1.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < PlayerData.DailyMissionCount; i++)
         {
             if (PlayerData.Instance.GetDailyMissionState(i) == 0)
             {

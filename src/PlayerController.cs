@@ -541,7 +541,7 @@ public class PlayerController : MonoBehaviour {
 			character.Move(moveDelta * Time.deltaTime);
 			return;
 		}
-		CameraFollow.Instance.UpdatePos(new Vector3(transform.position.x, transform.position.y, transform.position.z), character.isGrounded);
+		CameraFollow.Instance.UpdatePos(transform.position, character.isGrounded);
 		if (isReborningGoToRoad) {
 			if (isRebornDownToRoad) { //重生回到路面
 				// The final drop onto the road uses a fixed gravity of 3 instead of curGraity.

@@ -39,7 +39,7 @@ public class PlayerData : SingletonBase<PlayerData>
     public event CountChangeHandle MagnetChangeEvent;
     public event StateChangeHandle DailyMissionStateChangeEvent;
 
-    const int DailyMissionCount = 5;
+    public const int DailyMissionCount = 5;
 
     #region items
     static string ItemKey(ItemType type)

@@ -25,8 +25,7 @@ public class PrefabsCollection : MonoBehaviour
                 if (itemPrefabs[i].name == name)
                 {
                     // Returns a new instance, not the prefab; the caller owns and must destroy it.
-                    Transform obj = Instantiate(itemPrefabs[i]) as Transform;
-                    return obj;
+                    return Instantiate(itemPrefabs[i]);
                 }
             }
             catch
@@ -46,8 +45,7 @@ public class PrefabsCollection : MonoBehaviour
         {
             if (roadprefabs[i].name == name)
             {
-                Transform obj = Instantiate(roadprefabs[i]) as Transform;
-                return obj;
+                return Instantiate(roadprefabs[i]);
             }
 
         }
