@@ -322,24 +322,24 @@ public class MonsterObs : ObstacleBase
         isActive = false;
 
         
-        float temScore = 0;
+        float tempScore = 0;
         if (GameData.Instance.isMonsterSpace)
         {
-            temScore = GameData.Instance.killOneMonsterGetScore;
+            tempScore = GameData.Instance.killOneMonsterGetScore;
         }
         else {
             switch (killType)
             {
                 case KillType.Normal:
-                    temScore = GameData.Instance.killOneMonsterGetScore;
-                    DropItemManage.Instance.DropKillTypeItem(killType, transform.position, 1, temScore);
+                    tempScore = GameData.Instance.killOneMonsterGetScore;
+                    DropItemManage.Instance.DropKillTypeItem(killType, transform.position, 1, tempScore);
                     break;
                 case KillType.Prefect:
                     // Perfect streak adds 50 per step, capped at 400; a streak of 10 gives 500,
                     // clamped to 400.
                     int perfectTime = MonsterCheck.Instance.prefectTime * 50;
-                    temScore = GameData.Instance.killOneMonsterGetScore + (perfectTime > 400 ? 400 : perfectTime);
-                    DropItemManage.Instance.DropKillTypeItem(killType, transform.position, MonsterCheck.Instance.prefectTime, temScore);
+                    tempScore = GameData.Instance.killOneMonsterGetScore + (perfectTime > 400 ? 400 : perfectTime);
+                    DropItemManage.Instance.DropKillTypeItem(killType, transform.position, MonsterCheck.Instance.prefectTime, tempScore);
                     break;
             }
         }
@@ -352,7 +352,7 @@ public class MonsterObs : ObstacleBase
         }
         else {
             GameData.Instance.curMp += addMp;
-            GameData.Instance.curScore += temScore;
+            GameData.Instance.curScore += tempScore;
 
             GameData.Instance.curKillMonsterNum++;
         }
